@@ -169,13 +169,13 @@ namespace DbCapRemote
 		/// Reports through out arguments the state and name alongside the int return value;
 		/// bincludereadonly controls whether read-only tags are considered.
 		/// </summary>
-		public abstract int TagInMostError(bool bincludereadonly, out int state, out string name);
-		public abstract void LineDataCellInMostError(out int state, out int rowidx, out int colidx, out string name);
+		public abstract int TagInMostError(bool bincludereadonly, ref int state, ref string name);
+		public abstract void LineDataCellInMostError(ref int state, ref int rowidx, ref int colidx, ref string name);
 		/// <summary>
 		/// Overload taking input row and column indexes alongside the out row and column; callers
 		/// receive the resulting position through rowidx and colidx.
 		/// </summary>
-		public abstract void LineDataCellInMostError(int rowidxin, int colidxin, out int state, out int rowidx, out int colidx, out string name);
+		public abstract void LineDataCellInMostError(int rowidxin, int colidxin, ref int state, ref int rowidx, ref int colidx, ref string name);
 		public abstract void GetLineData(ref List<string[]> rownames, ref List<string[]> rowvalues, ref List<int[]> rowcellstatus, ref List<int> rowstatus);
 		/// <summary>
 		/// All list arguments are parallel per row, with per-cell lists holding one array element

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Diagnostics;
-using Common.Logging;
-using Common.Databases;
 using System.IO;
 using System.Resources;
 using System.ServiceModel.Channels;
@@ -12,9 +10,7 @@ using System.Globalization;
 using System.ServiceModel;
 using System.Security.Principal;
 
-using RESTClient;
 
-using DbCapture;
 
 namespace DbCapCommon
 {
@@ -1488,6 +1484,12 @@ namespace DbCapCommon
         public const int LogLevel1 = 1;
         public const int LogLevel2 = 2;
         public const int LogLevel3 = 2;
+
+        public const int DBCAP_QUEUE_STATE_BEING_PROCESSED = 0;
+        public const int DBCAP_QUEUE_STATE_TO_BE_CHECKED = 1;
+        public const int DBCAP_QUEUE_STATE_EXPORTED = 2;
+        public const int DBCAP_QUEUE_STATE_TO_BE_EXPORTED = 3;
+        public const char ASC_10_C = '\n';
 
         /// <summary>
         /// ServiceName is part of every server log file name, so it should be set before the first

@@ -13,58 +13,17 @@ namespace DbCapClient
   using System.Runtime.Remoting.Channels.Http;
   using Infragistics.Win;
   using Infragistics.Win.UltraWinGrid;
-  using Infragistics.Win.FormattedLinkLabel;
   using Infragistics.Win.Misc;
   using Infragistics.Win.UltraWinToolbars;
   using Infragistics.Win.UltraWinEditors;
   using QuaneRo;
   using V1DocumentList;
   using SkinSoft.VisualStyler;
-  using ImageKitManager;
   using DbCapCommon;
-  using DbCapCommon.Enums;
   using DbImageViewer;
 
   public partial class Form1 : BaseForm, IUIElementDrawFilter
   {
-    object m_remotedocument;
-    TagKeys m_tagkeys;
-    DListBase m_pages;		
-    int m_lastsheetidx;
-    bool m_displayattachments;			
-    bool m_displayanchors;
-    OperationModeEnum m_operationlinelast;
-    
-    
-    int m_cfgtagpageidx;			// For performance tuning of demonstrations							
-    int m_cfgdemextractleft;		// For performance tuning of demonstrations
-    int m_cfgdemextracttop;			// For performance tuning of demonstrations
-    int m_cfgdemextractwidth;		// For performance tuning of demonstrations
-    int m_cfgdemextractheight;		// For performance tuning of demonstrations
-    int m_cfgdempageidx;			// For performance tuning of demonstrations
-
-    // Configure the display of data
-    
-    bool m_ocrenabled;									// receive from server, instructs how to display OCR TAG candidates etc
-    bool m_linelevelenabled;							// true, to only show MAIN, false only shows TABLE
-
-    // Internal data representation of current document
-    
-    DocumentData m_documentdata;
-    ProfileData m_profiledata;
-    TableExtractData m_tableextract;
-    private Infragistics.Win.UltraWinGrid.UltraGrid ultraGridLineData;
-    private DbImageViewer.uctlImageViewer uctlImageDisplay;
-
-    int m_pageidx;
-    int m_selectedrowindex;												// Keep track of the selected row
-
-    string m_selectedlinehdrname;									// Used to keep track of which column is active when performing default line level
-    int m_selectedlinecolindex;											// column index to use to populate header related data
-    int m_selectedlinerowindex;											// row index the there is an active line, used to determine if we are on the first
-
-    
-    OperationModeEnum m_operationlinemode;						// if set to 0, then default state of moves is default, 1 table extraction, 2, default line extraction,
     
     #region Display_Line_Level_Default
     

@@ -2,10 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
-using Engine;
 using DbCapCommon;
 using V1DocumentList;
-using V1RemoteDocumentList;
 using DbCapRemote;
 using DbImageViewer;
 
@@ -34,13 +32,13 @@ namespace DbCapClient
             if (m_serverversion >= 106)
             {
                 WaitCursorEnabled(true);
-                bret = GetTableExtractAnchors(out objtopanchors, out objbottomanchors, out strerrmsg);
+                bret = GetTableExtractAnchors(ref objtopanchors, ref objbottomanchors, ref strerrmsg);
                 WaitCursorEnabled(false);
             }
             else
             {
                 WaitCursorEnabled(true);
-                objtopanchors = GetTableExtractAnchors(true, out strerrmsg);
+                objtopanchors = GetTableExtractAnchors(true, ref strerrmsg);
                 WaitCursorEnabled(false);
                 bret = (objtopanchors != null);
                 // The bottom anchors are only requested when the top request succeeded. bret then
@@ -49,7 +47,7 @@ namespace DbCapClient
                 if (objtopanchors != null)
                 {
                     WaitCursorEnabled(true);
-                    objbottomanchors = GetTableExtractAnchors(false, out strerrmsg);
+                    objbottomanchors = GetTableExtractAnchors(false, ref strerrmsg);
                     WaitCursorEnabled(false);
                     bret = (objbottomanchors != null);
                 }
@@ -62,7 +60,7 @@ namespace DbCapClient
             return true;
         }
 
-        private Anchor GetAnchor(int tagidx, out string strerrmsg)
+        private Anchor GetAnchor(int tagidx, ref string strerrmsg)
         {
             Anchor capaanchor;
             capaanchor = null;
@@ -77,7 +75,7 @@ namespace DbCapClient
             }
 
             capaanchor = new Anchor();
-            if (!capaanchor.GetData(this.m_remotedocument, tagidx, out strerrmsg))
+            if (!capaanchor.GetData(this.m_remotedocument, tagidx, ref strerrmsg))
             {
                 Console.WriteLine("Get remote tag anchor, TryGetAnchors failed");
                 return null;
@@ -86,7 +84,7 @@ namespace DbCapClient
 
         }
 
-        private PrimaryData GetPrimaryData(out string strerrmsg)
+        private PrimaryData GetPrimaryData(ref string strerrmsg)
         {
             PrimaryData capprimary = null;
 
@@ -100,7 +98,7 @@ namespace DbCapClient
             }
 
             capprimary = new PrimaryData();
-            if (!capprimary.GetData(this.m_remotedocument, out strerrmsg))
+            if (!capprimary.GetData(this.m_remotedocument, ref strerrmsg))
             {
                 Console.WriteLine("Get remote primary data, TryGetPrimaryData failed");
                 return null;
@@ -108,7 +106,7 @@ namespace DbCapClient
             return capprimary;
         }
 
-        private SecondaryData GetSecondaryData(out string strerrmsg)
+        private SecondaryData GetSecondaryData(ref string strerrmsg)
         {
             SecondaryData capsecondary = null;
 
@@ -288,7 +286,7 @@ namespace DbCapClient
         private bool TagHasTemplateExtraction()
         {
             string strerrmsg = "";
-            TagData objtagdata = GetTagData(out strerrmsg);
+            TagData objtagdata = GetTagData(ref strerrmsg);
             if (objtagdata == null)
                 return false;
             return TagHasTemplateExtraction(objtagdata);
@@ -306,7 +304,7 @@ namespace DbCapClient
         private bool TagCandidateDerived()
         {
             string strerrmsg = "";
-            TagData objtagdata = GetTagData(out strerrmsg);
+            TagData objtagdata = GetTagData(ref strerrmsg);
             if (objtagdata == null)
                 return false;
             return TagCandidateDerived(objtagdata);
@@ -515,10 +513,10 @@ namespace DbCapClient
             }
 
             int nret = 0;
-            bool backpage;
+            bool backpage = false;
             // This assumes GetPageBySidePosition returns a page for m_pageidx; a null result is
             // not checked before its rotation is read.
-            Page capagefile = m_pages.GetPageBySidePosition(m_pageidx, out backpage);
+            Page capagefile = m_pages.GetPageBySidePosition(m_pageidx, ref backpage);
             if (backpage)
             {
                 nret = capagefile.BackRotation;
@@ -1200,7 +1198,7 @@ namespace DbCapClient
             TryUpdateDataFromGrids();
 
             if (!DbCapCommon.ClientIf.TryExtractPrimaryData(m_remotedocument, datalocation,
-                left, top, width, height, out strextval, out strerrmsg))
+                left, top, width, height, ref strextval, ref strerrmsg))
             {
                 // An empty error message on failure means the extraction is abandoned silently,
                 // with no alert shown.
@@ -1214,7 +1212,7 @@ namespace DbCapClient
 
             // When the reload fails, the alert is shown but the grid cell is still updated with
             // the extracted value.
-            if (!GetDocumentDataEx(out strerrmsg))
+            if (!GetDocumentDataEx(ref strerrmsg))
             {
                 ErrorAlert("Configure Primary Extract", strerrmsg);
                 uctlImageDisplay.RefreshImage();
@@ -1235,7 +1233,7 @@ namespace DbCapClient
             string strextval = "";
             // Transmitting Data To Server
             if (!DbCapCommon.ClientIf.TryExtractSecondaryData(m_remotedocument, datalocation,
-                left, top, width, height, out strextval, out strerrmsg))
+                left, top, width, height, ref strextval, ref strerrmsg))
             {
                 if (strerrmsg != "")
                 {
@@ -1246,7 +1244,7 @@ namespace DbCapClient
             }
 
             // Updating Client Document
-            if (!GetDocumentDataEx(out strerrmsg))
+            if (!GetDocumentDataEx(ref strerrmsg))
             {
                 ErrorAlert("Configure Secondary Extract", strerrmsg);
                 uctlImageDisplay.RefreshImage();

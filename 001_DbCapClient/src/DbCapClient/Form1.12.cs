@@ -11,7 +11,6 @@ using System.Security;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 
-using ZALBEREN.Globalization;
 
 using DbCapCommon;
 using DbCapRemote;

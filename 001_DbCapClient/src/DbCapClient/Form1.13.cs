@@ -302,7 +302,7 @@ namespace DbCapClient
             }
             else
             {
-                tagdatatype = ((DbCapCommon.TagData)data).DataType;
+                tagdatatype = ((TagData)data).DataType;
             }
 			// Items are cleared first because the submenu is reused; without this the entries and
 			// their click handlers would pile up on every open.

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using Infragistics.Win;
-using Infragistics.Shared;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
@@ -16,14 +15,9 @@ using Infragistics.Win.Misc;
 
 using COA.Globalization;
 
-using Printing;
 
 using V1DocumentList;
-using V1DocumentViewerControl;
-using DbCapVolumetrics;
 using DbCapCommon;
-using DbCapSecurity;
-using CustomMessageBox;
 
 namespace DbCapClient
 {
@@ -691,7 +685,7 @@ namespace DbCapClient
             string sMessage = "";
 
             if (DbCapCommon.ClientIf.TryDeleteAnchor(m_remotedocument, objtagkey.TagIndex, ref sMessage) == false) {
-                this.ErrorAlert("Delete Anchor", sMessage);
+                ErrorAlert("Delete Anchor", sMessage);
                 return;
             }
 
@@ -700,7 +694,7 @@ namespace DbCapClient
             this.m_operationmode = OperationModeEnum.DEFAULT;
 
             if (!this.GetDocumentDataEx(ref sMessage)) {
-                this.ErrorAlert("Delete Anchor", sMessage);
+                ErrorAlert("Delete Anchor", sMessage);
                 return;
             }
 

@@ -8,15 +8,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Drawing.Drawing2D;
 
-using V1PDF;
-using V1Toolbars;
-using V1MessageControls;
-using V1TextFunctions;
 using QuaneRo;
-using V1PresenterControls;
-using V1Strings;
-using V1Exception;
-using V1XmlClasses;
 using V1DocumentList;
 
 using Infragistics.Win;
@@ -26,12 +18,7 @@ using Infragistics.Win.UltraWinGrid;
 using COA.Globalization;
 
 using DbCapCommon;
-using DbDirectoryClass;
-using TemplateClientMainForm;
-using TemplateClientDefinitions;
-using DbLocation;
 
-using Stfu.Controls;
 
 
 // Control List

@@ -9,8 +9,6 @@ namespace DbCapClient
     using System.Windows.Forms;
     using DbCapCommon;
     using DbLoginLib;
-    using DbLoginLib.Session;
-    using DbLoginLib.Util;
     using DbImageViewer;
     using Infragistics.Win;
     using Infragistics.Win.Misc;
@@ -21,7 +19,6 @@ namespace DbCapClient
     using QuaneRo;
     using COA.Globalization;
     using System.Globalization;
-    using Infragistics.Shared;
 
     public partial class Form1 : BaseForm, IUIElementDrawFilter
     {

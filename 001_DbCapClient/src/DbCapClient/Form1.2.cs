@@ -25,14 +25,14 @@ namespace DbCapClient
         private string m_contextmenutag = "";
         private string m_contextmenuline = "";
         private string m_selectedtagentity = "";
-        private int m_selectedrowindex = -1;
+        private int m_selectedrowindex = -1;			// Keep track of the selected row
 
-        private string m_selectedlinehdrname = "";
-        private int m_selectedlinecolindex = -1;
-        private int m_selectedlinerowindex = -1;
+        private string m_selectedlinehdrname = "";			// Used to keep track of which column is active when performing default line level
+        private int m_selectedlinecolindex = -1;			// column index to use to populate header related data
+        private int m_selectedlinerowindex = -1;			// row index the there is an active line, used to determine if we are on the first
 
         private OperationModeEnum m_operationfiltermode = OperationModeEnum.PSEUDO_CAPTION;
-        private OperationModeEnum m_operationlinemode = OperationModeEnum.TABLE_EXTRACT_REGION;
+        private OperationModeEnum m_operationlinemode = OperationModeEnum.TABLE_EXTRACT_REGION;			// if set to 0, then default state of moves is default, 1 table extraction, 2, default line extraction,
 
         private string m_cfgtagvalue = "";
         private string m_cfgtagsource = "";
@@ -133,7 +133,7 @@ namespace DbCapClient
             // anchor configuration toolbar, 2 puts it above that toolbar at the left edge, and 3
             // replaces it with a label on its own toolbar. Zero, negative or other values leave it
             // in the bottom panel.
-            int  nStatusbarLocation = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\Settings", "docstatusposition", 1);
+            int  nStatusbarLocation = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "docstatusposition", 1);
             if (nStatusbarLocation > 0)
             {
                 if (nStatusbarLocation == 1)
@@ -198,16 +198,16 @@ namespace DbCapClient
             int screenTop = (Screen.PrimaryScreen.WorkingArea.Height - Screen.PrimaryScreen.WorkingArea.Y) / 2 - desktopHeight / 2;
 
             //Window Top, Left is saved last Windows Position...
-            this.Left = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "Left", screenLeft);
-            this.Top = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "Top", screenTop);
+            this.Left = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Left", screenLeft);
+            this.Top = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Top", screenTop);
             
             //Default height / Width is full screen width / height...
-            this.Width = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "Width", desktopWidth);
-            this.Height = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "Height", desktopHeight);
+            this.Width = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Width", desktopWidth);
+            this.Height = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Height", desktopHeight);
 
             // Only a saved Maximized state is applied. Any other saved state keeps the default, so
             // the window never starts minimized.
-            FormWindowState WindowState = (FormWindowState)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "State", (int)FormWindowState.Maximized);
+            FormWindowState WindowState = (FormWindowState)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "State", (int)FormWindowState.Maximized);
             if (WindowState == FormWindowState.Maximized)
                 this.WindowState = WindowState;
 
@@ -218,8 +218,8 @@ namespace DbCapClient
 
             int nBottomStatusPanelHeight = StatusAreaHeightMins();
 
-            int nPaneWidth = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "TagStatPanelWidth", nTagStatusWidth);
-            QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\MainForm", "StatusPanelHeight", nBottomStatusPanelHeight);
+            int nPaneWidth = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "TagStatPanelWidth", nTagStatusWidth);
+            QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "StatusPanelHeight", nBottomStatusPanelHeight);
 
             this.SetLineLevelSplitter();
 
@@ -358,7 +358,7 @@ namespace DbCapClient
             }
             mnuShowLineFilterBar.Visible = true;
 
-            string sFilter = (QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\Settings", "showlinefilterbar", "0"));
+            string sFilter = (QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "showlinefilterbar", "0"));
             // The setting counts as on for "1" or any casing of "true". Anything else counts as
             // off.
             if (sFilter == "1" || sFilter.ToUpper() == "TRUE")
@@ -385,7 +385,7 @@ namespace DbCapClient
             }
             mnuDisplayRowIndexes.Visible = true;
 
-            string sshowrowindex = (QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Example Vendor\\DbCapture\\Settings", "displayrowindexes", "0"));
+            string sshowrowindex = (QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "displayrowindexes", "0"));
             
             if (sshowrowindex == "1" || sshowrowindex.ToUpper() == "TRUE")
             {
@@ -470,7 +470,7 @@ namespace DbCapClient
             // the settings are still saved.
             if (ret == false)
             {
-                this.ErrorAlert("Close document", errinfo);
+                ErrorAlert("Close document", errinfo);
             }
 
             RegSaveTagsColumns();
@@ -560,7 +560,7 @@ namespace DbCapClient
 
             if (m_remotedocument == null)
             {
-                this.ErrorAlert("Reprocess Document", "Unable to access remote document data");
+                ErrorAlert("Reprocess Document", "Unable to access remote document data");
                 return;
             }
 
@@ -581,7 +581,7 @@ namespace DbCapClient
             // On failure the document stays open and the grid settings are not saved.
             if (bresult == false)
             {
-                this.ErrorAlert("Reprocess Document", sError);
+                ErrorAlert("Reprocess Document", sError);
                 return;
             }
 
@@ -615,7 +615,7 @@ namespace DbCapClient
             
             if (bresult == false)
             {
-                this.ErrorAlert("Set Dot Matrix", sError);
+                ErrorAlert("Set Dot Matrix", sError);
                 return false;
             }
             RegSaveTagsColumns();
@@ -648,7 +648,7 @@ namespace DbCapClient
             // the next action runs.
             if (bresult == false && string.IsNullOrEmpty(sError) == false)
             {
-                this.ErrorAlert("Set Image Mode", sError);
+                ErrorAlert("Set Image Mode", sError);
                 return false;
             }
             RegSaveTagsColumns();
@@ -667,7 +667,7 @@ namespace DbCapClient
 
             if (m_remotedocument == null)
             {
-                this.ErrorAlert(MessageFactory.GetString("DELETE", "Delete"), "Unable to access remote document data");
+                ErrorAlert(MessageFactory.GetString("DELETE", "Delete"), "Unable to access remote document data");
                 return;
             }
 
@@ -689,7 +689,7 @@ namespace DbCapClient
             string sreason = dlg.Reason;
             if (sreason == "")
             {
-                this.ErrorAlert(MessageFactory.GetString("DELETE", "Delete"), MessageFactory.GetString("Delete_NoReason", "No reason was given for deleting document"));
+                ErrorAlert(MessageFactory.GetString("DELETE", "Delete"), MessageFactory.GetString("Delete_NoReason", "No reason was given for deleting document"));
                 return;
             }
      
@@ -702,7 +702,7 @@ namespace DbCapClient
             {
                 // The detailed error message is shown. The status code and the short error text
                 // are not used.
-                this.ErrorAlert(MessageFactory.GetString("DELETE", "Delete"), sErrorMsg);
+                ErrorAlert(MessageFactory.GetString("DELETE", "Delete"), sErrorMsg);
                 return;
             }
             RegSaveTagsColumns();
@@ -723,7 +723,7 @@ namespace DbCapClient
 
             if (m_remotedocument == null)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), "Unable to access remote document data");
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), "Unable to access remote document data");
                 return;
             }
             TryUpdateDataFromGrids();
@@ -745,7 +745,7 @@ namespace DbCapClient
             // stays open.
             if (GetDocumentDataEx(ref serr) == false)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), serr);
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), serr);
                 return;
             }
             RemToCliTagsUltra(true);
@@ -753,7 +753,7 @@ namespace DbCapClient
             // A line data reload error is reported but does not stop the status handling.
             if (RemToCliLineDataUltra(ref slerr) == false)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), slerr);
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), slerr);
             }
             WaitCursorEnabled(false);
 
@@ -763,24 +763,24 @@ namespace DbCapClient
             // Status 0 and 1 both mean a failed accept. The document stays open.
             if (nStatus == 0)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), "Manual accept failed. " + sInfo);
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), "Manual accept failed. " + sInfo);
                 return;
             }
             if (nStatus == 1)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), "Manual accept failed. " + sInfo);
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), "Manual accept failed. " + sInfo);
                 return;
             }
             // Status 2 reports the hold and then goes on to close the document like a success.
             if (nStatus == 2)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), string.Format(MessageFactory.GetString("Accept_PostAction_PlacedOnHold", "Document placed on hold {0}"), sError));
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), string.Format(MessageFactory.GetString("Accept_PostAction_PlacedOnHold", "Document placed on hold {0}"), sError));
             }
             // Status 4 means validation failed. The document stays open so the operator can
             // correct the fields.
             if (nStatus == 4)
             {
-                this.ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), MessageFactory.GetString("Accept_Error_ValidationFailed", "Data failed validation."));
+                ErrorAlert(MessageFactory.GetString("Accept_Dialogs_Title", "Accept"), MessageFactory.GetString("Accept_Error_ValidationFailed", "Data failed validation."));
                 return;
             }
             // Status 3 means warnings. Yes repeats the accept with mode 5 and closes without

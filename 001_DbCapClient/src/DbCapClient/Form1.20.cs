@@ -9,20 +9,13 @@ using System.Collections.Generic;
 using System.Resources;
 
 using DbCapCommon;
-using DbCapCommon.Xmlgen.Soap;
-using DbCapClient.Templates;
 
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win;
 
 using DbImageViewer;
-using DbImageViewer.MetadataHandlers;
-using DbImageViewer.MapImporter;
-using DbImageViewer.ImageArchive;
-using ImgArcStore = DbImageViewer.ImageArchive.SecurityManager;
 
-using ZALBEREN.Globalization;
 
 using TemplateManager;
 
@@ -129,15 +122,15 @@ namespace DbCapClient {
 			int retval = 0;
 
 			if (m_serverversion < 107) {
-				ErrorAlert(ZALBEREN.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template"),
-						 ZALBEREN.Globalization.MessageFactory.GetString("Error_DbCapComms_Ver_Restricted", "DbCapComms server version does not support functionality."));
+				ErrorAlert(COA.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template"),
+						 COA.Globalization.MessageFactory.GetString("Error_DbCapComms_Ver_Restricted", "DbCapComms server version does not support functionality."));
 
 				return;
 			}
 
 			if (m_remoteclient == null) {
-				ErrorAlert(ZALBEREN.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template"),
-						 ZALBEREN.Globalization.MessageFactory.GetString("Error_DbCapture_Server_Not_Available", "DbCapture server connection not available"));
+				ErrorAlert(COA.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template"),
+						 COA.Globalization.MessageFactory.GetString("Error_DbCapture_Server_Not_Available", "DbCapture server connection not available"));
 				return;
 			}
 
@@ -153,14 +146,14 @@ namespace DbCapClient {
 			// Deleting a primary template also removes the secondary templates that reference it,
 			// so the stronger warning is shown in that case.
 			if (!TemplateIsSecondary()) {
-				delmsg = ZALBEREN.Globalization.MessageFactory.GetString("Template_Deletion_SecondariesAlso_Prompt",
+				delmsg = COA.Globalization.MessageFactory.GetString("Template_Deletion_SecondariesAlso_Prompt",
 						                                            "Any secondary templates referencing this template will also be deleted.\r\nDo you wish to continue?");
 			} else {
-				delmsg = ZALBEREN.Globalization.MessageFactory.GetString("Template_Deletion_Prompt", "Are you sure you want to delete template?");
+				delmsg = COA.Globalization.MessageFactory.GetString("Template_Deletion_Prompt", "Are you sure you want to delete template?");
 			}
 
 			DialogResult result = MessageBox.Show(delmsg,
-												 ZALBEREN.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template" ), 
+												 COA.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template" ), 
 				                                 MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
 			if (result == DialogResult.No) {
 				return;
@@ -175,7 +168,7 @@ namespace DbCapClient {
 				// A return value of zero or less is a failure, and errmsg carries the server's
 				// reason.
 				if (retval <= 0) {
-					ErrorAlert(ZALBEREN.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template"), errmsg);
+					ErrorAlert(COA.Globalization.MessageFactory.GetString("DeleteTemplate_Title", "Delete Template"), errmsg);
 					return;
 				}
 			}
@@ -206,13 +199,13 @@ namespace DbCapClient {
 
 			if (m_serverversion < 107) {
                 ErrorAlert("Template Manager Search",
-						 ZALBEREN.Globalization.MessageFactory.GetString("Error_DbCapComms_Ver_Restricted", "DbCapComms server version does not support functionality."));
+						 COA.Globalization.MessageFactory.GetString("Error_DbCapComms_Ver_Restricted", "DbCapComms server version does not support functionality."));
 
 				return;
 			}
 
 			if (!TemplateExists()) {
-				WarningAlert(ZALBEREN.Globalization.MessageFactory.GetString("Template_Properties_Title", "Template Properties"),
+				WarningAlert(COA.Globalization.MessageFactory.GetString("Template_Properties_Title", "Template Properties"),
 						     "Document currently does not have a stored template.");
 				return;
 			}
@@ -237,25 +230,25 @@ namespace DbCapClient {
 			// line, "Template Structure", then one "PRIMARY:" or "SECONDARY:" line for each key
 			// found.
 			if (TemplateIsSecondary()) {
-				msg = ZALBEREN.Globalization.MessageFactory.GetString("Template_Type_Secondary", "Template Type:Secondary");
+				msg = COA.Globalization.MessageFactory.GetString("Template_Type_Secondary", "Template Type:Secondary");
 				msg += "\r\n";
-				msg += string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Template_Id", "Id:{0}"), secondary);
+				msg += string.Format(COA.Globalization.MessageFactory.GetString("Template_Id", "Id:{0}"), secondary);
 				msg += "\r\n";
 			} else {
-				msg = ZALBEREN.Globalization.MessageFactory.GetString("Template_Type_Primary", "Template Type:Primary");
+				msg = COA.Globalization.MessageFactory.GetString("Template_Type_Primary", "Template Type:Primary");
 				msg += "\r\n";
-				msg += string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Template_Id", "Id:{0}"), primary);
+				msg += string.Format(COA.Globalization.MessageFactory.GetString("Template_Id", "Id:{0}"), primary);
 				msg += "\r\n";
 			}
 			msg += "\r\n";
-			msg += ZALBEREN.Globalization.MessageFactory.GetString("Template_Structure_Title", "Template Structure");
+			msg += COA.Globalization.MessageFactory.GetString("Template_Structure_Title", "Template Structure");
 
 			this.WaitCursorEnabled(true);
 			TemplateManager.TplClient.Search(m_remoteclient, m_profilename, docclass, inames, iops, ivalues, true, out results, ref errmsg);
 			this.WaitCursorEnabled(false);
 
 			if (!TemplateExists()) {
-				ErrorAlert(ZALBEREN.Globalization.MessageFactory.GetString("Template_Properties_Title", "Template Properties"), errmsg);
+				ErrorAlert(COA.Globalization.MessageFactory.GetString("Template_Properties_Title", "Template Properties"), errmsg);
 
 				return;
 			}
@@ -268,16 +261,16 @@ namespace DbCapClient {
 				// A key with a SecondaryID is listed by that ID, and any other key by its
 				// PrimaryID.
 				if (!string.IsNullOrEmpty(curkey.SecondaryID)) {
-					key2 = string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Template_Struct_Secondary_Value", "SECONDARY:{0}"), curkey.SecondaryID);
+					key2 = string.Format(COA.Globalization.MessageFactory.GetString("Template_Struct_Secondary_Value", "SECONDARY:{0}"), curkey.SecondaryID);
 				}
 				else {
-					key2 = string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Template_Struct_Primary_Value", "PRIMARY:{0}"), curkey.PrimaryID);
+					key2 = string.Format(COA.Globalization.MessageFactory.GetString("Template_Struct_Primary_Value", "PRIMARY:{0}"), curkey.PrimaryID);
 				}
 				msg += key2;
 
 			}
 
-			WarningAlert(ZALBEREN.Globalization.MessageFactory.GetString("Template_Properties_Title", "Template Properties"), msg);
+			WarningAlert(COA.Globalization.MessageFactory.GetString("Template_Properties_Title", "Template Properties"), msg);
 		}
 		#region Menu Tool Strings
 
@@ -456,14 +449,14 @@ namespace DbCapClient {
 			// On servers older than 107 the button always reads On hold and the hold reason cannot
 			// be changed, whatever the document's Reject flag says.
 			if (m_serverversion >= 107 && m_documentdata.Reject) {
-				cmdOnHold.Text = ZALBEREN.Globalization.MessageFactory.GetString("REINSTATE", "Reinstate");
-				tbbtnOnHold.Text = ZALBEREN.Globalization.MessageFactory.GetString("REINSTATE", "Reinstate");
+				cmdOnHold.Text = COA.Globalization.MessageFactory.GetString("REINSTATE", "Reinstate");
+				tbbtnOnHold.Text = COA.Globalization.MessageFactory.GetString("REINSTATE", "Reinstate");
 				tbbtnOnHold.Image = DbCapClient.Properties.Resources.Unlock24;
 				cmdChangeHoldReason.Enabled = true;
 				tbbtnChangeHold.Enabled = true;
 			} else {
-				cmdOnHold.Text = ZALBEREN.Globalization.MessageFactory.GetString("ONHOLD", "On hold");
-				tbbtnOnHold.Text = ZALBEREN.Globalization.MessageFactory.GetString("ONHOLD", "On hold");
+				cmdOnHold.Text = COA.Globalization.MessageFactory.GetString("ONHOLD", "On hold");
+				tbbtnOnHold.Text = COA.Globalization.MessageFactory.GetString("ONHOLD", "On hold");
 				tbbtnOnHold.Image = DbCapClient.Properties.Resources.Lock24;
 				cmdChangeHoldReason.Enabled = false;
 				tbbtnChangeHold.Enabled = false;
@@ -743,7 +736,7 @@ namespace DbCapClient {
 		}
 
 		private void mnuhelpConnectionProperties_Click(object sender, EventArgs e) {
-			WarningAlert(ZALBEREN.Globalization.MessageFactory.GetString("Session_Properties_Title", "Session Details"),
+			WarningAlert(COA.Globalization.MessageFactory.GetString("Session_Properties_Title", "Session Details"),
 						 GetConnectionString(m_profilename, m_server, m_port.ToString(), m_username, m_runningEvn));
 		}
 
@@ -763,14 +756,14 @@ namespace DbCapClient {
 			if (curstr[0].ToString().ToUpper() == "1") {
 				if (curstr[1] == "1") {
 					if (!string.IsNullOrEmpty(curstr[2])) {
-						retval = string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Access_Denied_OwnedByClientUser", "Access denied on document {0}, reported owner {1}"), ndocid,curstr[2]);
+						retval = string.Format(COA.Globalization.MessageFactory.GetString("Access_Denied_OwnedByClientUser", "Access denied on document {0}, reported owner {1}"), ndocid,curstr[2]);
 					}
 					else {
-						retval = string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Access_Denied", "Access denied, document {0} was locked at the time of access"), ndocid);
+						retval = string.Format(COA.Globalization.MessageFactory.GetString("Access_Denied", "Access denied, document {0} was locked at the time of access"), ndocid);
 					}
 				}
 				else if (curstr[1] == "2") {
-					retval = string.Format(ZALBEREN.Globalization.MessageFactory.GetString("Access_Denied_OwnedByProcessor", "Access denied, document {0} reported to be owned by background processor."), ndocid);
+					retval = string.Format(COA.Globalization.MessageFactory.GetString("Access_Denied_OwnedByProcessor", "Access denied, document {0} reported to be owned by background processor."), ndocid);
 				}
 				else {
 					retval = defaultmsg;

@@ -6,15 +6,9 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
-using Infragistics.Win.CalcEngine;
-using Infragistics.Win.Printing;
 using Infragistics.Win.Misc;
-using Infragistics.Win.UltraWinExplorerBar;
 using DbCapRemote;
-using DbLoginLib.AppSecurity;
-using DbCapDBV1;
 using DbCapCommon;
-using DbImageViewer.DbImageViewer;
 using TemplateManager;
 using COA.Globalization;
 
@@ -41,7 +35,8 @@ namespace DbCapClient
             /// Records which of the two grids was clicked last.
             /// </summary>
             TAGGRID_LASTCLICKED,
-            LINEDATAGRID_LASTCLICKED
+            LINEDATAGRID_LASTCLICKED,
+            None
         }
 
         // operation mode
@@ -56,7 +51,10 @@ namespace DbCapClient
             TABLE_COLUMNS_ALL,
             TABLE_COLUMNS_ACTIVE,
             PSEUDO_CAPTION,
-            PSEUDO_BOUNDING
+            PSEUDO_BOUNDING,
+            NONE,
+            MOUSE_MODE,
+            TAG_CAPTION
         }
 
         /// <summary>

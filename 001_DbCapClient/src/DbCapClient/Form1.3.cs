@@ -14,7 +14,6 @@ using DbCapRemote;
 using DbImageViewer;
 using QuaneRo;
 
-using COA.Globalization.UI.StringFactory;
 
 
 namespace DbCapClient
@@ -232,7 +231,7 @@ namespace DbCapClient
 						{
 							dbcStateKey ent = m_dbcstatekeys[idx];
 
-							dbcStateData tent = m_dbcstatesallowed[ent.StateIdx];
+							admdbcStateData tent = m_dbcstatesallowed[ent.StateIdx];
 				
 							m_specifieddbcstate = tent.State.ToString();
 						}
@@ -715,7 +714,7 @@ namespace DbCapClient
 
 			m_dbcstatekeys.Clear();
 
-			foreach(dbcStateData item in m_dbcstatesallowed)
+			foreach(admdbcStateData item in m_dbcstatesallowed)
 			{
 				if(item.Visible == true)
 				{
@@ -759,7 +758,7 @@ namespace DbCapClient
 			gotoToolStripMenuItem.Enabled = true;
 
 			int nidx = 0;
-			dbcStateData dbcstatedata = null;
+			admdbcStateData dbcstatedata = null;
 
 			foreach(dbcStateKey item in m_dbcstatekeys)
 			{
@@ -841,7 +840,7 @@ namespace DbCapClient
 		// Function to load Dbc-states into the Dbc-states combobox
 		private void LoadDbcStatesIntoDialog(frmSelectNextOption objdialog)
 		{
-			dbcStateData objdbcstatedata = null;
+			admdbcStateData objdbcstatedata = null;
 
             objdialog.ComboDbcStatesClearItems();
 

@@ -11,12 +11,9 @@ using System.IO;
 using COA.Globalization;
 
 using QuaneRo;
-using V1Export;
-using V1ImportExport;
 using V1DocumentList;
 using DbCapCommon;
 using DbCapRemote;
-using ImageInf;
 using DbLoginLib;
 using TemplateManager;
 
@@ -25,7 +22,6 @@ using TemplateManager;
 using DbCapClient;
 using System.Resources;
 
-using FindLib;
 
 using SkinSoft.VisualStyler;
 

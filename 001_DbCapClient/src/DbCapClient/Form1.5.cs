@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using Infragistics.Win.UltraWinGrid;
 using DbCapCommon;
-using DbLogin;
 using COA.Globalization;
-using ScanPerfect;
 using TemplateManager;
 
 namespace DbCapClient

@@ -652,7 +652,7 @@ namespace DbCapClient
         int ManualInterventionLogon(ref string username, ref string password)
         {
             int checkPasswordResult = 0;
-            LoginForm loginForm = new LoginForm();
+            DbLoginLib.LoginForm loginForm = new DbLoginLib.LoginForm();
             loginForm.UserName = username;
 
             int count = 0;
@@ -755,7 +755,7 @@ namespace DbCapClient
 
             if (!bret)
             {
-                this.ErrorAlert(COA.Globalization.MessageFactory.GetString("LoginLib_AuthenticateFail_Title", "DbLogin Authenticate"), strmessage);
+                ErrorAlert(COA.Globalization.MessageFactory.GetString("LoginLib_AuthenticateFail_Title", "DbLogin Authenticate"), strmessage);
                 return false;
             }
 
@@ -776,7 +776,7 @@ namespace DbCapClient
             {
                 if (strerr != "")
                 {
-                    this.ErrorAlert(COA.Globalization.MessageFactory.GetString("LoginLib_AuthenticateFail_Title", "DbLogin Authenticate"), strerr);
+                    ErrorAlert(COA.Globalization.MessageFactory.GetString("LoginLib_AuthenticateFail_Title", "DbLogin Authenticate"), strerr);
                 }
 
                 return false;
@@ -1134,7 +1134,7 @@ namespace DbCapClient
                 }
             }
 
-            if (this.ConnectionProcess(servername, portnumber.ToString()) == false)
+            if ((this.UseDbLogin() ? this.ConnectionProcess(servername, portnumber.ToString()) : this.ConnectionProcess()) == false)
             {
                 this.ExitApplication();
                 return;

@@ -154,12 +154,12 @@ namespace DbCapClient
             // means the switch was absent.
             m_profilename = Globals.GetSwitch(m_args, "-r", true);
             if (m_profilename == null)
-                m_profilename = RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\Settings", "profile", "");
+                m_profilename = RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "profile", "");
             // SelectProfile may change the name through ref. The name it returns is the one saved,
             // and it is saved only after a successful selection.
             success = SelectProfile(ref m_profilename);
             if (success)
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\Settings", "profile", m_profilename);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "profile", m_profilename);
             return success;
         }
         private bool SelectProfileProcess(string profilename)
@@ -168,10 +168,10 @@ namespace DbCapClient
             m_profilename = profilename;
             // Both null and empty fall back to the profile stored in the registry.
             if(string.IsNullOrEmpty(m_profilename))
-                m_profilename = RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\Settings", "profile", "");
+                m_profilename = RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "profile", "");
             success = SelectProfile(ref m_profilename);
             if (success)
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\Settings", "profile", m_profilename);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "profile", m_profilename);
             return success;
         }
 
@@ -380,21 +380,21 @@ namespace DbCapClient
         {
             if (WindowState != FormWindowState.Minimized)
             {
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "Left", this.Left);
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "Top", this.Top);
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "Width", this.Width);
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "Height", this.Height);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Left", this.Left);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Top", this.Top);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Width", this.Width);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "Height", this.Height);
             }
-            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "State", (int)WindowState);
-            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "TopPanelHeight", splitContainer1.SplitterDistance);
-            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "TagStatPanelWidth", splitContainer2.ClientRectangle.Width - splitContainer2.SplitterDistance);
-            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm", "StatusPanelHeight", splitContainer3.Height - splitContainer3.SplitterDistance);
+            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "State", (int)WindowState);
+            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "TopPanelHeight", splitContainer1.SplitterDistance);
+            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "TagStatPanelWidth", splitContainer2.ClientRectangle.Width - splitContainer2.SplitterDistance);
+            RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm", "StatusPanelHeight", splitContainer3.Height - splitContainer3.SplitterDistance);
         }
 
         private void RegSaveImageSelection()
         {
             if (TemplateExtractionConfigureEnabled())
-                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\Settings", "SelectionMode", (int)m_imageselectionmode);
+                RegEdit.SaveSetting("HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings", "SelectionMode", (int)m_imageselectionmode);
         }
 
         /// <summary>
@@ -473,7 +473,7 @@ namespace DbCapClient
             if (m_remoteclient == null || m_remotedocument == null)
                 return;
 
-            string parentkey = "HKEY_CURRENT_USER\\Software\\Northwind Software\\DbCapture\\MainForm\\TagColumns\\";
+            string parentkey = "HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\MainForm\\TagColumns\\";
             if (!string.IsNullOrEmpty(m_profilename))
                 parentkey += m_profilename;
             string namecol = "Name";

@@ -5,18 +5,12 @@ using System.Windows.Forms;
 using System.Text;
 using System.Data;
 using System.Net.Sockets;
-using V1Dot_Matrix;
 
 using Infragistics;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 
-using DbImageConvertLib;
-using DbImageModifierLib;
-using DbImageModifierLib.Cropping;
-using DbImageModifierLib.FilterOps;
-using DbImageModifierLib.PageOps;
 using DbCapClient;
 using DbCapCommon;
 using SyriRia;

@@ -23,10 +23,7 @@ using COA;
 using V1DocumentList;
 using DbCapRemote;
 
-using V1Environment;
 
-using V1ProcessFlags;
-using V1Toolset;
 
 using DbCapClient.Properties;
 
@@ -48,6 +45,7 @@ namespace DbCapClient
         /// registry path below, which spells the product key out in full.
         /// </summary>
         private const string APPLICATION_NAME = "DbCapture";
+        private const string DEF_REGISTRY_NAME = "HKEY_CURRENT_USER\\Software\\ElviRa\\DbCapture\\Settings";
         //
         // Additional fields for parameters required in the DocumentData("DocumentInstance") request
         private bool m_systemshutdown;												// to allow the platform to close the app on user log off
@@ -59,9 +57,9 @@ namespace DbCapClient
         private object m_filetransfer;
         private DbCapRemote.DbCapClassFactoryDef m_dbcapclassfactory;
 
-        private DbCapRemote.TagKeys m_tagkeys;					//IcrEzColumnDef
-        private DbCapRemote.LineHeaderKeys m_lineheaderkeys;		//IcrEzColumnDef
-        private DbCapRemote.LineHeaderKeys m_ultralineheaderkeys;	//UltraGrid
+        private TagKeys m_tagkeys;					//IcrEzColumnDef
+        private LineHeaderKeys m_lineheaderkeys;		//IcrEzColumnDef
+        private LineHeaderKeys m_ultralineheaderkeys;	//UltraGrid
         private List<DbCapCommon.LineHeader> m_lineheaders;
 
         // Form Management        
@@ -70,13 +68,11 @@ namespace DbCapClient
         // ==============================
         // Image Support
         // ==============================
-        public enum FitMode {FitPage, FitWidth, CustomZoom};
         /// <summary>
         /// Image view starts fitted to the whole page. Zoom buttons can move it to fit width or a
         /// custom zoom.
         /// </summary>
-        private FitMode m_fitMode = FitMode.FitPage;
-        public enum GridSelectedEnum { None, Tag, LineHeader };
+        private FitMode m_fitMode = FitMode.FIT_PAGE;
         /// <summary>
         /// Records which grid, tags or line headers, last held the selection. Actions shared
         /// between the grids can use it to decide which one to act on. None means neither has been
@@ -97,8 +93,7 @@ namespace DbCapClient
         private bool m_displayattachments;                                      // ZoneSets are Anchors
         private bool m_displayanchors;                                          // should display anchor tags when not in select mode
         private bool m_displaytagzones;                                         // should draw zone boundaries for validation/debugging 
-        private enum SelectionModeEnum { Inactive, SelectZone, SelectAnchor };
-        private SelectionModeEnum m_imageselectionmode = SelectionModeEnum.Inactive;
+        private SelectionModeEnum m_imageselectionmode = SelectionModeEnum.ZOOM;
         /// <summary>
         /// -1 means no primary row is chosen in the grid.
         /// </summary>
@@ -108,13 +103,12 @@ namespace DbCapClient
         // User Action and Flow Control
         // ==============================
         // give feedback on mode of operations
-        private enum OperationModeEnum { invalid, pagesort, tagextract, lineextract, demandmode };
         /// <summary>
-        /// Starts as invalid until a document is loaded and a mode is chosen. m_operationlinelast
+        /// Starts as DEFAULT until a document is loaded and a mode is chosen. m_operationlinelast
         /// keeps the previous line mode so it can be restored after a temporary switch.
         /// </summary>
-        private OperationModeEnum m_operationmode = OperationModeEnum.invalid;
-        private OperationModeEnum m_operationlinelast = OperationModeEnum.invalid;
+        private OperationModeEnum m_operationmode = OperationModeEnum.DEFAULT;
+        private OperationModeEnum m_operationlinelast = OperationModeEnum.DEFAULT;
         // keeps track of recent operations
         private int m_cfgtagextractleft;
         private int m_cfgtagextracttop;
@@ -128,7 +122,7 @@ namespace DbCapClient
         private int m_cfgtagboundingtop;
         private int m_cfgtagboundingwidth;
         private int m_cfgtagboundingheight;
-        private int m_cfgtagpageidx;
+        private int m_cfgtagpageidx;			// For performance tuning of demonstrations
         private bool m_cfgtagnew;
         private int m_cfglineextractleft;
         private int m_cfglineextracttop;
@@ -145,10 +139,10 @@ namespace DbCapClient
         private int m_cfglinepageidx;
         private bool m_cfglinenew;
         private bool m_cfglinetop;
-        private int m_cfgdemextractleft;
-        private int m_cfgdemextracttop;
-        private int m_cfgdemextractwidth;
-        private int m_cfgdemextractheight;
+        private int m_cfgdemextractleft;			// For performance tuning of demonstrations
+        private int m_cfgdemextracttop;			// For performance tuning of demonstrations
+        private int m_cfgdemextractwidth;			// For performance tuning of demonstrations
+        private int m_cfgdemextractheight;			// For performance tuning of demonstrations
         private int m_cfgdemiceptleft;
         private int m_cfgdemicepttop;
         private int m_cfgdemiceptwidth;
@@ -157,7 +151,7 @@ namespace DbCapClient
         private int m_cfgdemboundingtop;
         private int m_cfgdemboundingwidth;
         private int m_cfgdemboundingheight;
-        private int m_cfgdempageidx;
+        private int m_cfgdempageidx;			// For performance tuning of demonstrations
         private bool m_cfgdemnew;
         /// <summary>
         /// Kept as an int rather than a bool, unlike the m_cfg...new flags.
@@ -171,9 +165,9 @@ namespace DbCapClient
         //        
         private bool m_locktxtpseudochangeevt;
         private bool m_documentfiltermode;
-        private bool m_ocrenabled;
+        private bool m_ocrenabled;			// receive from server, instructs how to display OCR TAG candidates etc
         private bool m_linelevelvisible;
-        private bool m_linelevelenabled;
+        private bool m_linelevelenabled;			// true, to only show MAIN, false only shows TABLE
         private bool m_linelevellicensed;
         private int m_serverversion;
         

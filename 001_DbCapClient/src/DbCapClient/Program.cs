@@ -19,10 +19,10 @@ namespace DbCapClient
 				MessageBox.Show("Lower:" + test + ":" + " Upper:" + test.ToUpper());
 			}
 
-			string serverID = Globals.GetSwitch(args, "-sid");
-			string environment = Globals.GetSwitch(args, "-env");
-			string dbcState = Globals.GetSwitch(args, "-STATE");
-			string parentApp = Globals.GetSwitch(args, "-app");
+			string serverID = Globals.GetSwitch(args, "-sid", true);
+			string environment = Globals.GetSwitch(args, "-env", true);
+			string dbcState = Globals.GetSwitch(args, "-STATE", true);
+			string parentApp = Globals.GetSwitch(args, "-app", true);
 			string serverName = null;
 			string serverPort = Globals.GetSwitch(args, "-o", true);
 			string userName = Globals.GetSwitch(args, "-u", true);

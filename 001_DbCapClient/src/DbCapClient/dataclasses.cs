@@ -13,7 +13,7 @@ namespace DbCapClient
     public class ProfileData
     {
         private List<FieldData> m_fields = new List<FieldData>();
-        private List<dbcStateData> m_dbcstates = new List<dbcStateData>();
+        private List<admdbcStateData> m_dbcstates = new List<admdbcStateData>();
         private List<LineHeader> m_lineheaders = new List<LineHeader>();
         private List<string> m_onholdreasons = new List<string>();
         private List<string> m_deletereasons = new List<string>();
@@ -28,7 +28,7 @@ namespace DbCapClient
         public int LineLevelEnabled { get { return m_linelevelenabled; } set { m_linelevelenabled = value; } }
         public int OCREnabled { get { return m_ocrenabled; } set { m_ocrenabled = value; } }
         public List<LineHeader> LineHeaders { get { return m_lineheaders; } set { m_lineheaders = value; } }
-        public List<dbcStateData> DbcStates { get { return m_dbcstates; } set { m_dbcstates = value; } }
+        public List<admdbcStateData> DbcStates { get { return m_dbcstates; } set { m_dbcstates = value; } }
         public string Name { get { return m_name; } set { m_name = value; } }
         public string DisplayName { get { return m_displayname; } set { m_displayname = value; } }
         public List<FieldData> Fields { get { return m_fields; } set { m_fields = value; } }
@@ -93,8 +93,8 @@ namespace DbCapClient
             }
             i = 0;
             for (; i < numstates; i++) {
-                dbcStateData dbcdata = new dbcStateData();
-                // dbcStateData advances the same index, so the states must come right after the
+                admdbcStateData dbcdata = new admdbcStateData();
+                // admdbcStateData advances the same index, so the states must come right after the
                 // fields.
                 dbcdata.SetData(strdata, ref dataidx);
                 m_dbcstates.Add(dbcdata);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DbCapCommon;
 
 namespace DbCapClient
 {
@@ -7,17 +8,17 @@ namespace DbCapClient
     /// List of workflow states for a profile, each flagged visible or hidden by an allowed-state
     /// list.
     /// </summary>
-    public class dbcStates : List<dbcStateData>
+    public class dbcStates : List<admdbcStateData>
     {
         /// <summary>
         /// Replaces the whole list. States are matched by exact text, so " 3" in the CSV never
         /// matches state 3; an empty CSV hides every state.
         /// </summary>
-        public void AddStates(List<dbcStateData> profilestates, string csvallowable) 
+        public void AddStates(List<admdbcStateData> profilestates, string csvallowable) 
         {
             Clear();
             string[] strstates = csvallowable.Split(',');
-            foreach (dbcStateData dbc in profilestates) 
+            foreach (admdbcStateData dbc in profilestates) 
             {
                 dbc.Visible = stateallowable(dbc.State.ToString(),strstates);
                 Add(dbc);
@@ -34,17 +35,17 @@ namespace DbCapClient
             }
             return false;
         }
-        public dbcStateData FindDbcStateEntry(int nstate) 
+        public admdbcStateData FindDbcStateEntry(int nstate) 
         {
             // Only the first match is returned when a state number appears more than once.
-            List<dbcStateData> listdbc = FindAll(dbctest => dbctest.State == nstate);
+            List<admdbcStateData> listdbc = FindAll(dbctest => dbctest.State == nstate);
             if (listdbc.Count == 0) 
             {
                 return null;
             }
             return listdbc[0];
         }
-        public dbcStateData FindDbcStateEntry(string strstate)
+        public admdbcStateData FindDbcStateEntry(string strstate)
         {
             int nstate = 0;
             // Non-numeric text returns null rather than throwing.
@@ -52,7 +53,7 @@ namespace DbCapClient
             {
                 return null;
             }
-            List<dbcStateData> listdbc = FindAll(dbctest => dbctest.State == nstate);
+            List<admdbcStateData> listdbc = FindAll(dbctest => dbctest.State == nstate);
             if (listdbc.Count == 0)
             {
                 return null;

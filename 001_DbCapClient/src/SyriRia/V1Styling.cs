@@ -81,11 +81,21 @@ namespace SyriRia
 				// written, and the files are not checked to exist.
 				if (loadFavIcon)
 				{
-					ConfigurationManager.AppSettings.Set("ApplicationIcon", Path.Combine(styleFolder, "favicon.ico"));
+					SetAppSetting("ApplicationIcon", Path.Combine(styleFolder, "favicon.ico"));
 				}
-				ConfigurationManager.AppSettings.Set("BranchLogo", Path.Combine(styleFolder, "masterlogo.jpg"));
+				SetAppSetting("BranchLogo", Path.Combine(styleFolder, "masterlogo.jpg"));
 			}
             return false;
+        }
+
+        // ConfigurationManager.AppSettings hands out a read-only copy of the loaded appSettings
+        // section, so the value goes into that loaded section, where every later reader (LoginForm) finds it.
+        static void SetAppSetting(string key, string value)
+        {
+            object configSystem = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null, null);
+            Configuration config = (Configuration)configSystem.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(configSystem, null);
+            config.AppSettings.Settings.Remove(key);
+            config.AppSettings.Settings.Add(key, value);
         }
     }
 }

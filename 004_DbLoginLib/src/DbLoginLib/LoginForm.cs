@@ -10,7 +10,6 @@ using COA;
 using COA.Infrastructure;
 using COA.Infrastructure.Common;
 using SyriRia;
-using Newtonsoft.Json;
 using System.IO;
 
 namespace DbLoginLib
@@ -19,7 +18,7 @@ namespace DbLoginLib
 /// Modal sign-in dialog. After it closes, the caller reads OKProcess, UserName, Password and
 /// UseCurrentWindowsUser. OKProcess stays false on Cancel or when the window is closed.
 /// </summary>
-internal class LoginForm : System.Windows.Forms.Form
+public class LoginForm : System.Windows.Forms.Form
 	{
 
 	private bool _okProcess=false;
@@ -76,8 +75,8 @@ internal class LoginForm : System.Windows.Forms.Form
 
         if (!string.IsNullOrEmpty(RegistryPath))
         {
-            StylePath = SyriRia.RegEdit.GetSetting("HKEY_CURRENT_USER\\" + RegistryPath, "StylePath", "");
-            Style = SyriRia.RegEdit.GetSetting("HKEY_CURRENT_USER\\" + RegistryPath, "Style", "");
+            StylePath = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\" + RegistryPath, "StylePath", "");
+            Style = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\" + RegistryPath, "Style", "");
         }
         // With no registry path, this is empty and the logo file name resolves against the current
         // directory.

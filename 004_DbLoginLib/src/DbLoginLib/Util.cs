@@ -2,7 +2,6 @@ using COA;
 using COA.Infrastructure;
 using COA.Infrastructure.Common;
 using Infragistics.Win;
-using Newtonsoft.Json;
 using System.Resources;
 using System.Windows.Forms;
 using SyriRia;

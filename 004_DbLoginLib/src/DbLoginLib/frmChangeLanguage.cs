@@ -4,7 +4,7 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win;
 using System.Windows.Forms;
 using System.Xml;
-using Util;
+using static DbLoginLib.Util;
 using System.Reflection;
 using Microsoft.Win32;
 
@@ -175,7 +175,7 @@ namespace DbLoginLib
                 return false;
 
             // An empty result means the registry has no entry for this font.
-            string fontName = SyriRia.RegEdit.GetSetting(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows NT\CurrentVersion\Fonts", "Mangal (TrueType)", "");
+            string fontName = QuaneRo.RegEdit.GetSetting(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows NT\CurrentVersion\Fonts", "Mangal (TrueType)", "");
             if(fontName.CompareTo("") != 0)
                 return false;
 

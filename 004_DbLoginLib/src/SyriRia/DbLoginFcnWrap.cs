@@ -5,7 +5,6 @@ using System.Resources;
 using System.Text;
 using System.Windows.Forms;
 using Infragistics.Win;
-using Newtonsoft.Json;
 
 namespace SyriRia
 {

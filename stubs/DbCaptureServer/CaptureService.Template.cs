@@ -1,0 +1,806 @@
+// Stand-in for the DbCapture capture server's template side: zones, anchors, table boundaries and
+// columns, filter marks, properties and the template store. There is no OCR engine: extraction keeps
+// the values the server holds and marks the zone as extracted.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.ServiceModel;
+using System.Text.RegularExpressions;
+using DbCapCommon;
+
+namespace DbCaptureServer
+{
+    public partial class CaptureService
+    {
+        #region helpers
+
+        static string[] Numbers(params int[] values)
+        {
+            return values.Select(v => v.ToString()).ToArray();
+        }
+
+        /// <summary>
+        /// Anchor.SetData layout, in DbCapCommon.AnchorParams order.
+        /// </summary>
+        string[] AnchorParamsData(string anchorname)
+        {
+            AnchorDef a = Tpl().FindAnchor(anchorname ?? "");
+            if (a != null)
+                return new string[] { a.Name, a.Caption, a.Caption }.Concat(Numbers(a.Area.Left, a.Area.Top, a.Area.Width, a.Area.Height,
+                    a.Intercept.Left, a.Intercept.Top, a.Intercept.Width, a.Intercept.Height, a.Area.Page, AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_PSEUDO)).ToArray();
+            int category;
+            string[] t = TagAnchorFields(anchorname ?? "", out category);
+            return new string[] { t[0], t[6], t[1], t[2], t[3], t[4], t[5], t[2], t[3], t[4], t[5], t[7], category.ToString() };
+        }
+
+        /// <summary>
+        /// Anchors.SetData layout: tag anchors (other tags holding a value) then pseudo anchors, 8
+        /// entries each, selected as True/False.
+        /// </summary>
+        void AddAvailableAnchors(List<string> a, string exclude, string selected)
+        {
+            List<FieldDef> tags = DocProfile().Tags.Where(f => f.Name != exclude && m_doc.Values[f.Name].Value != "").ToList();
+            a.Add(tags.Count.ToString());
+            foreach (FieldDef f in tags)
+            {
+                TagValue v = m_doc.Values[f.Name];
+                a.AddRange(new string[] { f.Name, v.Value }.Concat(Numbers(v.Area.Left, v.Area.Top, v.Area.Width, v.Area.Height, v.Area.Page)));
+                a.Add(Bool(string.Equals(f.Name, selected, StringComparison.OrdinalIgnoreCase)));
+            }
+            List<AnchorDef> pseudos = Tpl().Anchors;
+            a.Add(pseudos.Count.ToString());
+            foreach (AnchorDef p in pseudos)
+            {
+                a.AddRange(new string[] { p.Name, p.Caption }.Concat(Numbers(p.Area.Left, p.Area.Top, p.Area.Width, p.Area.Height, p.Area.Page)));
+                a.Add(Bool(string.Equals(p.Name, selected, StringComparison.OrdinalIgnoreCase)));
+            }
+        }
+
+        /// <summary>
+        /// Creates or updates the pseudo anchor named name with the caption and boxes sent.
+        /// </summary>
+        void StoreAnchor(string name, string caption, int page, int left, int top, int width, int height, int iceptleft, int icepttop, int iceptwidth, int iceptheight)
+        {
+            Template t = Tpl();
+            AnchorDef a = t.FindAnchor(name);
+            if (a == null)
+            {
+                a = new AnchorDef { Name = name };
+                t.Anchors.Add(a);
+            }
+            a.Caption = caption ?? "";
+            a.Area = new Box(page, left, top, width, height);
+            a.Intercept = new Box(page, iceptleft, icepttop, iceptwidth, iceptheight);
+        }
+
+        /// <summary>
+        /// Removes a pseudo anchor made for one owner once nothing refers to it any more.
+        /// </summary>
+        void DropUnusedAnchor(string name)
+        {
+            Template t = Tpl();
+            if (!t.TagAnchors.ContainsValue(name) && !t.TableAnchors.ContainsValue(name) && t.FilterAnchor != name)
+                t.Anchors.RemoveAll(a => a.Name == name);
+        }
+
+        static string TableKey(int pageidx, bool btop)
+        {
+            return pageidx + (btop ? "top" : "bottom");
+        }
+
+        /// <summary>
+        /// The text under a box on a page: a tag value or anchor caption whose box overlaps it.
+        /// </summary>
+        string TextUnder(int page, int left, int top, int width, int height)
+        {
+            Func<Box, bool> overlaps = b => b.Page == page && b.Left < left + width && left < b.Left + b.Width && b.Top < top + height && top < b.Top + b.Height;
+            foreach (TagValue v in m_doc.Values.Values)
+                if (v.Value != "" && overlaps(v.Area))
+                    return v.Value;
+            AnchorDef a = Tpl().Anchors.Find(x => overlaps(x.Area));
+            return a == null ? "" : a.Caption;
+        }
+
+        #endregion
+
+        #region extraction
+
+        public int wcfGetTemplateExtractType()
+        {
+            RequireDocument();
+            return Tpl().ExtractType;
+        }
+
+        public bool wcfRefreshOCR(ref string strerrmsg)
+        {
+            return wcfProcessOCRData2(false, ref strerrmsg);
+        }
+
+        public bool wcfProcessOCRData(ref string strerrmsg)
+        {
+            return wcfProcessOCRData2(false, ref strerrmsg);
+        }
+
+        /// <summary>
+        /// Reprocessing: every zone counts as extracted, empty tags take the template's user data,
+        /// then the document is validated. bpresavetemplate makes the current template the roll-back
+        /// point.
+        /// </summary>
+        public bool wcfProcessOCRData2(bool bpresavetemplate, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            if (bpresavetemplate)
+                m_savedtemplate = t.Copy();
+            foreach (Zone z in t.Zones.Values)
+                z.Extracted = true;
+            foreach (var kv in t.UserValues)
+                if (m_doc.Values.ContainsKey(kv.Key) && m_doc.Values[kv.Key].Value == "")
+                    m_doc.Values[kv.Key].Value = kv.Value;
+            ValidateDocument();
+            return true;
+        }
+
+        public bool wcfExtractTagData(string fieldname, bool validate, bool reset, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Zone z;
+            if (!m_doc.Values.ContainsKey(fieldname ?? "") || !Tpl().Zones.TryGetValue(fieldname, out z))
+            {
+                strerrmsg = "Tag " + fieldname + " has no extraction zone";
+                return false;
+            }
+            z.Extracted = true;
+            TagValue v = m_doc.Values[fieldname];
+            v.Area = z.Area.Copy();
+            if (reset)
+            {
+                v.Status = 0;
+                v.Message = "";
+            }
+            if (validate)
+                ValidateDocument();
+            return true;
+        }
+
+        public bool wcfExtractLineLevelData(ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            if (Tpl().Tables.Count == 0)
+            {
+                strerrmsg = "No table boundary has been set";
+                return false;
+            }
+            return true;
+        }
+
+        public bool wcfExtractPrimaryData(int datalocation, int left, int top, int width, int height, ref string value, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Tpl().Zones["PrimaryId"] = new Zone { Area = new Box(datalocation, left, top, width, height), Extracted = true };
+            value = m_doc.PrimaryId;
+            return true;
+        }
+
+        public bool wcfExtractSecondaryData(int datalocation, int left, int top, int width, int height, ref string value, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            t.Zones["SecondaryId"] = new Zone { Area = new Box(datalocation, left, top, width, height), Extracted = true };
+            value = t.Info[0];
+            return true;
+        }
+
+        public bool wcfExtractToNonZonalTag(string name, int datalocation, int left, int top, int width, int height, ref int iceptleft, ref int icepttop, ref int iceptwidth, ref int iceptheight, ref string value, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            if (!m_doc.Values.ContainsKey(name ?? ""))
+            {
+                strerrmsg = "No tag " + name;
+                return false;
+            }
+            string text = TextUnder(datalocation, left, top, width, height);
+            TagValue v = m_doc.Values[name];
+            if (text != "")
+                v.Value = text;
+            v.Area = new Box(datalocation, left, top, width, height);
+            iceptleft = left; icepttop = top; iceptwidth = width; iceptheight = height;
+            value = v.Value;
+            return true;
+        }
+
+        public bool wcfExtractGenericData(int datalocation, int left, int top, int width, int height, ref int iceptleft, ref int icepttop, ref int iceptwidth, ref int iceptheight, ref string value, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            iceptleft = left; icepttop = top; iceptwidth = width; iceptheight = height;
+            value = TextUnder(datalocation, left, top, width, height);
+            return true;
+        }
+
+        public bool wcfAddTagExtraction(string fieldname, int datalocation, int left, int top, int width, int height, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            if (!m_doc.Values.ContainsKey(fieldname ?? ""))
+            {
+                strerrmsg = "No tag " + fieldname;
+                return false;
+            }
+            Tpl().Zones[fieldname] = new Zone { Area = new Box(datalocation, left, top, width, height) };
+            return true;
+        }
+
+        public bool wcfTagApplyAutoTemplate(int tagidx, int value, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Zone z;
+            if (!Tpl().Zones.TryGetValue(TagAt(tagidx).Name, out z))
+            {
+                strerrmsg = "Tag " + TagAt(tagidx).Name + " has no extraction zone";
+                return false;
+            }
+            z.AutoTemplate = value;
+            return true;
+        }
+
+        public bool wcfTagDeleteExtraction(int tagidx, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            string name = TagAt(tagidx).Name;
+            Tpl().Zones.Remove(name);
+            return wcfTagDeleteAnchor(tagidx, ref strerrmsg);
+        }
+
+        public void wcfTagSetDataType(int tagidx, int value)
+        {
+            RequireDocument();
+            TagAt(tagidx).DataType = value;
+        }
+
+        public int wcfTagSetPattern(int tagidx, string pattern, int patternmode, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return 0;
+            if (!wcfPatternSpecificationValid(pattern))
+            {
+                strerrmsg = "The pattern " + pattern + " is not valid";
+                return 0;
+            }
+            FieldDef f = TagAt(tagidx);
+            f.Pattern = pattern ?? "";
+            f.PatternMode = patternmode;
+            return 1;
+        }
+
+        public bool wcfPatternSpecificationValid(string pattern)
+        {
+            try
+            {
+                new Regex(pattern ?? "");
+                return true;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// DataProcessing.GetLineHeaderData layout: count, then 10 entries per header.
+        /// </summary>
+        public void wcfSetLineHeadersProperties(string[] lineheadersdata)
+        {
+            RequireDocument();
+            int count = int.Parse(lineheadersdata[0]);
+            List<FieldDef> headers = DocProfile().LineHeaders;
+            for (int i = 0, idx = 1; i < count; i++, idx += 10)
+            {
+                FieldDef h = headers.Find(x => string.Equals(x.Name, lineheadersdata[idx], StringComparison.OrdinalIgnoreCase));
+                if (h == null)
+                    continue;
+                h.DisplayName = lineheadersdata[idx + 1];
+                h.DataType = int.Parse(lineheadersdata[idx + 2]);
+                h.Flags = int.Parse(lineheadersdata[idx + 3]);
+                h.ValidationLevel = int.Parse(lineheadersdata[idx + 4]);
+                h.Hidden = int.Parse(lineheadersdata[idx + 5]);
+                h.ReadOnly = int.Parse(lineheadersdata[idx + 6]);
+                h.PatternAllowOverride = int.Parse(lineheadersdata[idx + 7]);
+                h.Pattern = lineheadersdata[idx + 8] ?? "";
+                h.PatternMode = int.Parse(lineheadersdata[idx + 9]);
+            }
+        }
+
+        #endregion
+
+        #region tag anchors
+
+        string TagAnchorName(int tagidx)
+        {
+            string name = "";
+            Tpl().TagAnchors.TryGetValue(TagAt(tagidx).Name, out name);
+            return name ?? "";
+        }
+
+        public string[] wcfTagGetAvailableAnchors(int tagidx)
+        {
+            RequireDocument();
+            List<string> a = new List<string>();
+            AddAvailableAnchors(a, TagAt(tagidx).Name, TagAnchorName(tagidx));
+            return a.ToArray();
+        }
+
+        public string[] wcfTagGetAnchorData(int tagidx)
+        {
+            RequireDocument();
+            return AnchorParamsData(TagAnchorName(tagidx));
+        }
+
+        public bool wcfTagSetAnchor(int tagidx, string name, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            int category;
+            if (Tpl().FindAnchor(name) == null && TagAnchorFields(name, out category)[0] == "")
+            {
+                strerrmsg = "No anchor " + name;
+                return false;
+            }
+            string old = TagAnchorName(tagidx);
+            Tpl().TagAnchors[TagAt(tagidx).Name] = name;
+            DropUnusedAnchor(old);
+            return true;
+        }
+
+        public bool wcfTagCreateAnchor(int tagidx, string caption, int datalocation, int left, int top, int width, int height, int iceptleft, int icepttop, int iceptwidth, int iceptheight, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            string name = "anchor_" + TagAt(tagidx).Name;
+            StoreAnchor(name, caption, datalocation, left, top, width, height, iceptleft, icepttop, iceptwidth, iceptheight);
+            return wcfTagSetAnchor(tagidx, name, ref strerrmsg);
+        }
+
+        public bool wcfTagUpdateAnchor(int tagidx, string caption, int datalocation, int left, int top, int width, int height, int iceptleft, int icepttop, int iceptwidth, int iceptheight, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            if (Tpl().FindAnchor(TagAnchorName(tagidx)) == null)
+            {
+                strerrmsg = "Tag " + TagAt(tagidx).Name + " has no anchor of its own to update";
+                return false;
+            }
+            StoreAnchor(TagAnchorName(tagidx), caption, datalocation, left, top, width, height, iceptleft, icepttop, iceptwidth, iceptheight);
+            return true;
+        }
+
+        public bool wcfTagDeleteAnchor(int tagidx, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            string old = TagAnchorName(tagidx);
+            Tpl().TagAnchors.Remove(TagAt(tagidx).Name);
+            DropUnusedAnchor(old);
+            return true;
+        }
+
+        #endregion
+
+        #region table extraction
+
+        public string[] wcfGetExtractTableAvailableAnchors(int pageidx, bool btop, ref string strerrmsg)
+        {
+            RequireDocument();
+            List<string> a = new List<string>();
+            string selected = "";
+            Tpl().TableAnchors.TryGetValue(TableKey(pageidx, btop), out selected);
+            AddAvailableAnchors(a, null, selected);
+            return a.ToArray();
+        }
+
+        public string[] wcfGetExtractTableAvailableAnchors2(int pageidx, ref string strerrmsg)
+        {
+            return wcfGetExtractTableAvailableAnchors(pageidx, true, ref strerrmsg).Concat(wcfGetExtractTableAvailableAnchors(pageidx, false, ref strerrmsg)).ToArray();
+        }
+
+        public string[] wcfGetTableAnchorData(int pageidx, bool btop, ref string strerrmsg)
+        {
+            RequireDocument();
+            string name = "";
+            Tpl().TableAnchors.TryGetValue(TableKey(pageidx, btop), out name);
+            return AnchorParamsData(name);
+        }
+
+        public bool wcfCreateTableAnchor(int pageidx, bool btop, string caption, int left, int top, int width, int height, int iceptleft, int icepttop, int iceptwidth, int iceptheight, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            string name = "table_" + TableKey(pageidx, btop);
+            StoreAnchor(name, caption, pageidx, left, top, width, height, iceptleft, icepttop, iceptwidth, iceptheight);
+            return wcfSetTableAnchor(pageidx, btop, name, ref strerrmsg);
+        }
+
+        public bool wcfUpdateTableAnchor(int pageidx, bool btop, string caption, int left, int top, int width, int height, int iceptleft, int icepttop, int iceptwidth, int iceptheight, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            string name = "";
+            if (!Tpl().TableAnchors.TryGetValue(TableKey(pageidx, btop), out name) || Tpl().FindAnchor(name) == null)
+            {
+                strerrmsg = "The table has no anchor of its own to update";
+                return false;
+            }
+            StoreAnchor(name, caption, pageidx, left, top, width, height, iceptleft, icepttop, iceptwidth, iceptheight);
+            return true;
+        }
+
+        public bool wcfSetTableAnchor(int pageidx, bool btop, string name, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            int category;
+            if (Tpl().FindAnchor(name) == null && TagAnchorFields(name, out category)[0] == "")
+            {
+                strerrmsg = "No anchor " + name;
+                return false;
+            }
+            string old = "";
+            Tpl().TableAnchors.TryGetValue(TableKey(pageidx, btop), out old);
+            Tpl().TableAnchors[TableKey(pageidx, btop)] = name;
+            if (old != null && old != name)
+                DropUnusedAnchor(old);
+            return true;
+        }
+
+        public bool wcfDeleteTableAnchor(int pageidx, bool btop, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            string old = "";
+            if (Tpl().TableAnchors.TryGetValue(TableKey(pageidx, btop), out old))
+            {
+                Tpl().TableAnchors.Remove(TableKey(pageidx, btop));
+                DropUnusedAnchor(old);
+            }
+            return true;
+        }
+
+        public bool wcfSaveTableExtractionBoundary(int pageidx, int left, int top, int width, int height, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Tpl().Tables[pageidx] = new Box(pageidx, left, top, width, height);
+            return true;
+        }
+
+        public bool wcfSaveTableExtractionColumnBoundary(int pageidx, string name, int left, int top, int width, int height, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            if (!t.Tables.ContainsKey(pageidx))
+            {
+                strerrmsg = "Page " + pageidx + " has no table boundary";
+                return false;
+            }
+            if (!t.Columns.ContainsKey(pageidx))
+                t.Columns[pageidx] = new Dictionary<string, Box>(StringComparer.OrdinalIgnoreCase);
+            t.Columns[pageidx][name] = new Box(pageidx, left, top, width, height);
+            return true;
+        }
+
+        public bool wcfDeleteTableExtractionBoundary(int pageidx, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Tpl().Tables.Remove(pageidx);
+            Tpl().Columns.Remove(pageidx);
+            return true;
+        }
+
+        public bool wcfDeleteTableExtractionBoundaryColumn(int pageidx, string name, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            if (Tpl().Columns.ContainsKey(pageidx))
+                Tpl().Columns[pageidx].Remove(name);
+            return true;
+        }
+
+        public bool wcfSetTableExtractLocation(int pos, int newdatalocation, int newsheetidMainx, int newpageextract, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Tpl().TableLocations[pos] = new int[] { newdatalocation, newsheetidMainx, newpageextract };
+            return true;
+        }
+
+        /// <summary>
+        /// Table of a page: ["0"] when none, else page, left, top, width, height, data location,
+        /// sheet index, page extract, column count, then name, left, top, width, height per column.
+        /// </summary>
+        public string[] wcfGetAnchoredTableExtractData(int pos)
+        {
+            RequireDocument();
+            Template t = Tpl();
+            Box b;
+            if (!t.Tables.TryGetValue(pos, out b))
+                return new string[] { "0" };
+            int[] loc;
+            if (!t.TableLocations.TryGetValue(pos, out loc))
+                loc = new int[] { pos, pos - 1, 0 };
+            Dictionary<string, Box> cols = t.Columns.ContainsKey(pos) ? t.Columns[pos] : new Dictionary<string, Box>();
+            List<string> a = Numbers(b.Page, b.Left, b.Top, b.Width, b.Height, loc[0], loc[1], loc[2], cols.Count).ToList();
+            foreach (var kv in cols)
+                a.AddRange(new string[] { kv.Key }.Concat(Numbers(kv.Value.Left, kv.Value.Top, kv.Value.Width, kv.Value.Height)));
+            return a.ToArray();
+        }
+
+        #endregion
+
+        #region filter mark and properties
+
+        /// <summary>
+        /// DocumentFilterMark.SetData layout: 13 anchor entries, inclusive, page extract; ["0"] when
+        /// no mark is set.
+        /// </summary>
+        public string[] wcfGetDocumentFilterMark()
+        {
+            RequireDocument();
+            Template t = Tpl();
+            if (t.FindAnchor(t.FilterAnchor) == null)
+                return new string[] { "0" };
+            return AnchorParamsData(t.FilterAnchor).Concat(Numbers(t.FilterInclusive, t.FilterPageExtract)).ToArray();
+        }
+
+        public bool wcfUpdateDocumentFilterMark(int pageidx, string caption, int left, int top, int width, int height, int iceptleft, int icepttop, int iceptwidth, int iceptheight, int docinclusive, int pageextract, ref int lastsheetidx, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            if (t.FilterAnchor == "")
+                t.FilterAnchor = "filtermark";
+            StoreAnchor(t.FilterAnchor, caption, pageidx, left, top, width, height, iceptleft, icepttop, iceptwidth, iceptheight);
+            t.FilterInclusive = docinclusive;
+            t.FilterPageExtract = pageextract;
+            lastsheetidx = LastSheetIndex(m_doc);
+            return true;
+        }
+
+        public bool wcfDeleteDocumentFilterMark(ref int lastsheetidx, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            string old = t.FilterAnchor;
+            t.FilterAnchor = "";
+            DropUnusedAnchor(old);
+            lastsheetidx = LastSheetIndex(m_doc);
+            return true;
+        }
+
+        public string[] wcfGetMainProperties()
+        {
+            RequireDocument();
+            return Numbers(Tpl().Main);
+        }
+
+        public bool wcfSaveMainProperties(int ocrpages, int flattenduplex, int linelevel, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Tpl().Main = new int[] { ocrpages, flattenduplex, linelevel };
+            return true;
+        }
+
+        /// <summary>
+        /// LineLevelProperties.SetData layout: five settings, then header conditions, footer
+        /// conditions and rules, each a count followed by three entries per item.
+        /// </summary>
+        public string[] wcfGetLineLevelProperties(ref string strerrmsg)
+        {
+            RequireDocument();
+            Template t = Tpl();
+            List<string> a = new List<string>(t.LineProps);
+            foreach (List<string[]> list in new[] { t.HeaderConditions, t.FooterConditions, t.Rules })
+            {
+                a.Add(list.Count.ToString());
+                foreach (string[] item in list)
+                    a.AddRange(item.Take(3));
+            }
+            return a.ToArray();
+        }
+
+        public bool wcfSaveLineLevelProperties(int rowpartitionmode, int discardheader, int discardfooter, string entityspacemax, string subrowspacemax, List<string[]> headerconditions, List<string[]> footerconditions, List<string[]> rules, ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            t.LineProps = new string[] { rowpartitionmode.ToString(), discardheader.ToString(), discardfooter.ToString(), entityspacemax ?? "", subrowspacemax ?? "" };
+            t.HeaderConditions = headerconditions ?? new List<string[]>();
+            t.FooterConditions = footerconditions ?? new List<string[]>();
+            t.Rules = rules ?? new List<string[]>();
+            return true;
+        }
+
+        #endregion
+
+        #region reset, roll back and the template store
+
+        public bool wcfResetTagExtractions(ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            t.Zones.Clear();
+            List<string> anchors = t.TagAnchors.Values.ToList();
+            t.TagAnchors.Clear();
+            anchors.ForEach(DropUnusedAnchor);
+            return true;
+        }
+
+        public bool wcfResetLineLevelExtractions(ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            Template t = Tpl();
+            t.Tables.Clear();
+            t.Columns.Clear();
+            t.TableLocations.Clear();
+            List<string> anchors = t.TableAnchors.Values.ToList();
+            t.TableAnchors.Clear();
+            anchors.ForEach(DropUnusedAnchor);
+            return true;
+        }
+
+        public bool wcfResetExtractions(ref string strerrmsg)
+        {
+            if (!wcfResetTagExtractions(ref strerrmsg) || !wcfResetLineLevelExtractions(ref strerrmsg))
+                return false;
+            int last = 0;
+            return wcfDeleteDocumentFilterMark(ref last, ref strerrmsg);
+        }
+
+        /// <summary>
+        /// Puts back the template as it was when the document was opened (or last pre-saved).
+        /// </summary>
+        public bool wcfRollBackTemplate(ref string strerrmsg)
+        {
+            if (NoDocument(ref strerrmsg))
+                return false;
+            lock (ServerState.Sync)
+            {
+                List<Template> list = DocProfile().Templates;
+                list.Remove(Tpl());
+                list.Add(m_savedtemplate.Copy());
+            }
+            return true;
+        }
+
+        static readonly string[] TemplateColumns = { "PrimaryID", "SecondaryID", "UserData", "UserName", "DetectionText", "TemplateType", "Country", "TemplateCatagory" };
+
+        static string[] TemplateRow(Template t)
+        {
+            return new string[] { t.PrimaryId }.Concat(t.Info.Take(7)).Concat(new string[] { "1" }).ToArray();
+        }
+
+        /// <summary>
+        /// Rows as TplClient.Search reads them; each condition is a column name, an operation (=,
+        /// &lt;&gt; or LIKE with % wildcards) and a value.
+        /// </summary>
+        public bool wcfTMSearch(string strprofile, string strtemplatetype, List<string> names, List<string> ops, List<string> values, bool alwaysretstruct, ref List<string[]> results, ref string strerrmsg)
+        {
+            ProfileDef p = ServerState.FindProfile(strprofile);
+            if (p == null)
+            {
+                strerrmsg = "Profile " + strprofile + " does not exist";
+                return false;
+            }
+            List<string[]> rows = p.Templates.Select(TemplateRow).Where(r => string.IsNullOrEmpty(strtemplatetype) || r[5] == strtemplatetype).ToList();
+            for (int i = 0; names != null && i < names.Count; i++)
+            {
+                int col = Array.FindIndex(TemplateColumns, c => string.Equals(c, names[i], StringComparison.OrdinalIgnoreCase));
+                string op = (ops[i] ?? "").Trim().ToUpperInvariant();
+                if (col < 0 || (op != "=" && op != "<>" && op != "LIKE"))
+                {
+                    strerrmsg = "Cannot search on " + names[i] + " " + ops[i];
+                    return false;
+                }
+                string like = "^" + Regex.Escape(values[i] ?? "").Replace("%", ".*").Replace("_", ".") + "$";
+                rows = rows.Where(r => op == "=" ? string.Equals(r[col], values[i], StringComparison.OrdinalIgnoreCase)
+                    : op == "<>" ? !string.Equals(r[col], values[i], StringComparison.OrdinalIgnoreCase)
+                    : Regex.IsMatch(r[col], like, RegexOptions.IgnoreCase)).ToList();
+            }
+            results = rows;
+            return true;
+        }
+
+        public bool wcfTMDelete(string strusername, string strprofile, string strtemplatetype, string strprimaryid, string strsecondaryid, ref string strerrmsg)
+        {
+            ProfileDef p = ServerState.FindProfile(strprofile);
+            lock (ServerState.Sync)
+            {
+                int n = p == null ? 0 : p.Templates.RemoveAll(t => string.Equals(t.PrimaryId, strprimaryid, StringComparison.OrdinalIgnoreCase)
+                    && (string.IsNullOrEmpty(strsecondaryid) || t.Info[0] == strsecondaryid)
+                    && (string.IsNullOrEmpty(strtemplatetype) || t.Info[4] == strtemplatetype));
+                if (n == 0)
+                {
+                    strerrmsg = "No template " + strprimaryid + " in profile " + strprofile;
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        #endregion
+
+        #region operations this stand-in does not serve
+
+        public int wcfTagInMostError(bool bincludereadonly, out int state, out string name) { throw Unsupported("wcfTagInMostError"); }
+        public int wcfLicenceValidation2(ref string licensenumber, ref string companyname, ref bool linelevelenabled, ref bool pdfsupport, ref string strerrmsg) { throw Unsupported("wcfLicenceValidation2"); }
+        public bool wcfDbLISetLogonTokenSystemMaintenance(string username, string dbliservername, string dbliserverport, string sid, int version, int length, ref AccessLevel accesslevel, ref string strerrmsg) { throw Unsupported("wcfDbLISetLogonTokenSystemMaintenance"); }
+        public string[] wcfGetDateFormats() { throw Unsupported("wcfGetDateFormats"); }
+        public string[] wcfGetNumericFormats() { throw Unsupported("wcfGetNumericFormats"); }
+        public void wcfLineDataCellInMostError2(int rowidxin, int colidxin, out int state, out int rowidx, out int colidx, out string name) { throw Unsupported("wcfLineDataCellInMostError2"); }
+        public string[] wcfGetLineItemData(int colidx, int rowidx) { throw Unsupported("wcfGetLineItemData"); }
+        public List<string[]> wcfTagGetOptionItems(int tagidx) { throw Unsupported("wcfTagGetOptionItems"); }
+        public string[] wcfTagGetData(int tagidx) { throw Unsupported("wcfTagGetData"); }
+        public int wcfSetupDatabase(bool queueupdate, bool createdatabase) { throw Unsupported("wcfSetupDatabase"); }
+        public bool wcfAllocateQueueID(ref int docid, ref string strerrmsg) { throw Unsupported("wcfAllocateQueueID"); }
+        public bool wcfAddQueueEntry(int docid, string scannerprofile, string dbcprofile, int pagecount, string tags, ref string strerrmsg) { throw Unsupported("wcfAddQueueEntry"); }
+        public bool wcfAddQueueEntryEx(int docid, string scannerprofile, string dbcprofile, int pagecount, string tags, int priority, int dbtype, string password, ref string strerrmsg) { throw Unsupported("wcfAddQueueEntryEx"); }
+        public string wcfGetRemotePath() { throw Unsupported("wcfGetRemotePath"); }
+        public bool wcfValidateDocument(int docid, int slot, ref string strerrmsg) { throw Unsupported("wcfValidateDocument"); }
+        public bool wcfValidateDocumentEx(int docid, int slot, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfValidateDocumentEx"); }
+        public bool wcfValidateDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfValidateDocuments"); }
+        public bool wcfClearLocks(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfClearLocks"); }
+        public bool wcfReprocessDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfReprocessDocuments"); }
+        public bool wcfAcceptDocument(int docid, int slot, ref string strerrmsg) { throw Unsupported("wcfAcceptDocument"); }
+        public bool wcfAcceptDocumentEx(int docid, int slot, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfAcceptDocumentEx"); }
+        public bool wcfAcceptDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfAcceptDocuments"); }
+        public bool wcfReinstateDocument(int docid, int slot, string strmsg, ref string strerrmsg) { throw Unsupported("wcfReinstateDocument"); }
+        public bool wcfReinstateDocumentEx(int docid, int slot, string strmsg, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfReinstateDocumentEx"); }
+        public bool wcfReinstateDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfReinstateDocuments"); }
+        public bool wcfDeleteDocuments(List<string[]> docids, string delmsg, ref string strerrconcat) { throw Unsupported("wcfDeleteDocuments"); }
+        public bool wcfOnHoldDocumentSet(int docid, int slot, string strmsg, ref string strerrmsg) { throw Unsupported("wcfOnHoldDocumentSet"); }
+        public bool wcfOnHoldDocumentSetEx(int docid, int slot, string strmsg, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfOnHoldDocumentSetEx"); }
+        public bool wcfOnHoldDocumentsSet(List<string[]> docids, string strmsg, ref string strerrconcat) { throw Unsupported("wcfOnHoldDocumentsSet"); }
+        public bool wcfChangeDocumentState(List<string[]> docids, int newstate, ref string strerrconcat) { throw Unsupported("wcfChangeDocumentState"); }
+        public int wcfGetRejectMessage(int docid, ref string strmsg, ref string strerrmsg) { throw Unsupported("wcfGetRejectMessage"); }
+        public bool wcfGetLockedQueueEntrySlots(ref List<string> qslots, ref string strerrmsg) { throw Unsupported("wcfGetLockedQueueEntrySlots"); }
+        public bool wcfGetLockedQueueEntrySlots2(ref string[] qslots, ref string[] lockedowners, ref string[] lockedtimes, ref string[] ocrrequests, ref string strerrmsg) { throw Unsupported("wcfGetLockedQueueEntrySlots2"); }
+        public bool TryGetDocumentChangeFlag(int docid, int dbcstate, bool reject, ref string errmessage) { throw Unsupported("TryGetDocumentChangeFlag"); }
+        public bool wcfExportDocumentPost(int docid, ref int dbcstate, ref int nstatus, ref string strstatus, ref string strerrmsg) { throw Unsupported("wcfExportDocumentPost"); }
+        public bool wcfExportDocumentPostEx(int docid, ref int dbcstate, ref int nstatus, ref string strstatus, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfExportDocumentPostEx"); }
+        public bool wcfDeleteDocument(int docid, string message, ref int nstatus, ref string strstatus, ref int dbcstate, ref string strerrmsg) { throw Unsupported("wcfDeleteDocument"); }
+        public bool wcfDeleteDocumentEx(int docid, string message, ref string[] lockedoutdata, ref int nstatus, ref string strstatus, ref int dbcstate, ref string strerrmsg) { throw Unsupported("wcfDeleteDocumentEx"); }
+        public bool wcfGetTemplateDetectionTypes(string strprofile, ref List<string[]> results, ref string strerrmsg) { throw Unsupported("wcfGetTemplateDetectionTypes"); }
+        public bool wcfReidentifyAndExtractDocument(int docid, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfReidentifyAndExtractDocument"); }
+        public bool wcfGetAccessLevels(out List<AccessLevel> accesslevels, ref string strerrmsg) { throw Unsupported("wcfGetAccessLevels"); }
+        public bool wcfSaveAccessLevels(List<AccessLevel> accesslevels, ref string strerrmsg) { throw Unsupported("wcfSaveAccessLevels"); }
+        public int wcfGetProfiles(out List<Profile> profiles, out List<TemplateDetectTypes> templatedetection, ref string strerrmsg) { throw Unsupported("wcfGetProfiles"); }
+        public int wcfGetSupportDataForProfileMgr(out string profilesdir, out string queuedir, out string templatedir, out string dbformdir, out string dbformcmd, out string postcapturedir, out List<Profile> profiles, out List<TemplateDetectTypes> templatedetections, out Candidates candidaterefs, out List<string> dbformsriptnames, out bool usedbase, ref string strerrmsg) { throw Unsupported("wcfGetSupportDataForProfileMgr"); }
+        public void wcfSetEnvironment(string username) { throw Unsupported("wcfSetEnvironment"); }
+        public bool wcfSaveProfile(Profile profile, TemplateDetectTypes templatedection, ref string strerrmsg) { throw Unsupported("wcfSaveProfile"); }
+        public bool wcfSaveProfile2(Profile profile, TemplateDetectTypes templatedection, bool bforcesavetplconfig, ref string strerrmsg) { throw Unsupported("wcfSaveProfile2"); }
+        public bool wcfDeleteProfile(Profile profile, ref string strerrmsg) { throw Unsupported("wcfDeleteProfile"); }
+        public int wcfUpdateProfile(Profile objprofile, ref string strerrmsg) { throw Unsupported("wcfUpdateProfile"); }
+        public int wcfUpdateDocumentAddTableTags(Profile objprofile, string strdocname, ref string strerrmsg) { throw Unsupported("wcfUpdateDocumentAddTableTags"); }
+        public int wcfSQLExecuteQueryData(string sql, ref DataSet ds, ref string strerrmsg) { throw Unsupported("wcfSQLExecuteQueryData"); }
+        public void wcfDiagGetData(Int32 numbytes, ref Byte[] gotbytes) { throw Unsupported("wcfDiagGetData"); }
+        public byte[] wcfDiagGetData2(Int32 numbytes) { throw Unsupported("wcfDiagGetData2"); }
+        public void wcfDiagPutData(Int32 numbytes, Byte[] putbytes) { throw Unsupported("wcfDiagPutData"); }
+        public void wcfPutFile(RemoteFileInfo info) { throw Unsupported("wcfPutFile"); }
+
+        #endregion
+    }
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Threading;
+using System.Windows.Forms;
+using DbLoginLib;
+using Xunit;
+
+namespace DbCapture.Tests
+{
+    /// <summary>
+    /// Sign-in, password, environment and language through DbLoginLib.Session and the DbLogin
+    /// dialogs, against the DbLCIF stand-in working on a copy of its users file.
+    /// </summary>
+    [Collection("Sequential")]
+    public class LoginLibraryTests : IDisposable
+    {
+        readonly string m_dir;
+        readonly CultureInfo m_culture = Thread.CurrentThread.CurrentCulture;
+        readonly CultureInfo m_uiculture = Thread.CurrentThread.CurrentUICulture;
+
+        public LoginLibraryTests()
+        {
+            m_dir = Path.Combine(Path.GetTempPath(), "dblcif_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dir);
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(Session).Assembly.Location), "dblcif_users.txt");
+            File.Copy(shipped, Path.Combine(m_dir, "dblcif_users.txt"));
+            Environment.SetEnvironmentVariable("DBLCIF_USERS", Path.Combine(m_dir, "dblcif_users.txt"));
+        }
+
+        public void Dispose()
+        {
+            Session.Instance().EndSession();
+            Environment.SetEnvironmentVariable("DBLCIF_USERS", null);
+            Directory.Delete(m_dir, true);
+            Thread.CurrentThread.CurrentCulture = m_culture;
+            Thread.CurrentThread.CurrentUICulture = m_uiculture;
+        }
+
+        static Session Connect()
+        {
+            Session session = new Session();
+            string msg = "";
+            Assert.True(session.Connect("localhost", "32000", 514u, 257u, ref msg), msg);
+            return session;
+        }
+
+        static bool SignIn(Session session, string user, string password, ref string err)
+        {
+            return session.GrantSession(user, password, "", true, ref err);
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        }
+
+        /// <summary>
+        /// Runs body in a domain whose entry assembly is named as the client is, as the dialogs
+        /// read the product name and the entry assembly's icon.
+        /// </summary>
+        void RunAsClient(CrossAppDomainDelegate body)
+        {
+            string exe = Path.Combine(m_dir, "ClientHost.exe");
+            AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("ClientHost"), AssemblyBuilderAccess.Save, m_dir);
+            ab.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyProductAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "DbCapture Client" }));
+            TypeBuilder tb = ab.DefineDynamicModule("ClientHost", "ClientHost.exe").DefineType("Host", TypeAttributes.Public);
+            MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), new[] { typeof(string[]) });
+            main.GetILGenerator().Emit(OpCodes.Ret);
+            tb.CreateType();
+            ab.SetEntryPoint(main);
+            ab.Save("ClientHost.exe");
+
+            AppDomain domain = AppDomain.CreateDomain("client", null, AppDomain.CurrentDomain.BaseDirectory, null, false);
+            try
+            {
+                domain.ExecuteAssembly(exe);
+                domain.DoCallBack(new ClientCall { Body = body }.Run);
+                Assert.Null(domain.GetData("failure"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>Hands a failure in the client domain back as text.</summary>
+        [Serializable]
+        class ClientCall
+        {
+            public CrossAppDomainDelegate Body;
+            public void Run()
+            {
+                try
+                {
+                    Body();
+                }
+                catch (Exception ex)
+                {
+                    AppDomain.CurrentDomain.SetData("failure", ex.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void SignIn_RightPasswordOpensTheSessionWithTheUsersSettings()
+        {
+            Session session = Connect();
+            string err = "";
+            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+
+            Assert.True(session.m_loggedon);
+            Assert.Equal("alice", session.GetUserName());
+            Assert.Equal(Session.LoginTypes.STARTUP_INTERNAL, session.DefaultLoginType);
+            Assert.NotEqual("", session.GetSID());
+            Assert.Equal("PROD", session.GetStartupEnvironment());
+            Assert.Equal("INVOICES,ORDERS", session.GetUserDataField("PROD", "DbCapture", "ProfilesAllowed", 4000));
+            Assert.Equal("Level5", session.GetUserDataField("AccessLevel", 64));
+            int port = 0;
+            Assert.Equal("localhost", SyriRia.DbLoginIf.FindServer("PROD", "DbCapture", "capclient", ref port));
+            Assert.Equal(31450, port);
+        }
+
+        [Fact]
+        public void SignIn_WrongPasswordIsRefusedAndTheErrorTextReachesTheCaller()
+        {
+            Session session = Connect();
+            string err = "";
+            Assert.False(SignIn(session, "alice", "Capture#2025", ref err));
+
+            Assert.NotEqual("", err);
+            Assert.False(session.m_loggedon);
+            Assert.Equal("", session.GetUserName());
+        }
+
+        [Fact]
+        public void ChangePassword_KeepsTheRulesAndTheNewPasswordSignsIn()
+        {
+            RunAsClient(ChangePasswordAsClient);
+        }
+
+        static void ChangePasswordAsClient()
+        {
+            Session session = Connect();
+            string err = "";
+            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+            frmChangePassword form = new frmChangePassword(new Hashtable { { "UserName", "alice" }, { "CurrLanguage", "" } });
+            Func<string, string, bool> change = (oldpw, newpw) =>
+            {
+                Field<Control>(form, "tbxOldPassword").Text = oldpw;
+                Field<Control>(form, "tbxPassword").Text = newpw;
+                Field<Control>(form, "tbxConfirm").Text = newpw;
+                return (bool)Call(form, "ValidateInput");
+            };
+
+            Assert.False(change("Capture#2026", "Ab#1"));
+            Assert.False(change("Wrong#2026", "Changed#2027"));
+            Assert.True(change("Capture#2026", "Changed#2027"));
+            Assert.Equal("Changed#2027", session.CurPassword);
+
+            session.EndSession();
+            session = Connect();
+            Assert.False(SignIn(session, "alice", "Capture#2026", ref err));
+            Assert.True(SignIn(session, "alice", "Changed#2027", ref err), err);
+        }
+
+        [Fact]
+        public void ChangeEnvironment_ListsTheUsersEnvironmentsAndMakesTheChoiceCurrent()
+        {
+            RunAsClient(ChangeEnvironmentAsClient);
+        }
+
+        static void ChangeEnvironmentAsClient()
+        {
+            Session session = Connect();
+            string err = "";
+            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+            frmChangeEnvironment form = new frmChangeEnvironment(new Hashtable { { "CurrLanguage", "" }, { "UserName", "alice" }, { "DefaultEnv", "PROD" }, { "CurrEnv", "PROD" } });
+            Call(form, "frmChangeEnvironment_Load", form, EventArgs.Empty);
+            var cbenvironment = Field<Infragistics.Win.UltraWinEditors.UltraComboEditor>(form, "cbEnvironment");
+            string listed = "";
+            foreach (Infragistics.Win.ValueListItem item in cbenvironment.Items)
+            {
+                listed += (listed == "" ? "" : ",") + item.DataValue;
+            }
+
+            Assert.Equal("PROD,TEST", listed);
+
+            cbenvironment.Value = "TEST";
+            form.SetUserAppSettingsXML("alice", cbenvironment.Text);
+            Assert.Equal("TEST", session.GetCurEvn());
+            Assert.Equal("PROD", session.GetCurDefaultEnv());
+            session.EndSession();
+        }
+
+        [Fact]
+        public void ChangeLanguage_StoresTheChoiceForTheEnvironment()
+        {
+            Session session = Connect();
+            string err = "";
+            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+            frmChangeLanguage form = new frmChangeLanguage(new Hashtable { { "UserName", "alice" }, { "EnvName", "PROD" }, { "CurrLanguage", "en-US" },
+                { "DefaultLanguage", session.GetCurLanguage("PROD") }, { "LanguageList", "UseWindowsDefault^Windows default,en-US^English,de-DE^Deutsch" }, { "AppName", "DbCapture" } });
+            Call(form, "frmChangeLanguage_Load", form, EventArgs.Empty);
+
+            var cblanguage = Field<Infragistics.Win.UltraWinEditors.UltraComboEditor>(form, "cbLanguage");
+            cblanguage.Value = "de-DE";
+            Field<System.Windows.Forms.CheckBox>(form, "chkDefaultLanguage").Checked = true;
+            Assert.True(form.SetUserAppSettingsXML("alice", cblanguage.Value.ToString()));
+
+            session.EndSession();
+            session = Connect();
+            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+            Assert.Equal("de-DE", session.GetCurLanguage("PROD"));
+            Assert.Equal("", session.GetCurLanguage("TEST"));
+        }
+    }
+}

@@ -34,6 +34,7 @@ namespace DbCapture.Tests
         public void Dispose()
         {
             Session.Instance().EndSession();
+            MessageStrings.Instance.SetResource(null);
             Environment.SetEnvironmentVariable("DBLCIF_USERS", null);
             Directory.Delete(m_dir, true);
             Thread.CurrentThread.CurrentCulture = m_culture;
@@ -207,11 +208,16 @@ namespace DbCapture.Tests
             Session session = Connect();
             string err = "";
             Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+            // Under the test runner Application.StartupPath is the runner's folder, so the satellite
+            // the build puts beside the library is handed over as the client's folder gives it.
+            MessageStrings.Instance.SetResource(new System.Resources.ResourceManager("DbLoginLib.Message.en-US",
+                Assembly.LoadFile(Path.Combine(Path.GetDirectoryName(typeof(Session).Assembly.Location), "en-US", "DbLoginLib.resources.dll"))));
             frmChangeLanguage form = new frmChangeLanguage(new Hashtable { { "UserName", "alice" }, { "EnvName", "PROD" }, { "CurrLanguage", "en-US" },
                 { "DefaultLanguage", session.GetCurLanguage("PROD") }, { "LanguageList", "UseWindowsDefault^Windows default,en-US^English,de-DE^Deutsch" }, { "AppName", "DbCapture" } });
             Call(form, "frmChangeLanguage_Load", form, EventArgs.Empty);
 
             var cblanguage = Field<Infragistics.Win.UltraWinEditors.UltraComboEditor>(form, "cbLanguage");
+            Assert.Equal("English", cblanguage.Text);
             cblanguage.Value = "de-DE";
             Field<System.Windows.Forms.CheckBox>(form, "chkDefaultLanguage").Checked = true;
             Assert.True(form.SetUserAppSettingsXML("alice", cblanguage.Value.ToString()));

@@ -44,10 +44,11 @@ namespace DbCapClient
         }
 
         /// <summary>
-        /// Reads exactly 11 entries starting at noffset, like PrimaryData: name, value, display
-        /// name, enabled flag, left, top, width, height, data location, invoke-allowed flag and
-        /// text. The flags are "True"/"False" text. nextidx is left on the first unread entry. An
-        /// array shorter than noffset + 11 throws IndexOutOfRangeException.
+        /// Reads exactly 11 entries starting at noffset, in PrimaryData's positions: name, value,
+        /// display name, enabled flag (where PrimaryData has the format), left, top, width, height,
+        /// data location, invoke-allowed flag (where PrimaryData has the data type) and text. A
+        /// flag is "True"/"False" or a number, non-zero meaning true. nextidx is left on the first
+        /// unread entry. An array shorter than noffset + 11 throws IndexOutOfRangeException.
         /// </summary>
         public void SetData(string[] strdata, int noffset, ref int nextidx)
         {
@@ -57,7 +58,7 @@ namespace DbCapClient
             m_value = strdata[noffset++];
             m_displayname = strdata[noffset++];
             // A number or flag that does not parse keeps the field's current value.
-            if (Boolean.TryParse(strdata[noffset++], out flag))
+            if (ParseFlag(strdata[noffset++], out flag))
             {
                 m_enabled = flag;
             }
@@ -81,12 +82,27 @@ namespace DbCapClient
             {
                 m_datalocation = realval;
             }
-            if (Boolean.TryParse(strdata[noffset++], out flag))
+            if (ParseFlag(strdata[noffset++], out flag))
             {
                 m_invokeallowed = flag;
             }
             m_text = strdata[noffset++];
             nextidx = noffset;
+        }
+
+        private static bool ParseFlag(string strflag, out bool flag)
+        {
+            int realval = 0;
+            if (Boolean.TryParse(strflag, out flag))
+            {
+                return true;
+            }
+            if (Int32.TryParse(strflag, out realval))
+            {
+                flag = (realval != 0);
+                return true;
+            }
+            return false;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace DbCapClient
 {
     /// <summary>
     /// Table extraction of one page: the table box, where its data is read from, the top and
-    /// bottom anchors and the column boundaries, filled from the capture service's string array.
+    /// bottom anchors and the column boundaries, filled from the capture service's string arrays.
     /// </summary>
     public class TableExtractData
     {
@@ -25,8 +25,9 @@ namespace DbCapClient
         }
 
         /// <summary>
-        /// Returns -1 when the remote call fails, 0 when the service returns at most one entry,
-        /// meaning the page has no table extraction, and 1 once the fields are filled.
+        /// Returns -1 when a remote call fails, 0 when the service returns at most one entry,
+        /// meaning the page has no table extraction, and 1 once the table and both anchors are
+        /// read.
         /// </summary>
         public int GetData(object objdoc, int pageidx, ref string strerrmsg)
         {
@@ -39,19 +40,27 @@ namespace DbCapClient
             if (arrdata.Length <= 1)
                 return 0; //No data
             SetData(arrdata);
+            if (!m_topanchor.GetTableExtractData(objdoc, pageidx, true, ref strerrmsg))
+            {
+                return -1;
+            }
+            if (!m_bottomanchor.GetTableExtractData(objdoc, pageidx, false, ref strerrmsg))
+            {
+                return -1;
+            }
             return 1;
         }
 
         /// <summary>
-        /// Entries 0 to 5 are the table's left, top, width, height, data location and page
-        /// extract; 6 to 10 the top anchor's name, left, top, width and height; 11 to 15 the same
-        /// for the bottom anchor; 16 the column count, followed by name, left and width for each
-        /// column. A number that does not parse keeps its previous value; a column count that
-        /// does not parse reads no columns.
+        /// Entries 0 to 8 are the table's page, left, top, width, height, data location, sheet
+        /// index, page extract and column count; each column then takes name, left, top, width
+        /// and height. The page, sheet index and the columns' top and height are skipped, as a
+        /// column spans the table's height. A number that does not parse keeps its previous
+        /// value; a column count that does not parse reads no columns.
         /// </summary>
         private void SetData(string[] arrdata)
         {
-            int idx = 0;
+            int idx = 1;
             int val = 0;
             int numcolumns = 0;
             if (int.TryParse(arrdata[idx++], out val))
@@ -74,12 +83,11 @@ namespace DbCapClient
             {
                 m_datalocation = val;
             }
+            idx++;
             if (int.TryParse(arrdata[idx++], out val))
             {
                 m_pageextract = val;
             }
-            SetAnchorData(m_topanchor, arrdata, ref idx);
-            SetAnchorData(m_bottomanchor, arrdata, ref idx);
 
             m_columns.Clear();
             if (int.TryParse(arrdata[idx++], out val))
@@ -94,33 +102,13 @@ namespace DbCapClient
                 {
                     column.Left = val;
                 }
+                idx++;
                 if (int.TryParse(arrdata[idx++], out val))
                 {
                     column.Width = val;
                 }
+                idx++;
                 m_columns.Add(column);
-            }
-        }
-
-        private void SetAnchorData(Anchor anchor, string[] arrdata, ref int idx)
-        {
-            int val = 0;
-            anchor.Name = arrdata[idx++];
-            if (int.TryParse(arrdata[idx++], out val))
-            {
-                anchor.Left = val;
-            }
-            if (int.TryParse(arrdata[idx++], out val))
-            {
-                anchor.Top = val;
-            }
-            if (int.TryParse(arrdata[idx++], out val))
-            {
-                anchor.Width = val;
-            }
-            if (int.TryParse(arrdata[idx++], out val))
-            {
-                anchor.Height = val;
             }
         }
 

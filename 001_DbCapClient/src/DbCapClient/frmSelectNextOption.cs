@@ -158,6 +158,10 @@ namespace DbCapClient
 
         private static void SelectByText(ComboBox combo, string text)
         {
+            if (text == null)
+            {
+                return;
+            }
             int idx = combo.FindStringExact(text);
             if (idx >= 0)
             {

@@ -12,7 +12,7 @@ if [ -z "${DISPLAY:-}" ]; then
   XVFB_PID=$!
   trap 'kill $XVFB_PID 2>/dev/null' EXIT
   export DISPLAY=:57
-  sleep 1
+  for i in $(seq 50); do [ -e /tmp/.X11-unix/X57 ] && break; sleep 0.2; done
 fi
 
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using DbCapCommon;
 using Xunit;
 
@@ -16,39 +12,7 @@ namespace DbCapture.Tests
     [Collection("Sequential")]
     public class CaptureServerTests
     {
-        class Server : IDisposable
-        {
-            public Process Process;
-            public int Port;
-
-            public Server()
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "stubs", "DbCaptureServer", "bin", "Debug", "DbCaptureServer.exe"));
-                ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port);
-                psi.UseShellExecute = false;
-                psi.RedirectStandardInput = true;
-                psi.RedirectStandardOutput = true;
-                psi.WorkingDirectory = Path.GetDirectoryName(exe);
-                Process = Process.Start(psi);
-                string line = Process.StandardOutput.ReadLine();
-                Assert.True(line != null && line.Contains("listening"), "server did not start: " + line);
-            }
-
-            public void Dispose()
-            {
-                if (!Process.HasExited)
-                {
-                    Process.Kill();
-                    Process.WaitForExit(5000);
-                }
-            }
-        }
-
-        static object Connect(Server server, ref int version)
+        static object Connect(CaptureServer server, ref int version)
         {
             object session = null;
             object filesession = null;
@@ -65,7 +29,7 @@ namespace DbCapture.Tests
         [Fact]
         public void ConnectWcf_ReachesTheServerAndReadsItsVersion()
         {
-            using (Server server = new Server())
+            using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
                 object session = Connect(server, ref version);
@@ -78,7 +42,7 @@ namespace DbCapture.Tests
         [Fact]
         public void LicenceValidation_IsRefused()
         {
-            using (Server server = new Server())
+            using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
                 object session = Connect(server, ref version);
@@ -94,7 +58,7 @@ namespace DbCapture.Tests
         [Fact]
         public void AcceptedDocument_LeavesTheQueueAndTheNextOpenGivesAnother()
         {
-            using (Server server = new Server())
+            using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
                 object session = Connect(server, ref version);
@@ -136,7 +100,7 @@ namespace DbCapture.Tests
             {
                 int version = 0;
                 object session;
-                using (Server server = new Server())
+                using (CaptureServer server = new CaptureServer())
                 {
                     session = Connect(server, ref version);
                 }

@@ -8,11 +8,13 @@ export MONO_IOMAP=${MONO_IOMAP:-all}
 dotnet build DbCapture.sln -nologo -v:q || exit 1
 
 if [ -z "${DISPLAY:-}" ]; then
-  Xvfb :57 -screen 0 1280x1024x24 >/dev/null 2>&1 &
+  N=57
+  while [ -e /tmp/.X$N-lock ]; do N=$((N + 1)); done
+  Xvfb :$N -screen 0 1280x1024x24 >/dev/null 2>&1 &
   XVFB_PID=$!
   trap 'kill $XVFB_PID 2>/dev/null' EXIT
-  export DISPLAY=:57
-  for i in $(seq 50); do [ -e /tmp/.X11-unix/X57 ] && break; sleep 0.2; done
+  export DISPLAY=:$N
+  for i in $(seq 50); do [ -e /tmp/.X11-unix/X$N ] && break; sleep 0.2; done
 fi
 
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)

@@ -17,6 +17,11 @@ if [ -z "${DISPLAY:-}" ]; then
   for i in $(seq 50); do [ -e /tmp/.X11-unix/X$N ] && break; sleep 0.2; done
 fi
 
+# Printing goes through CUPS: start the scheduler when it is installed but not running.
+if command -v cupsd >/dev/null 2>&1 && command -v lpstat >/dev/null 2>&1 && ! LC_ALL=C lpstat -r 2>/dev/null | grep -q "is running"; then
+  cupsd
+fi
+
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 LOG=$(mktemp)
 (cd tests/bin/Debug && timeout 1500 mono "$RUNNER" DbCapture.Tests.dll -parallel none -noshadow) 2>&1 | tee "$LOG"

@@ -142,16 +142,17 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void Rotation_ADragOnAQuarterTurnedPageGivesTheRectangleOfTheTurnedImage()
+        public void Rotation_ADragOnAQuarterTurnedPageGivesTheRectangleOfTheUnturnedImage()
         {
             m_viewer.FileName = MakeImage(400, 300, new Rectangle(300, 40, 60, 30));
             m_viewer.Rotation = uctlImageViewer.RotationEnums.ndegrees090;
             m_viewer.FitPage = true;
             m_viewer.RefreshImage();
-            Assert.Equal(300, m_viewer.ImageWidth);
-            Assert.Equal(400, m_viewer.ImageHeight);
-            // A clockwise quarter turn takes (x, y) to (300 - y, x).
-            AssertNear(new Rectangle(230, 300, 30, 60), DragOverMarker(), 3);
+            Assert.Equal(400, m_viewer.ImageWidth);
+            Assert.Equal(300, m_viewer.ImageHeight);
+            // The marker shows turned clockwise, at (300 - y, x) of the shown image, and the drag
+            // over it is reported in the unturned image.
+            AssertNear(new Rectangle(300, 40, 60, 30), DragOverMarker(), 3);
         }
 
         [Fact]

@@ -10,7 +10,8 @@ namespace DbImageViewer
     /// <summary>
     /// Page viewer: shows one image fitted, zoomed or rotated in a scrolling view, draws the
     /// annotations over it and lets the user band a zoom rectangle, draw new regions and move or
-    /// resize the selected ones. Annotation coordinates are pixels of the rotated image.
+    /// resize the selected ones. Annotation coordinates, ImageWidth and ImageHeight are pixels of
+    /// the unturned image; the view turns them with the page.
     /// </summary>
     public class uctlImageViewer : UserControl
     {
@@ -114,11 +115,11 @@ namespace DbImageViewer
             set { m_rotation = value; BuildImage(); }
         }
 
-        /// <summary>Width of the displayed (rotated) image, -1 with no image.</summary>
-        public int ImageWidth { get { return m_image == null ? -1 : m_image.Width; } }
+        /// <summary>Width of the unturned image, -1 with no image.</summary>
+        public int ImageWidth { get { return m_original == null ? -1 : m_original.Width; } }
 
-        /// <summary>Height of the displayed (rotated) image, -1 with no image.</summary>
-        public int ImageHeight { get { return m_image == null ? -1 : m_image.Height; } }
+        /// <summary>Height of the unturned image, -1 with no image.</summary>
+        public int ImageHeight { get { return m_original == null ? -1 : m_original.Height; } }
 
         public bool FitPage
         {
@@ -194,7 +195,7 @@ namespace DbImageViewer
         public void AdjustViewPort(int left, int top, int width, int height)
         {
             if (m_image == null) return;
-            Rectangle r = ToCanvas(new Rectangle(left, top, width, height));
+            Rectangle r = ToCanvas(Turn(new Rectangle(left, top, width, height)));
             Rectangle seen = new Rectangle(new Point(-m_canvas.Left, -m_canvas.Top), ViewSize());
             if (seen.Contains(r)) return;
             m_view.AutoScrollPosition = new Point(Math.Max(0, r.Left - 20), Math.Max(0, r.Top - 20));
@@ -281,6 +282,24 @@ namespace DbImageViewer
             return new Point((int)Math.Round(pt.X / m_zoom), (int)Math.Round(pt.Y / m_zoom));
         }
 
+        /// <summary>
+        /// Turns a rectangle of the unturned image into the shown image (quarters clockwise turns
+        /// of a w x h image); Unturn maps it back.
+        /// </summary>
+        static Rectangle Turn(Rectangle r, int quarters, int w, int h)
+        {
+            for (int i = 0; i < quarters; i++)
+            {
+                r = new Rectangle(h - r.Bottom, r.Left, r.Height, r.Width);
+                int t = w; w = h; h = t;
+            }
+            return r;
+        }
+
+        Rectangle Turn(Rectangle r) { return Turn(r, (int)m_rotation, m_original.Width, m_original.Height); }
+
+        Rectangle Unturn(Rectangle r) { return Turn(r, (4 - (int)m_rotation) % 4, m_image.Width, m_image.Height); }
+
         Rectangle ToCanvas(Rectangle r)
         {
             return Rectangle.FromLTRB((int)Math.Round(r.Left * m_zoom), (int)Math.Round(r.Top * m_zoom),
@@ -302,7 +321,7 @@ namespace DbImageViewer
                 foreach (Annotation a in m_annotations)
                 {
                     if (a.Deleted || !a.Visible) continue;
-                    Rectangle r = ToCanvas(new Rectangle(a.Left, a.Top, a.Width, a.Height));
+                    Rectangle r = ToCanvas(Turn(new Rectangle(a.Left, a.Top, a.Width, a.Height)));
                     using (Brush b = new SolidBrush(Color.FromArgb(Math.Max(0, Math.Min(255, a.BackAlpha)), a.BackColor)))
                         g.FillRectangle(b, r);
                     if (HighlightAnnotations && a.IsHighlighted)
@@ -323,15 +342,18 @@ namespace DbImageViewer
 
         #region Mouse
 
-        /// <summary>Index of the top-most shown annotation under the image point, or -1.</summary>
+        /// <summary>
+        /// Index of the top-most shown annotation under the image point, or -1. A disabled
+        /// annotation is still clicked and double-clicked; it only cannot be moved or resized.
+        /// </summary>
         int HitAnnotation(Point pt)
         {
             if (!DisplayAnnotations) return -1;
             for (int i = m_annotations.Count - 1; i >= 0; i--)
             {
                 Annotation a = m_annotations[i];
-                if (!a.Deleted && a.Visible && a.Enabled
-                    && new Rectangle(a.Left, a.Top, a.Width, a.Height).Contains(pt))
+                if (!a.Deleted && a.Visible
+                    && Turn(new Rectangle(a.Left, a.Top, a.Width, a.Height)).Contains(pt))
                     return i;
             }
             return -1;
@@ -354,7 +376,7 @@ namespace DbImageViewer
                 for (int i = m_annotations.Count - 1; i >= 0 && idx < 0; i--)
                 {
                     Annotation a = m_annotations[i];
-                    Rectangle r = ToCanvas(new Rectangle(a.Left, a.Top, a.Width, a.Height));
+                    Rectangle r = ToCanvas(Turn(new Rectangle(a.Left, a.Top, a.Width, a.Height)));
                     if (DisplayAnnotations && a.Selected && a.Enabled && a.Visible && !a.Deleted
                         && new Rectangle(r.Right - GRIP, r.Bottom - GRIP, GRIP * 2, GRIP * 2).Contains(e.Location))
                         idx = i;
@@ -365,11 +387,11 @@ namespace DbImageViewer
             if (e.Button != MouseButtons.Left) return;
             m_dragstart = e.Location;
             m_dragchanged = false;
-            if (idx >= 0 && idx < m_annotations.Count && m_annotations[idx].Selected)
+            if (idx >= 0 && idx < m_annotations.Count && m_annotations[idx].Selected && m_annotations[idx].Enabled)
             {
                 Annotation a = m_annotations[idx];
                 m_dragidx = idx;
-                m_dragorig = new Rectangle(a.Left, a.Top, a.Width, a.Height);
+                m_dragorig = Turn(new Rectangle(a.Left, a.Top, a.Width, a.Height));
                 Rectangle r = ToCanvas(m_dragorig);
                 m_drag = Math.Abs(e.X - r.Right) <= GRIP && Math.Abs(e.Y - r.Bottom) <= GRIP ? DragEnum.Resize : DragEnum.Move;
             }
@@ -394,16 +416,22 @@ namespace DbImageViewer
                 Annotation a = m_annotations[m_dragidx];
                 int dx = (int)Math.Round((p.X - m_dragstart.X) / m_zoom);
                 int dy = (int)Math.Round((p.Y - m_dragstart.Y) / m_zoom);
+                Rectangle r = m_dragorig;
                 if (m_drag == DragEnum.Move)
                 {
-                    a.Left = Math.Max(0, Math.Min(ImageWidth - a.Width, m_dragorig.Left + dx));
-                    a.Top = Math.Max(0, Math.Min(ImageHeight - a.Height, m_dragorig.Top + dy));
+                    r.X = Math.Max(0, Math.Min(m_image.Width - r.Width, r.Left + dx));
+                    r.Y = Math.Max(0, Math.Min(m_image.Height - r.Height, r.Top + dy));
                 }
                 else
                 {
-                    a.Width = Math.Max(1, m_dragorig.Width + dx);
-                    a.Height = Math.Max(1, m_dragorig.Height + dy);
+                    r.Width = Math.Max(1, r.Width + dx);
+                    r.Height = Math.Max(1, r.Height + dy);
                 }
+                r = Unturn(r);
+                a.Left = r.Left;
+                a.Top = r.Top;
+                a.Width = r.Width;
+                a.Height = r.Height;
                 m_dragchanged = m_dragchanged || dx != 0 || dy != 0;
             }
             m_canvas.Invalidate();
@@ -422,7 +450,7 @@ namespace DbImageViewer
                 if (m_band.Width < 3 || m_band.Height < 3) return;
                 Point tl = ToImage(m_band.Location);
                 Point br = ToImage(new Point(m_band.Right, m_band.Bottom));
-                br = new Point(Math.Min(ImageWidth, br.X), Math.Min(ImageHeight, br.Y));
+                br = new Point(Math.Min(m_image.Width, br.X), Math.Min(m_image.Height, br.Y));
                 if (BandingMode == BandingEnums.Zoom)
                 {
                     m_fit = FitEnum.None;
@@ -433,12 +461,13 @@ namespace DbImageViewer
                 }
                 else if (BandingMode == BandingEnums.SelectRegion)
                 {
+                    Rectangle r = Unturn(Rectangle.FromLTRB(tl.X, tl.Y, br.X, br.Y));
                     Annotation a = new Annotation();
                     a.Type = 5;
-                    a.Left = tl.X;
-                    a.Top = tl.Y;
-                    a.Width = br.X - tl.X;
-                    a.Height = br.Y - tl.Y;
+                    a.Left = r.Left;
+                    a.Top = r.Top;
+                    a.Width = r.Width;
+                    a.Height = r.Height;
                     a.Selected = true;
                     m_annotations.Add(a);
                     m_canvas.Invalidate();

@@ -143,23 +143,34 @@ namespace DbCaptureServer
             return true;
         }
 
+        /// <summary>
+        /// Extracts one tag, every tag ("#~ALL~#") or none ("#~NONE~#", the client's choice when
+        /// the user may not edit tags); a tag without a zone keeps its value.
+        /// </summary>
         public bool wcfExtractTagData(string fieldname, bool validate, bool reset, ref string strerrmsg)
         {
             if (NoDocument(ref strerrmsg))
                 return false;
             Zone z;
-            if (!m_doc.Values.ContainsKey(fieldname ?? "") || !Tpl().Zones.TryGetValue(fieldname, out z))
+            List<string> names = fieldname == "#~ALL~#" ? m_doc.Values.Keys.ToList()
+                : fieldname == "#~NONE~#" ? new List<string>() : new List<string> { fieldname ?? "" };
+            foreach (string name in names)
             {
-                strerrmsg = "Tag " + fieldname + " has no extraction zone";
-                return false;
-            }
-            z.Extracted = true;
-            TagValue v = m_doc.Values[fieldname];
-            v.Area = z.Area.Copy();
-            if (reset)
-            {
-                v.Status = 0;
-                v.Message = "";
+                if (!m_doc.Values.ContainsKey(name))
+                {
+                    strerrmsg = "No tag " + name;
+                    return false;
+                }
+                if (!Tpl().Zones.TryGetValue(name, out z))
+                    continue;
+                z.Extracted = true;
+                TagValue v = m_doc.Values[name];
+                v.Area = z.Area.Copy();
+                if (reset)
+                {
+                    v.Status = 0;
+                    v.Message = "";
+                }
             }
             if (validate)
                 ValidateDocument();
@@ -686,11 +697,15 @@ namespace DbCaptureServer
             return true;
         }
 
-        static readonly string[] TemplateColumns = { "PrimaryID", "SecondaryID", "UserData", "UserName", "DetectionText", "TemplateType", "Country", "TemplateCatagory" };
+        static readonly string[] TemplateColumns = { "PrimaryIdentifier", "SecondaryIdentifier", "UserData", "UserName", "DetectionText", "TemplateType", "Country", "TemplateCatagory" };
 
         static string[] TemplateRow(Template t)
         {
-            return new string[] { t.PrimaryId }.Concat(t.Info.Take(7)).Concat(new string[] { "1" }).ToArray();
+            // A primary template ("0" secondary) has no secondary id in the store.
+            string[] row = new string[] { t.PrimaryId }.Concat(t.Info.Take(7)).Concat(new string[] { "1" }).ToArray();
+            if (row[1] == "0")
+                row[1] = "";
+            return row;
         }
 
         /// <summary>
@@ -705,7 +720,8 @@ namespace DbCaptureServer
                 strerrmsg = "Profile " + strprofile + " does not exist";
                 return false;
             }
-            List<string[]> rows = p.Templates.Select(TemplateRow).Where(r => string.IsNullOrEmpty(strtemplatetype) || r[5] == strtemplatetype).ToList();
+            // A template the open document's work made but nothing was recorded in is not stored.
+            List<string[]> rows = p.Templates.Where(t => t.Zones.Count + t.Anchors.Count + t.Tables.Count > 0).Select(TemplateRow).Where(r => string.IsNullOrEmpty(strtemplatetype) || r[5] == strtemplatetype).ToList();
             for (int i = 0; names != null && i < names.Count; i++)
             {
                 int col = Array.FindIndex(TemplateColumns, c => string.Equals(c, names[i], StringComparison.OrdinalIgnoreCase));

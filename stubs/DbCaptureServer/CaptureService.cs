@@ -21,6 +21,9 @@ namespace DbCaptureServer
         ProfileDef m_profile = null;
         Document m_doc = null;
         Template m_savedtemplate = null;
+        // Documents this session has taken from the queue, passed over by the next first-available open
+        // (so skipping moves on) until the client asks to reset the cache or none else is left.
+        HashSet<int> m_taken = new HashSet<int>();
 
         #region helpers
 
@@ -403,11 +406,19 @@ namespace DbCaptureServer
                 Release();
                 string wanted = specifieddbcstate;
                 ProfileDef selected = m_profile;
-                Document doc = ServerState.Queue.Find(d => !d.Deleted && d.LockedBy == null && !d.Reject
+                if (bresetcache)
+                    m_taken.Clear();
+                Predicate<Document> available = d => !d.Deleted && d.LockedBy == null && !d.Reject
                     && string.Equals(d.Profile, selected.Name, StringComparison.OrdinalIgnoreCase)
                     && StateAllowed(d.DbcState, dbcstatesallowed)
                     && (string.IsNullOrEmpty(wanted) || d.DbcState.ToString() == wanted)
-                    && (nfilter <= 0 || d.Filter == nfilter));
+                    && (nfilter <= 0 || d.Filter == nfilter);
+                Document doc = ServerState.Queue.Find(d => available(d) && !m_taken.Contains(d.Id));
+                if (doc == null)
+                {
+                    m_taken.Clear();
+                    doc = ServerState.Queue.Find(available);
+                }
                 profile = ProfileOptions(selected);
                 if (doc == null)
                 {
@@ -415,6 +426,7 @@ namespace DbCaptureServer
                     return 0;
                 }
                 OpenAndLock(doc, ref strrejectmsg);
+                m_taken.Add(doc.Id);
                 docid = doc.Id;
                 pages = PageList(doc);
                 return 1;
@@ -500,7 +512,10 @@ namespace DbCaptureServer
             RequireDocument();
             Template t = Tpl();
             Box area = t.Zones.ContainsKey("SecondaryId") ? t.Zones["SecondaryId"].Area : new Box();
-            return IdData("SecondaryId", t.Info[0], "Secondary identifier", area, t.Info.Length > 1 ? t.Info[1] : "");
+            // SecondaryData.SetData reads the secondary identification on/off flag where the format is.
+            string[] data = IdData("SecondaryId", t.Info[0], "Secondary identifier", area, t.Info.Length > 1 ? t.Info[1] : "");
+            data[3] = Bool(m_doc.Disambiguate);
+            return data;
         }
 
         static string TypeText(int datatype)
@@ -633,7 +648,9 @@ namespace DbCaptureServer
             rowcelloptionsfrom = new List<int[]>(); rowcelloptionsto = new List<int[]>();
             optionnames = new List<string>(); optionvalues = new List<string>();
             int n = 0;
-            foreach (LineRow row in m_doc.Lines)
+            // First the data entry row (activity 0): the empty row a new line starts from.
+            LineRow entry = new LineRow();
+            foreach (LineRow row in new[] { entry }.Concat(m_doc.Lines))
             {
                 NormaliseRow(row);
                 int cells = row.Names.Count;
@@ -649,7 +666,7 @@ namespace DbCaptureServer
                 rowtop.Add(row.Area.Top);
                 rowwidth.Add(row.Area.Width);
                 rowheight.Add(row.Area.Height);
-                rowindex.Add(++n);
+                rowindex.Add(row == entry ? 0 : ++n);
                 rowcelloptionsfrom.Add(Enumerable.Repeat(-1, cells).ToArray());
                 rowcelloptionsto.Add(Enumerable.Repeat(-1, cells).ToArray());
             }
@@ -660,6 +677,8 @@ namespace DbCaptureServer
             List<string[]> msgs = null; List<int[]> types = null; List<string> rowmsgs = null; List<int> loc = null, l = null, t = null, w = null, h = null, idx = null;
             List<int[]> from = null, to = null; List<string> on = null, ov = null;
             wcfGetLineData2(ref rownames, ref rowvalues, ref rowcellstatus, ref msgs, ref types, ref rowstatus, ref rowmsgs, ref loc, ref l, ref t, ref w, ref h, ref idx, ref from, ref to, ref on, ref ov);
+            // This older layout has no activity list, so it carries the data rows only.
+            rownames.RemoveAt(0); rowvalues.RemoveAt(0); rowcellstatus.RemoveAt(0); rowstatus.RemoveAt(0);
         }
 
         static T At<T>(List<T> list, int i, T dflt)
@@ -725,7 +744,7 @@ namespace DbCaptureServer
         #region validation and document actions
 
         /// <summary>
-        /// Checks one value against its definition: required, data type, pattern (mode 1 error,
+        /// Checks one value against its definition: required (needs input), data type, pattern (mode 1 error,
         /// 2 warning) and listed options (warning). Returns a StatusCode value.
         /// </summary>
         static int Check(FieldDef f, string value, out string message)
@@ -737,7 +756,7 @@ namespace DbCaptureServer
                 if (!f.Required)
                     return (int)StatusCode.APPEARS_OKAY;
                 message = f.DisplayName + ": a value is required";
-                return (int)StatusCode.VALIDATION_ERROR;
+                return (int)StatusCode.NEEDS_USER_INPUT;
             }
             double num;
             DateTime date;
@@ -795,7 +814,8 @@ namespace DbCaptureServer
                     if (row.Status > worst) { worst = row.Status; worstmsg = row.Message; }
                 }
             }
-            m_doc.Status = worst;
+            // A field still needing input counts as a validation error for the document.
+            m_doc.Status = Math.Min(worst, (int)StatusCode.VALIDATION_ERROR);
             m_doc.StatusMessage = worstmsg;
             return worst;
         }
@@ -810,7 +830,8 @@ namespace DbCaptureServer
 
         /// <summary>
         /// 4: errors remain; 3: warnings, accept again with nstate 5 to override; 5: accepted, the
-        /// document moves on to "to be exported" and is closed.
+        /// document moves on to "to be exported"; it stays the session's document (the client reloads
+        /// and pushes it after accepting) until the next open or close.
         /// </summary>
         public int wcfAccept(ref string strrejectmsg, int nstate, ref string strerrmsg)
         {
@@ -827,14 +848,43 @@ namespace DbCaptureServer
                 strerrmsg = m_doc.StatusMessage;
                 return 3;
             }
+            string holdmsg = TotalAgainstLines();
+            if (holdmsg != "")
+            {
+                m_doc.Reject = true;
+                m_doc.RejectMessage = holdmsg;
+                strrejectmsg = holdmsg;
+                return 2;
+            }
             lock (ServerState.Sync)
             {
                 m_doc.DbcState = Globals.DBCAP_QUEUE_STATE_TO_BE_EXPORTED;
                 m_doc.Reject = false;
                 m_doc.RejectMessage = "";
-                Release();
             }
             return 5;
+        }
+
+        /// <summary>
+        /// The accept-time business rule: with line level on, a "Total" tag must equal the sum of
+        /// the "LineTotal" cells; otherwise the reason for placing the document on hold, else "".
+        /// </summary>
+        string TotalAgainstLines()
+        {
+            TagValue total;
+            double tagtotal, linesum = 0, cell;
+            if (DocProfile().LineLevelEnabled != 1 || m_doc.Lines.Count == 0 || !m_doc.Values.TryGetValue("Total", out total)
+                || !double.TryParse(total.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out tagtotal))
+                return "";
+            foreach (LineRow row in m_doc.Lines)
+            {
+                int i = row.Names.FindIndex(n => string.Equals(n, "LineTotal", StringComparison.OrdinalIgnoreCase));
+                if (i < 0)
+                    return "";
+                if (double.TryParse(row.Values[i], NumberStyles.Number, CultureInfo.InvariantCulture, out cell))
+                    linesum += cell;
+            }
+            return Math.Abs(tagtotal - linesum) < 0.005 ? "" : "Rejected: total does not match the lines";
         }
 
         public bool wcfOnHold(string message, ref string strerrmsg)
@@ -875,7 +925,6 @@ namespace DbCaptureServer
                 m_doc.DeleteReason = message;
                 deletestatus = 0;
                 deletestatusmsg = "Document " + m_doc.Id + " deleted: " + message;
-                Release();
             }
             return true;
         }

@@ -263,6 +263,7 @@ namespace DbCaptureServer
                 f.Pattern = r[8];
                 f.PatternMode = Num(r[9]);
                 f.Required = r[10] == "1";
+                f.PatternAllowOverride = r.Length > 11 ? Num(r[11]) : 0;
             }
             else
             {
@@ -273,6 +274,7 @@ namespace DbCaptureServer
                 f.Required = r[8] == "1";
                 foreach (string opt in List(r.Length > 9 ? r[9] : ""))
                     f.Options.Add(opt.Split('='));
+                f.PatternAllowOverride = r.Length > 10 ? Num(r[10]) : 0;
             }
             return f;
         }

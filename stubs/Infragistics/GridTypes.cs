@@ -468,7 +468,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public void LoadFromXml(string filename, PropertyCategories propertyCategories)
 		{
 			XmlDocument doc = new XmlDocument();
-			doc.Load(filename);
+			// Read as a file, as SaveAsXml writes it (a name holding '\\' is not taken for a URI).
+			using (System.IO.Stream stream = System.IO.File.OpenRead(filename)) doc.Load(stream);
 			XmlNodeList bandelems = doc.DocumentElement.SelectNodes("Band");
 			for (int i = 0; i < bandelems.Count && i < m_bands.Count; i++)
 			{

@@ -965,9 +965,10 @@ namespace DbCapClient
         private void ResetLineExtractionsExecute()
         {
             bool success = false;
+            string error = "";
 
             // Unlike the tag and full resets, this path does not fetch document data again or
-            // refresh thumbnails before DisplayConfigure.
+            // refresh thumbnails before DisplayConfigure; only the table extraction is read again.
             TryUpdateDataFromGrids();
             WaitCursorEnabled(true);
             success = ResetLineExtractions();
@@ -976,6 +977,11 @@ namespace DbCapClient
             if (!success)
             {
                 return;
+            }
+
+            if (GetTableExtraction(ref error) == -1)
+            {
+                ErrorAlert("Reset Line Extractions", error);
             }
 
             DisplayConfigure(true);
@@ -1022,6 +1028,11 @@ namespace DbCapClient
                 return;
             }
 
+            if (GetTableExtraction(ref error) == -1)
+            {
+                ErrorAlert("Reset Extractions", error);
+            }
+
             RefreshTagGridThumbnails();
 
             DisplayConfigure(true);
@@ -1066,6 +1077,11 @@ namespace DbCapClient
             {
                 ErrorAlert("Undo extraction update", error);
                 return;
+            }
+
+            if (GetTableExtraction(ref error) == -1)
+            {
+                ErrorAlert("Undo extraction update", error);
             }
 
             RefreshTagGridThumbnails();

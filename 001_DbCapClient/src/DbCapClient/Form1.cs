@@ -95,9 +95,9 @@ namespace DbCapClient
         private bool m_displaytagzones;                                         // should draw zone boundaries for validation/debugging 
         private SelectionModeEnum m_imageselectionmode = SelectionModeEnum.ZOOM;
         /// <summary>
-        /// -1 means no primary row is chosen in the grid.
+        /// The tag grid row of the primary identification (the first row; the secondary row follows).
         /// </summary>
-        private int m_primaryrowidx = -1;
+        private int m_primaryrowidx = 0;
 
         // ==============================
         // User Action and Flow Control

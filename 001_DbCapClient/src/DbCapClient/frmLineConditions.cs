@@ -321,19 +321,20 @@ namespace DbCapClient
 
         #region Form Event Handlers
         /// <summary>
-        /// Conditions must be rebuilt before the flag is set. Hide, rather than Close, keeps the
-        /// form alive so the caller can read Conditions afterwards.
+        /// Conditions must be rebuilt before the flag is set. Ending the dialog, rather than Close,
+        /// keeps the form alive so the caller can read Conditions afterwards; hiding it instead
+        /// leaves its owner disabled under Mono.
         /// </summary>
         private void cmdOK_Click(object sender, EventArgs e)
         {
             UpdateValues();
             m_okclicked = true;
-            this.Hide();
+            this.DialogResult = DialogResult.OK;
         }
 
         private void cmdCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.DialogResult = DialogResult.Cancel;
         }
         private void frmLineHdrConditions_Shown(object sender, EventArgs e)
         {

@@ -737,10 +737,10 @@ namespace DbCapClient
                 UpdateLineDataRules();
             }
 
-            // OK and Cancel both only hide the form, so this flag is how the caller tells them
-            // apart.
+            // OK and Cancel both only end the dialog (a hidden modal form leaves its owner
+            // disabled under Mono), so this flag is how the caller tells them apart.
             m_okclicked = true;
-            Hide();
+            DialogResult = DialogResult.OK;
         }
         private bool ValidLineLevelConfiguration()
         {
@@ -910,7 +910,7 @@ namespace DbCapClient
 
         private void cmdCancel_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.DialogResult = DialogResult.Cancel;
         }
         private void HeaderEntitiesEnabled(bool benabled)
         {

@@ -184,6 +184,29 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
+        /// The steps OnFormShown takes with DbLogin off (HKCU DbLogin "0"), up to the licence check:
+        /// ConnectionProcess on the -o port (the server's, added to the switches), DocumentData,
+        /// GetVersion (when the connect gave none) and EngineInit; then what a licensed session holds.
+        /// The sign-in that InitializeSession runs after the check (AuthenticationProcess) is left to the test.
+        /// </summary>
+        public void ConnectBehindLicenceWithoutDbLogin(bool linelevel = true, bool ocr = true)
+        {
+            QuaneRo.RegEdit.SaveSetting(@"HKEY_CURRENT_USER\Software\ElviRa\DbCapture\Settings", "DbLogin", "0");
+            Set("m_args", Get<string[]>("m_args").Concat(new[] { "-o" + Server.Port }).ToArray());
+            Step((bool)Call("ConnectionProcess"), "ConnectionProcess");
+            Set("m_documentdata", new DocumentData(Get<int>("m_serverversion")));
+            if (Get<int>("m_serverversion") == 0)
+            {
+                Step((bool)Call("GetVersion"), "GetVersion");
+            }
+            Step((bool)Call("EngineInit"), "EngineInit");
+            Set("m_linelevellicensed", linelevel);
+            Set("m_linelevelenabled", linelevel);
+            Set("m_ocrlicensed", ocr);
+            Set("m_ocrenabled", ocr);
+        }
+
+        /// <summary>
         /// <see cref="ConnectBehindLicence"/>, then the rest of OnFormShown after the check: the profile
         /// (SelectProfileProcess with the given name, else -r or the stored one; must succeed), the -STATE
         /// switch, the stored selection mode, then (when openDocument) OpenDocument for -d or GotoNextDocument,

@@ -26,7 +26,6 @@ namespace Infragistics.Win.UltraWinEditors
 	{
 		public event EventHandler ValueChanged;
 		public UltraTextEditor() { }
-		public object Value { get { return Text; } set { Text = value == null ? string.Empty : value.ToString(); } }
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);

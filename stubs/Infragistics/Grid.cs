@@ -267,7 +267,6 @@ namespace Infragistics.Win.UltraWinGrid
 		private List<UltraGridCell> m_cells = new List<UltraGridCell>();
 		internal SelectedCellsCollection(UltraGridBase grid) { m_grid = grid; }
 		public int Count { get { return m_cells.Count; } }
-		public UltraGridCell this[int index] { get { return m_cells[index]; } }
 		public int Add(UltraGridCell cell)
 		{
 			if (cell == null) throw new ArgumentNullException("cell");

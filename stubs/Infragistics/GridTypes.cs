@@ -13,17 +13,17 @@ namespace Infragistics.Win.UltraWinGrid
 {
 	public enum Activation { AllowEdit, ActivateOnly, NoEdit, Disabled }
 	public enum AllowAddNew { Default, No, Yes, FixedAddRowOnBottom, FixedAddRowOnTop, FixedSingleOnTop }
-	public enum AllowColMoving { Default, NotAllowed, WithinBand, WithinGroup }
+	public enum AllowColMoving { Default, NotAllowed, WithinGroup }
 	public enum AllowMultiCellOperation { Default, None, All }
 	public enum AutoFitStyle { None, ResizeAllColumns, ExtendLastColumn }
 	public enum ButtonDisplayStyle { OnMouseEnter, Always }
-	public enum CellClickAction { Default, Edit, EditAndSelectText, RowSelect, CellSelect }
+	public enum CellClickAction { Default, Edit, EditAndSelectText }
 	public enum ColumnDisplayOrder { SameAsGrid, Alphabetical }
 	public enum ColumnStyle { Default, Edit, DropDown, DropDownList }
-	public enum FilterUIType { Default, HeaderIcons, FilterRow }
+	public enum FilterUIType { Default, FilterRow }
 	public enum HeaderClickAction { Default, Select, SortSingle, SortMulti }
-	public enum PerformAutoSizeType { None, VisibleRows, AllRowsInBand }
-	public enum PosChanged { Moved, Sized, Swapped, Hidden }
+	public enum PerformAutoSizeType { None, VisibleRows }
+	public enum PosChanged { Moved, Sized, Hidden }
 	public enum PropertyCategories { All, Bands }
 	public enum RowScrollAction { LineUp, LineDown }
 	public enum RowSelectorHeaderStyle { Default, None, ColumnChooserButton }
@@ -32,7 +32,7 @@ namespace Infragistics.Win.UltraWinGrid
 	public enum ScrollBounds { Default, ScrollToFill, ScrollToLastItem }
 	public enum ScrollStyle { Default, Immediate }
 	public enum SelectType { Default, None, Single, Extended }
-	public enum SortIndicator { None, Disabled, Ascending, Descending }
+	public enum SortIndicator { None, Disabled, Ascending }
 	public enum SpecialRowSeparator { Default, None, FilterRow }
 	public enum SupportDataErrorInfo { Default, None, RowsAndCells }
 	public enum UltraGridAction { DeactivateCell, EnterEditMode, ExitEditMode, NextCellByTab, PrevCellByTab }

@@ -10,13 +10,13 @@ using System.Windows.Forms;
 namespace Infragistics.Win
 {
 	public enum DefaultableBoolean { Default, True, False }
-	public enum AutoCompleteMode { Default, None, Append, Suggest, SuggestAppend }
+	public enum AutoCompleteMode { Default, None, Append }
 	[Flags]
 	public enum DrawPhase { None = 0, BeforeDrawElement = 1, BeforeDrawTheme = 2, BeforeDrawImage = 4 }
 	public enum DropDownStyle { Default, DropDown, DropDownList }
 	public enum GradientAlignment { Default, Element }
 	public enum GradientStyle { Default, None, Vertical, Horizontal, BackwardDiagonal }
-	public enum HAlign { Default, Left, Center, Right }
+	public enum HAlign { Default, Left, Right }
 	public enum VAlign { Default, Top, Middle, Bottom }
 	public enum HeaderStyle { Default, Standard, WindowsXPCommand }
 	public enum TextTrimming { Default, None, EllipsisCharacter }
@@ -103,11 +103,6 @@ namespace Infragistics.Win
 			if (Changed != null) Changed(this, EventArgs.Empty);
 			return m_items.Count - 1;
 		}
-		public void AddRange(ValueListItem[] items)
-		{
-			m_items.AddRange(items);
-			if (Changed != null) Changed(this, EventArgs.Empty);
-		}
 		public void Clear()
 		{
 			m_items.Clear();
@@ -145,7 +140,6 @@ namespace Infragistics.Win
 	{
 		private UltraWinEditors.DefaultEditorOwner m_owner;
 		protected EmbeddableEditorBase(UltraWinEditors.DefaultEditorOwner owner) { m_owner = owner; }
-		public UltraWinEditors.DefaultEditorOwner DefaultOwner { get { return m_owner; } }
 		public virtual string EditorSharedObjectName { get { return GetType().Name; } }
 		/// <summary>The value list the owner's settings name, if any.</summary>
 		public IValueList ValueList { get { return m_owner == null || m_owner.Settings == null ? null : m_owner.Settings.ValueList; } }
@@ -187,7 +181,6 @@ namespace Infragistics.Win
 			m_hittest = hitTest;
 		}
 
-		public UIElement Parent { get { return m_parent; } }
 		public Rectangle Rect { get { return m_rect; } }
 
 		public virtual object SelectableItem

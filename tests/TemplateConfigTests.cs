@@ -331,7 +331,7 @@ namespace DbCapture.Tests
                 Assert.Equal("lblInvoice", Tag(h, "InvoiceNo").Anchor.Name);
                 Assert.Equal(1, FilterMark(h));
                 h.Call("btnLineExtractConfig_Click", null, EventArgs.Empty);
-                SameBox(Shown(h, "TABLE_EXTRACT"), 100, 950, 2300, 1500);
+                SameBox(Shown(h, "TABLE_EXTRACT"), 33, 317, 767, 500);
             }
         }
 
@@ -466,7 +466,7 @@ namespace DbCapture.Tests
                 h.Call("mnurctablecolallcols_Click", null, EventArgs.Empty);
                 Assert.Equal("Description:TABLE_COLUMN_UNSELECTED,LineTotal:TABLE_COLUMN_UNSELECTED,Quantity:TABLE_COLUMN_UNSELECTED,UnitPrice:TABLE_COLUMN_SELECTED_MULTICOLS",
                     string.Join(",", Viewer(h).Annotations.Select(a => a.Name + ":" + a.Tag).OrderBy(x => x)));
-                SameBox(Viewer(h).Annotations.First(a => a.Name == "Quantity"), 1100, 950, 300, 1500);
+                SameBox(Viewer(h).Annotations.First(a => a.Name == "Quantity"), 367, 317, 100, 500);
 
                 RightClick(h, "TABLE_COLUMN_SELECTED_MULTICOLS");
                 h.Get<ContextMenuStrip>("mnurcTableExtractCol").Hide();

@@ -194,11 +194,11 @@ namespace DbCapture.Tests
                 // Supplier has no anchor: a drawn zone only moves where its value sits. Its OCR
                 // candidate (read when the document opened) is shown and applied by double-clicking it.
                 SelectRow(h, Row(h, "Supplier"));
-                Assert.NotEqual(new Rectangle(100, 150, 600, 60), Draw(h, new Rectangle(400, 600, 200, 40)));
+                Assert.NotEqual(new Rectangle(33, 50, 200, 20), Draw(h, new Rectangle(400, 600, 200, 40)));
                 SelectRow(h, Row(h, "Total"));
                 SelectRow(h, Row(h, "Supplier"));
                 Rectangle candidate = Shown(h, "CANDIDATE", "Supplier\n0");
-                Assert.Equal(new Rectangle(100, 150, 600, 60), candidate);
+                Assert.Equal(new Rectangle(33, 50, 200, 20), candidate);
                 DoubleClick(h, candidate);
                 Assert.Equal("", h.DialogLog);
 
@@ -297,7 +297,7 @@ namespace DbCapture.Tests
         {
             using (ClientHarness h = Open())
             {
-                Rectangle zone = new Rectangle(1200, 150, 400, 60);
+                Rectangle zone = new Rectangle(400, 50, 133, 20);
                 Assert.Equal(zone, Zone(Tag(h, "InvoiceNo")));
 
                 TagMenu(h, "InvoiceNo");

@@ -24,14 +24,15 @@ namespace DbCapture.Tests
         public Process Process;
         public int Port;
 
-        public CaptureServer()
+        /// <param name="sample">A sample folder to load instead of the one the server ships.</param>
+        public CaptureServer(string sample = null)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "stubs", "DbCaptureServer", "bin", "Debug", "DbCaptureServer.exe"));
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port);
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port + (sample == null ? "" : " \"" + sample + "\""));
             psi.UseShellExecute = false;
             psi.RedirectStandardInput = true;
             psi.RedirectStandardOutput = true;

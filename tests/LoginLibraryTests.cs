@@ -68,10 +68,10 @@ namespace DbCapture.Tests
         /// Runs body in a domain whose entry assembly is named as the client is, as the dialogs
         /// read the product name and the entry assembly's icon.
         /// </summary>
-        void RunAsClient(CrossAppDomainDelegate body)
+        internal static void RunAsClient(string dir, CrossAppDomainDelegate body)
         {
-            string exe = Path.Combine(m_dir, "ClientHost.exe");
-            AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("ClientHost"), AssemblyBuilderAccess.Save, m_dir);
+            string exe = Path.Combine(dir, "ClientHost.exe");
+            AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("ClientHost"), AssemblyBuilderAccess.Save, dir);
             ab.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyProductAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "DbCapture Client" }));
             TypeBuilder tb = ab.DefineDynamicModule("ClientHost", "ClientHost.exe").DefineType("Host", TypeAttributes.Public);
             MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), new[] { typeof(string[]) });
@@ -80,12 +80,12 @@ namespace DbCapture.Tests
             ab.SetEntryPoint(main);
             ab.Save("ClientHost.exe");
 
-            AppDomain domain = AppDomain.CreateDomain("client", null, AppDomain.CurrentDomain.BaseDirectory, null, false);
+            AppDomain domain = AppDomain.CreateDomain("client", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 domain.ExecuteAssembly(exe);
                 domain.DoCallBack(new ClientCall { Body = body }.Run);
-                Assert.Null(domain.GetData("failure"));
+                Assert.True(domain.GetData("failure") == null, (string)domain.GetData("failure"));
             }
             finally
             {
@@ -145,7 +145,7 @@ namespace DbCapture.Tests
         [Fact]
         public void ChangePassword_KeepsTheRulesAndTheNewPasswordSignsIn()
         {
-            RunAsClient(ChangePasswordAsClient);
+            RunAsClient(m_dir, ChangePasswordAsClient);
         }
 
         static void ChangePasswordAsClient()
@@ -176,7 +176,7 @@ namespace DbCapture.Tests
         [Fact]
         public void ChangeEnvironment_ListsTheUsersEnvironmentsAndMakesTheChoiceCurrent()
         {
-            RunAsClient(ChangeEnvironmentAsClient);
+            RunAsClient(m_dir, ChangeEnvironmentAsClient);
         }
 
         static void ChangeEnvironmentAsClient()

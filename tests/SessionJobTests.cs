@@ -12,7 +12,7 @@ namespace DbCapture.Tests
 {
     /// <summary>
     /// The session jobs through Form1's own handlers (J2 file logon, J7 quit, J9 change environment,
-    /// J10 change user, J11 change language, J13 current status), against the
+    /// J10 change user, J11 change language, J12 change password, J13 current status), against the
     /// capture server and DbLogin stand-ins; the document jobs from behind the licence check.
     /// </summary>
     [Collection("Sequential")]
@@ -256,6 +256,50 @@ namespace DbCapture.Tests
                 Thread.CurrentThread.CurrentUICulture = uiculture;
                 COA.Globalization.MessageFactory.Instance.ApplyCulture(uiculture);
                 COA.Globalization.UIFactory.Instance.ApplyCulture(uiculture);
+            }
+        }
+
+        // J12: Change Password (its menu items stay hidden as the code has them) gives the signed-in
+        // user a new DbLogin password. The dialog shows the entry assembly's icon, so the client
+        // runs in a domain started from an exe.
+        [Fact]
+        public void ChangePassword_TheNewPasswordSignsInAndTheOldOneNoLonger()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dbcapclient_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            try
+            {
+                LoginLibraryTests.RunAsClient(dir, ChangePasswordAsClient);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
+
+        static void ChangePasswordAsClient()
+        {
+            SyriRia.V1Styling.ApplyStyling("DbCapClient.Properties.skin", false);
+            using (ClientHarness h = new ClientHarness())
+            {
+                h.ConnectBehindLicence();
+                h.Answer(new Action<Form>(f =>
+                {
+                    Find<Control>(f, "tbxOldPassword").Text = ClientHarness.Password;
+                    Find<Control>(f, "tbxPassword").Text = "Changed#2027";
+                    Find<Control>(f, "tbxConfirm").Text = "Changed#2027";
+                    Find<Button>(f, "btnOK").PerformClick();
+                }));
+
+                h.Call("mnuChangePassword_Click", null, EventArgs.Empty);
+
+                Assert.Equal("DbLoginLib.frmChangePassword", h.Dialogs.Single().Type.FullName);
+                DbLoginLib.Session session = new DbLoginLib.Session();
+                string err = "";
+                Assert.True(session.Connect("localhost", "32000", 514u, 257u, ref err), err);
+                Assert.False(session.GrantSession(ClientHarness.User, ClientHarness.Password, "", true, ref err));
+                Assert.True(session.GrantSession(ClientHarness.User, "Changed#2027", "", true, ref err), err);
+                session.EndSession();
             }
         }
 

@@ -110,6 +110,9 @@ namespace DbCapCommon
 
             m_onholdreasons = new List<String>();
             m_deletereasons = new List<String>();
+
+            // Read fills this map, so a profile that came over the wire needs one too.
+            m_dbcpfilesections = new Dictionary<string, List<string>>();
         }
 
         /// <summary>

@@ -803,14 +803,7 @@ namespace DbCaptureServer
         public bool wcfReidentifyAndExtractDocument(int docid, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfReidentifyAndExtractDocument"); }
         public bool wcfGetAccessLevels(out List<AccessLevel> accesslevels, ref string strerrmsg) { throw Unsupported("wcfGetAccessLevels"); }
         public bool wcfSaveAccessLevels(List<AccessLevel> accesslevels, ref string strerrmsg) { throw Unsupported("wcfSaveAccessLevels"); }
-        public int wcfGetProfiles(out List<Profile> profiles, out List<TemplateDetectTypes> templatedetection, ref string strerrmsg) { throw Unsupported("wcfGetProfiles"); }
-        public int wcfGetSupportDataForProfileMgr(out string profilesdir, out string queuedir, out string templatedir, out string dbformdir, out string dbformcmd, out string postcapturedir, out List<Profile> profiles, out List<TemplateDetectTypes> templatedetections, out Candidates candidaterefs, out List<string> dbformsriptnames, out bool usedbase, ref string strerrmsg) { throw Unsupported("wcfGetSupportDataForProfileMgr"); }
         public void wcfSetEnvironment(string username) { throw Unsupported("wcfSetEnvironment"); }
-        public bool wcfSaveProfile(Profile profile, TemplateDetectTypes templatedection, ref string strerrmsg) { throw Unsupported("wcfSaveProfile"); }
-        public bool wcfSaveProfile2(Profile profile, TemplateDetectTypes templatedection, bool bforcesavetplconfig, ref string strerrmsg) { throw Unsupported("wcfSaveProfile2"); }
-        public bool wcfDeleteProfile(Profile profile, ref string strerrmsg) { throw Unsupported("wcfDeleteProfile"); }
-        public int wcfUpdateProfile(Profile objprofile, ref string strerrmsg) { throw Unsupported("wcfUpdateProfile"); }
-        public int wcfUpdateDocumentAddTableTags(Profile objprofile, string strdocname, ref string strerrmsg) { throw Unsupported("wcfUpdateDocumentAddTableTags"); }
         public int wcfSQLExecuteQueryData(string sql, ref DataSet ds, ref string strerrmsg) { throw Unsupported("wcfSQLExecuteQueryData"); }
         public void wcfDiagGetData(Int32 numbytes, ref Byte[] gotbytes) { throw Unsupported("wcfDiagGetData"); }
         public byte[] wcfDiagGetData2(Int32 numbytes) { throw Unsupported("wcfDiagGetData2"); }

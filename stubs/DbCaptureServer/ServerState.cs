@@ -210,6 +210,11 @@ namespace DbCaptureServer
         public static List<User> Users = new List<User>();
         public static List<ProfileDef> Profiles = new List<ProfileDef>();
         public static List<Document> Queue = new List<Document>();
+        /// <summary>
+        /// The sample folder the state was loaded from, and the folder of the page images.
+        /// </summary>
+        public static string Folder = "";
+        public static string PageFolder = "";
 
         public static ProfileDef FindProfile(string name)
         {
@@ -284,6 +289,8 @@ namespace DbCaptureServer
         /// </summary>
         public static void Load(string folder, string pagefolder)
         {
+            Folder = folder;
+            PageFolder = pagefolder;
             foreach (string[] r in Rows(folder, "users.txt"))
                 Users.Add(new User { Name = r[0], Password = r[1], Perms = Num(r[2]), Level = Num(r[3]) });
 

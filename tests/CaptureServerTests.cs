@@ -12,15 +12,6 @@ namespace DbCapture.Tests
     [Collection("Sequential")]
     public class CaptureServerTests
     {
-        static object Connect(CaptureServer server, ref int version)
-        {
-            object session = null;
-            object filesession = null;
-            string err = "";
-            Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, server.Port, ref version, ref err), err);
-            return session;
-        }
-
         static string TagValue(string[] docdata, string tag)
         {
             return docdata[Array.IndexOf(docdata, tag) + 2];
@@ -32,7 +23,7 @@ namespace DbCapture.Tests
             using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
-                object session = Connect(server, ref version);
+                object session = server.Connect(ref version);
                 string err = "";
                 Assert.True(version >= 107);
                 Assert.Equal(version, ClientIf.TryGetVersion(session, ref err));
@@ -45,7 +36,7 @@ namespace DbCapture.Tests
             using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
-                object session = Connect(server, ref version);
+                object session = server.Connect(ref version);
                 string licence = "", company = "", err = "";
                 bool linelevel = true, ocr = true, pdf = true;
                 Assert.Equal(0, ClientIf.TryLicenceValidation3(session, ref licence, ref company, ref linelevel, ref ocr, ref pdf, ref err));
@@ -61,7 +52,7 @@ namespace DbCapture.Tests
             using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
-                object session = Connect(server, ref version);
+                object session = server.Connect(ref version);
                 string err = "", reject = "", state = "", profilename = "INVOICES";
                 int sid = 0, perms = 0, docid = 0;
                 Assert.True(ClientIf.TryFileLogon(session, "alice", "Capture#2026", ref sid, ref perms, ref err) && sid > 0, err);
@@ -102,7 +93,7 @@ namespace DbCapture.Tests
                 object session;
                 using (CaptureServer server = new CaptureServer())
                 {
-                    session = Connect(server, ref version);
+                    session = server.Connect(ref version);
                 }
                 string err = "";
                 Assert.Equal(-1, ClientIf.TryGetVersion(session, ref err));

@@ -44,6 +44,25 @@ namespace DbCapture.Tests
             AppDomain.CurrentDomain.DomainUnload += (s, e) => Dispose();
         }
 
+        /// <summary>A session on this server through DbCapCommon's own connect.</summary>
+        public object Connect(ref int version)
+        {
+            object session = null, filesession = null;
+            string err = "";
+            Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, Port, ref version, ref err), err);
+            return session;
+        }
+
+        /// <summary>A session signed in through the server's file logon.</summary>
+        public object Logon(string user, string password, ref int version)
+        {
+            object session = Connect(ref version);
+            string err = "";
+            int sid = 0, perms = 0;
+            Assert.True(ClientIf.TryFileLogon(session, user, password, ref sid, ref perms, ref err), err);
+            return session;
+        }
+
         public void Dispose()
         {
             if (!Process.HasExited)
@@ -169,19 +188,26 @@ namespace DbCapture.Tests
             string server = SyriRia.DbLoginIf.FindServer(Get<string>("m_runningEvn"), Get<string>("APPLICATION_NAME"), "capclient", ref port);
             Step(port == Server.Port, "FindServer gave port " + port);
             Step((bool)Call("ConnectionProcess", server, port.ToString()), "ConnectionProcess");
+            EngineInitAsLicensed(linelevel, ocr);
+            Step((bool)Call("SetLogonToken"), "SetLogonToken");
+        }
+
+        /// <summary>
+        /// After the connect: DocumentData, GetVersion (when the connect gave none) and EngineInit;
+        /// then what a licensed session holds.
+        /// </summary>
+        void EngineInitAsLicensed(bool linelevel, bool ocr)
+        {
             Set("m_documentdata", new DocumentData(Get<int>("m_serverversion")));
             if (Get<int>("m_serverversion") == 0)
             {
                 Step((bool)Call("GetVersion"), "GetVersion");
             }
             Step((bool)Call("EngineInit"), "EngineInit");
-
             Set("m_linelevellicensed", linelevel);
             Set("m_linelevelenabled", linelevel);
             Set("m_ocrlicensed", ocr);
             Set("m_ocrenabled", ocr);
-
-            Step((bool)Call("SetLogonToken"), "SetLogonToken");
         }
 
         /// <summary>
@@ -195,16 +221,7 @@ namespace DbCapture.Tests
             QuaneRo.RegEdit.SaveSetting(@"HKEY_CURRENT_USER\Software\ElviRa\DbCapture\Settings", "DbLogin", "0");
             Set("m_args", Get<string[]>("m_args").Concat(new[] { "-o" + Server.Port }).ToArray());
             Step((bool)Call("ConnectionProcess"), "ConnectionProcess");
-            Set("m_documentdata", new DocumentData(Get<int>("m_serverversion")));
-            if (Get<int>("m_serverversion") == 0)
-            {
-                Step((bool)Call("GetVersion"), "GetVersion");
-            }
-            Step((bool)Call("EngineInit"), "EngineInit");
-            Set("m_linelevellicensed", linelevel);
-            Set("m_linelevelenabled", linelevel);
-            Set("m_ocrlicensed", ocr);
-            Set("m_ocrenabled", ocr);
+            EngineInitAsLicensed(linelevel, ocr);
         }
 
         /// <summary>
@@ -326,6 +343,22 @@ namespace DbCapture.Tests
                 Assert.True(answer is DialogResult || answer is Action<Form>, "an answer is a DialogResult or an Action<Form>");
                 Answers.Enqueue(answer);
             }
+        }
+
+        /// <summary>Answers the next message box a scripted answer opens with this result, and records it.</summary>
+        public void AnswerNestedMessage(DialogResult result = DialogResult.OK)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().Name.Contains("MessageBox"));
+                if (box == null)
+                    return;
+                timer.Dispose();
+                Dialogs.Add(new Dialog { Caption = box.Text, Type = box.GetType() });
+                box.DialogResult = result;
+            };
+            timer.Start();
         }
 
         /// <summary>True when a dialog was shown whose caption or text contains this.</summary>

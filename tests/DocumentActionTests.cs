@@ -81,17 +81,15 @@ namespace DbCapture.Tests
         /// The server's view of a document, read through a second session: its data array
         /// (GetDocumentDataEx layout) and hold message; null data when it cannot be opened.
         /// </summary>
-        static string[] ServerDoc(ClientHarness h, int docid, out string holdmsg, out string err, Action<wcfDocumentProxy> before = null)
+        internal static string[] ServerDoc(ClientHarness h, int docid, out string holdmsg, out string err, Action<wcfDocumentProxy> before = null)
         {
-            object session = null, filesession = null;
-            int version = 0, sid = 0, perms = 0;
+            int version = 0;
             string profile = "INVOICES";
             err = "";
             holdmsg = "";
-            Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, h.Server.Port, ref version, ref err), err);
+            object session = h.Server.Logon(ClientHarness.User, ClientHarness.Password, ref version);
             try
             {
-                Assert.True(ClientIf.TryFileLogon(session, ClientHarness.User, ClientHarness.Password, ref sid, ref perms, ref err), err);
                 List<string[]> pages = new List<string[]>();
                 string[] profiledata = null;
                 Array locked = null;

@@ -15,23 +15,6 @@ namespace DbCapture.Tests
     [Collection("Sequential")]
     public class LibraryJobTests
     {
-        static object Connect(CaptureServer server, ref int version)
-        {
-            object session = null, filesession = null;
-            string err = "";
-            Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, server.Port, ref version, ref err), err);
-            return session;
-        }
-
-        static object Logon(CaptureServer server, string user, string password, ref int version)
-        {
-            object session = Connect(server, ref version);
-            string err = "";
-            int sid = 0, perms = 0;
-            Assert.True(ClientIf.TryFileLogon(session, user, password, ref sid, ref perms, ref err), err);
-            return session;
-        }
-
         /// <summary>Selects INVOICES and reads the profile (fields, custom states) the server sends with it.</summary>
         static admProfile SelectInvoices(object session, int version)
         {
@@ -49,7 +32,7 @@ namespace DbCapture.Tests
             using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
-                object session = Connect(server, ref version);
+                object session = server.Connect(ref version);
                 admQueue queue = new admQueue(version);
                 string err = "";
                 Assert.True(queue.GetData(session, ref err), err);
@@ -75,7 +58,7 @@ namespace DbCapture.Tests
             using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
-                object session = Logon(server, "bob", "Bob#Pass2026", ref version);
+                object session = server.Logon("bob", "Bob#Pass2026", ref version);
                 admProfile profile = SelectInvoices(session, version);
                 admQueue queue = new admQueue(version);
                 queue.DbcStates.AddStates(profile.DbcStates, "1,10");
@@ -102,7 +85,7 @@ namespace DbCapture.Tests
             using (CaptureServer server = new CaptureServer())
             {
                 int version = 0;
-                object session = Logon(server, "bob", "Bob#Pass2026", ref version);
+                object session = server.Logon("bob", "Bob#Pass2026", ref version);
                 admProfile profile = SelectInvoices(session, version);
                 admQueue queue = new admQueue(version);
                 string err = "";
@@ -141,8 +124,8 @@ namespace DbCapture.Tests
                 using (CaptureServer server = new CaptureServer(sample))
                 {
                     int version = 0;
-                    object alice = Logon(server, "alice", "Capture#2026", ref version);
-                    object bob = Logon(server, "bob", "Bob#Pass2026", ref version);
+                    object alice = server.Logon("alice", "Capture#2026", ref version);
+                    object bob = server.Logon("bob", "Bob#Pass2026", ref version);
                     admQueue queue = new admQueue(version);
                     string err = "";
                     Assert.True(queue.GetData(bob, ref err), err);

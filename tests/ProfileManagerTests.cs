@@ -104,11 +104,9 @@ Not an invoice
         {
             using (CaptureServer server = new CaptureServer())
             {
-                object session = null, filesession = null;
-                int version = 0, sid = 0, perms = 0;
+                int version = 0;
+                object session = server.Logon("bob", "Bob#Pass2026", ref version);
                 string err = "";
-                Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, server.Port, ref version, ref err), err);
-                Assert.True(ClientIf.TryFileLogon(session, "bob", "Bob#Pass2026", ref sid, ref perms, ref err), err);
 
                 string profilesdir, queuedir, templatedir, dbformdir, dbformcmd, postcapturedir;
                 List<Profile> profiles;

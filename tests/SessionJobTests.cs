@@ -42,51 +42,11 @@ namespace DbCapture.Tests
             };
         }
 
-        /// <summary>Answers (OK) and records the next message box shown from inside a scripted answer.</summary>
-        static void AnswerNestedMessage(ClientHarness h)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().Name.Contains("MessageBox"));
-                if (box == null)
-                    return;
-                timer.Dispose();
-                h.Dialogs.Add(new ClientHarness.Dialog { Caption = box.Text, Type = box.GetType() });
-                box.DialogResult = DialogResult.OK;
-            };
-            timer.Start();
-        }
-
-        /// <summary>
-        /// The server's view of a document through a second session (file logon as bob): its data
-        /// array as GetDocumentDataEx gives it, or null when it cannot be opened (e.g. still locked).
-        /// </summary>
+        /// <summary>The server's view of a document (DocumentActionTests.ServerDoc), or null when it cannot be opened.</summary>
         static string[] ServerDoc(ClientHarness h, int docid)
         {
-            object session = null, filesession = null;
-            int version = 0, sid = 0, perms = 0;
-            string err = "", holdmsg = "", profile = "INVOICES";
-            Assert.True(new wcfClientService().ConnectWcf("localhost", ref session, ref filesession, h.Server.Port, ref version, ref err), err);
-            try
-            {
-                Assert.True(ClientIf.TryFileLogon(session, "bob", "Bob#Pass2026", ref sid, ref perms, ref err), err);
-                List<string[]> pages = new List<string[]>();
-                string[] profiledata = null;
-                Array locked = null;
-                if (!ClientIf.TryOpenDocumentEx(session, docid, ref profile, ref pages, ref profiledata, "0,1,2,3,4,5,10", ref locked, ref holdmsg, ref err))
-                {
-                    return null;
-                }
-                string[] data;
-                Assert.True(ClientIf.TryGetDocumentDataEx(new wcfDocumentProxy((IWCFClient)session), out data, ref err), err);
-                ClientIf.TryCloseDocument(session, ref err);
-                return data;
-            }
-            finally
-            {
-                ClientIf.TryCloseSession(session, ref err);
-            }
+            string holdmsg, err;
+            return DocumentActionTests.ServerDoc(h, docid, out holdmsg, out err);
         }
 
         // J2: with DbLogin off, InitializeSession signs in through the server's file logon; with no
@@ -156,7 +116,7 @@ namespace DbCapture.Tests
                     combo.Items.Add(new Infragistics.Win.ValueListItem("TEST"));
                     combo.Value = "TEST";
                     // OK runs the reconnect while the dialog is open: its licence refusal is answered here.
-                    AnswerNestedMessage(h);
+                    h.AnswerNestedMessage();
                     Find<Button>(f, "btnOK").PerformClick();
                 }));
 

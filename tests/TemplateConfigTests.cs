@@ -141,22 +141,6 @@ namespace DbCapture.Tests
             timer.Start();
         }
 
-        /// <summary>Answers the next message box a scripted answer opens with this result.</summary>
-        static void AnswerNestedMessage(ClientHarness h, DialogResult result)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().Name.Contains("MessageBox"));
-                if (box == null)
-                    return;
-                timer.Dispose();
-                h.Dialogs.Add(new ClientHarness.Dialog { Caption = box.Text, Type = box.GetType() });
-                box.DialogResult = result;
-            };
-            timer.Start();
-        }
-
         static T Ctl<T>(Form f, string name) where T : Control
         {
             return f.Controls.Find(name, true).OfType<T>().First();
@@ -498,7 +482,7 @@ namespace DbCapture.Tests
                 h.Answer(Fill(f =>
                 {
                     multiline(f);
-                    AnswerNestedMessage(h, DialogResult.No);
+                    h.AnswerNestedMessage(DialogResult.No);
                     Ctl<Button>(f, "cmdOK").PerformClick();
                     stillopen = f.Visible && !((frmProperties)f).OKClicked;
                     f.DialogResult = DialogResult.Cancel;
@@ -514,7 +498,7 @@ namespace DbCapture.Tests
                 h.Answer(Fill(f =>
                 {
                     multiline(f);
-                    AnswerNestedMessage(h, DialogResult.Yes);
+                    h.AnswerNestedMessage(DialogResult.Yes);
                 }, "cmdOK"));
                 h.Call("mnuProperties_Click", null, EventArgs.Empty);
                 Assert.True(h.Saw("Line Level Confiuration"), h.DialogLog);

@@ -130,16 +130,17 @@ namespace DbCapture.Tests
             }
 
             m_registry = ReadRegistry();
+            m_dir = Path.Combine(Path.GetTempPath(), "dbcapclient_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dir);
+            UsersFile = Path.Combine(m_dir, "dblcif_users.txt");
+            // The server resolves DbLogin tokens through the same users file (and its sessions).
+            Environment.SetEnvironmentVariable("DBLCIF_USERS", UsersFile);
             Server = new CaptureServer();
             try
             {
-                m_dir = Path.Combine(Path.GetTempPath(), "dbcapclient_" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(m_dir);
                 string shipped = Path.Combine(Path.GetDirectoryName(typeof(DbLoginLib.Session).Assembly.Location), "dblcif_users.txt");
-                UsersFile = Path.Combine(m_dir, "dblcif_users.txt");
                 File.WriteAllLines(UsersFile, File.ReadAllLines(shipped)
                     .Select(l => l.StartsWith("server|") ? string.Join("|", l.Split('|').Take(4)) + "|" + Server.Port : l));
-                Environment.SetEnvironmentVariable("DBLCIF_USERS", UsersFile);
                 QuaneRo.RegEdit.SaveSetting(@"HKEY_CURRENT_USER\Software\ElviRa\DbCapture\Settings", "DbLogin", "1");
 
                 m_dialogtimer = new Timer { Interval = 50 };
@@ -259,14 +260,6 @@ namespace DbCapture.Tests
                 Call("DisplayLineFilterBar");
             }
             return opened;
-        }
-
-        /// <summary>Changes the session's access level (e.g. a => a.ApplyLevel5()) and derives m_permissions as SetLogonToken does.</summary>
-        public void SetAccessLevel(Action<AccessLevel> change)
-        {
-            AccessLevel level = Get<AccessLevel>("m_accesslevel");
-            change(level);
-            Set("m_permissions", Call("MapFromNewToOldPermSystem", level));
         }
 
         /// <summary>

@@ -338,12 +338,15 @@ namespace DbCapture.Tests
 
                 Assert.True((bool)h.Call("OpenDocument", "1001"), h.DialogLog);
                 Assert.True(h.Get<ToolStripButton>("tbbtnReprocessImage").Checked);
-                SetTag(h, "Supplier", "");
+                SetTag(h, "InvoiceNo", "INV-9999");
                 h.Answer(DialogResult.Yes);
                 Click(h, "tbbtnReprocess_Click");
                 Assert.True(h.Saw("Are you sure you want to reprocess document?"), h.DialogLog);
                 Assert.Equal(3, h.Dialogs.Count);
-                Assert.NotNull(h.Get<object>("m_remotedocument"));
+                // The others taken, 1001 is handed out next, processed again first: the value under
+                // InvoiceNo's zone is back.
+                Assert.Equal(1001, DocId(h));
+                Assert.Equal("INV-0001", Tag(h, "InvoiceNo").Value);
             }
         }
 
@@ -359,12 +362,13 @@ namespace DbCapture.Tests
                 Assert.Empty(h.Dialogs);
 
                 string holdmsg, err;
-                string[] data = ServerDoc(h, 1003, out holdmsg, out err, doc =>
+                ServerDoc(h, 1003, out holdmsg, out err, doc =>
                 {
                     string e = "";
                     Assert.True(ClientIf.TrySetTagsValues(doc, new string[] { "Supplier", "2", "" }, ref e), e);
                     Assert.True(ClientIf.TryReprocess(doc, ref e), e);
                 });
+                string[] data = ServerDoc(h, 1003);
                 Assert.Equal("Acme Trading", data[Array.IndexOf(data, "Supplier") + 2]);
             }
         }

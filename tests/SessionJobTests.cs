@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -47,6 +48,22 @@ namespace DbCapture.Tests
         {
             string holdmsg, err;
             return DocumentActionTests.ServerDoc(h, docid, out holdmsg, out err);
+        }
+
+        // The DbLogin token: the server resolves it through DbLogin to the signed-in user and gives
+        // that user's level (alice: 5, every right); a token DbLogin no longer knows is refused.
+        [Fact]
+        public void LogonToken_GivesTheSignedInUsersLevelAndAnUnknownTokenIsRefused()
+        {
+            using (ClientHarness h = new ClientHarness())
+            {
+                h.ConnectBehindLicence();
+                Assert.Equal(1, h.Get<AccessLevel>("m_accesslevel").PermissionCatagory());
+
+                File.Delete(Path.Combine(Path.GetDirectoryName(h.UsersFile), "dblcif_sessions.txt"));
+                Assert.False((bool)h.Call("SetLogonToken"));
+                Assert.True(h.Saw("DbLogin does not know the logon token"), h.DialogLog);
+            }
         }
 
         // J2: with DbLogin off, InitializeSession signs in through the server's file logon; with no

@@ -68,14 +68,12 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// The licensed session of the brief, with the template rights set by the test, and the
-        /// profile's first document opened.
+        /// A licensed session of alice (level 5, with the template rights) and the profile's first
+        /// document opened.
         /// </summary>
         static void Open(ClientHarness h, string profile = "INVOICES")
         {
-            h.OpenLicensedSession(profile, false);
-            h.SetAccessLevel(a => { a.ModifyTemplateExtraction = true; a.EditTemplate = true; a.ExtractLines = true; });
-            Assert.True((bool)h.Call("GotoNextDocument"), h.DialogLog);
+            Assert.True(h.OpenLicensedSession(profile), h.DialogLog);
         }
 
         static Annotation ShownOrFail(ClientHarness h, string tag)
@@ -329,18 +327,19 @@ namespace DbCapture.Tests
             using (ClientHarness h = new ClientHarness())
             {
                 Open(h);
-                TagKey key = h.Get<TagKeys>("m_tagkeys").FindTagKey("InvoiceNo");
+                TagKeys keys = h.Get<TagKeys>("m_tagkeys");
                 Infragistics.Win.UltraWinGrid.UltraGrid tags = h.Get<Infragistics.Win.UltraWinGrid.UltraGrid>("ultraGridTags");
-                tags.Rows[key.RowIndex].Cells[(int)h.Call("CellValueIndex")].Value = "INV-12";
-                Assert.Equal((int)StatusCode.APPEARS_OKAY, Tag(h, "InvoiceNo").Status);
+                tags.Rows[keys.FindTagKey("InvoiceNo").RowIndex].Cells[(int)h.Call("CellValueIndex")].Value = "INV-12";
+                tags.Rows[keys.FindTagKey("Supplier").RowIndex].Cells[(int)h.Call("CellValueIndex")].Value = "Acme Trading";
 
                 h.Call("mnuReidentify_Click", null, EventArgs.Empty);
                 Assert.Empty(h.Dialogs);
                 Assert.Equal("1001", h.Get<DocumentData>("m_documentdata").Name);
-                Assert.Equal("INV-12", Tag(h, "InvoiceNo").Value);
-                Assert.Equal((int)StatusCode.VALIDATION_ERROR, Tag(h, "InvoiceNo").Status);
-                key = h.Get<TagKeys>("m_tagkeys").FindTagKey("InvoiceNo");
-                Assert.Equal("INV-12", tags.Rows[key.RowIndex].Cells[(int)h.Call("CellValueIndex")].Value);
+                // The zoned InvoiceNo is read from the page again; Supplier, without a zone, keeps the value sent.
+                Assert.Equal("INV-0001", Tag(h, "InvoiceNo").Value);
+                Assert.Equal("Acme Trading", Tag(h, "Supplier").Value);
+                TagKey key = h.Get<TagKeys>("m_tagkeys").FindTagKey("InvoiceNo");
+                Assert.Equal("INV-0001", tags.Rows[key.RowIndex].Cells[(int)h.Call("CellValueIndex")].Value);
             }
         }
 
@@ -536,6 +535,27 @@ namespace DbCapture.Tests
                 Assert.True(h.Dialogs.Count == 2, h.DialogLog);
                 Assert.Contains(Stored(h), k => k.PrimaryID == "ACME");
                 Assert.Equal("1002", h.Get<DocumentData>("m_documentdata").Name);
+            }
+        }
+
+        /// <summary>
+        /// A table region drawn over the second line of 1001 alone extracts that line, split into
+        /// cells by the template's column boundaries.
+        /// </summary>
+        [Fact]
+        public void ExtractLinesReadsTheRowsInsideTheTableRegion()
+        {
+            using (ClientHarness h = new ClientHarness())
+            {
+                Open(h);
+                h.Call("tbbtnSelectMode_Click", null, EventArgs.Empty);
+                h.Call("btnLineExtractConfig_Click", null, EventArgs.Empty);
+                Point from = OnCanvas(h, 30, 335), to = OnCanvas(h, 810, 359);
+                Drag(h, new Rectangle(from.X, from.Y, to.X - from.X, to.Y - from.Y));
+                h.Call("tbbtnLineExtract_Click", null, EventArgs.Empty);
+                DocumentData doc = h.Get<DocumentData>("m_documentdata");
+                Assert.Equal("Service/1/250.00/250.00", string.Join(";", doc.LineData.Select(l => string.Join("/", l.LineItems.Select(c => c.Value)))));
+                Assert.Equal("", h.DialogLog);
             }
         }
 

@@ -26,13 +26,7 @@ namespace DbCapture.Tests
             ClientHarness h = new ClientHarness();
             try
             {
-                // The access level is the session's before the document opens, as SetLogonToken sets it.
-                h.OpenLicensedSession("INVOICES", openDocument: false);
-                h.SetAccessLevel(l => { l.ModifyTemplateExtraction = true; l.EditTemplate = true; l.ExtractLines = true; });
-                Assert.True((bool)h.Call("GotoNextDocument"), h.DialogLog);
-                h.Call("SetWindowsCaption");
-                h.Call("DisplayRowIndexMenu");
-                h.Call("DisplayLineFilterBar");
+                Assert.True(h.OpenLicensedSession("INVOICES"), h.DialogLog);
                 Click(h, "tbbtnSelectMode");
                 Assert.Equal(uctlImageViewer.BandingEnums.SelectRegion, Viewer(h).BandingMode);
             }
@@ -218,6 +212,26 @@ namespace DbCapture.Tests
                 }
                 SelectRow(h, Row(h, "InvoiceNo"));
                 Assert.Equal(invoiceno, Shown(h, "TAG_EXTRACT", "InvoiceNo"));
+            }
+        }
+
+        // Extraction reads the page text under the zone: InvoiceNo's zone drawn over the printed
+        // invoice date reads the date; drawn over blank paper it reads nothing.
+        [Fact]
+        public void ExecutedExtraction_ReadsThePageTextUnderTheZone()
+        {
+            using (ClientHarness h = Open())
+            {
+                float zoom = (float)Canvas(h).Width / Viewer(h).ImageWidth;
+                foreach (Tuple<int, string> zone in new[] { Tuple.Create(80, "01/12/2026"), Tuple.Create(500, "") })
+                {
+                    SelectRow(h, Row(h, "InvoiceNo"));
+                    Draw(h, new Rectangle((int)(405 * zoom), (int)(zone.Item1 * zoom), (int)(120 * zoom), (int)(14 * zoom)));
+                    TagMenu(h, "InvoiceNo");
+                    Click(h, "mnuittagExecuteExtraction");
+                    Assert.Equal(zone.Item2, Tag(h, "InvoiceNo").Value);
+                }
+                Assert.Equal("", h.DialogLog);
             }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the DbCapture capture server's template side: zones, anchors, table boundaries and
-// columns, filter marks, properties and the template store. There is no OCR engine: extraction keeps
-// the values the server holds and marks the zone as extracted.
+// columns, filter marks, properties and the template store. There is no OCR engine: every extraction
+// reads the document's page text (ServerState) that lies under its zone.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -90,16 +90,70 @@ namespace DbCaptureServer
         }
 
         /// <summary>
-        /// The text under a box on a page: a tag value or anchor caption whose box overlaps it.
+        /// The page text under a box: the words that overlap it, in reading order.
         /// </summary>
-        string TextUnder(int page, int left, int top, int width, int height)
+        string TextUnder(Box b)
         {
-            Func<Box, bool> overlaps = b => b.Page == page && b.Left < left + width && left < b.Left + b.Width && b.Top < top + height && top < b.Top + b.Height;
-            foreach (TagValue v in m_doc.Values.Values)
-                if (v.Value != "" && overlaps(v.Area))
-                    return v.Value;
-            AnchorDef a = Tpl().Anchors.Find(x => overlaps(x.Area));
-            return a == null ? "" : a.Caption;
+            return string.Join(" ", m_doc.Text.Where(w => w.Area.Page == b.Page && w.Area.Left < b.Left + b.Width && b.Left < w.Area.Left + w.Area.Width
+                && w.Area.Top < b.Top + b.Height && b.Top < w.Area.Top + w.Area.Height).OrderBy(w => w.Area.Top).ThenBy(w => w.Area.Left).Select(w => w.Text));
+        }
+
+        static bool Inside(Box word, Box region)
+        {
+            int x = word.Left + word.Width / 2, y = word.Top + word.Height / 2;
+            return word.Page == region.Page && x >= region.Left && x < region.Left + region.Width && y >= region.Top && y < region.Top + region.Height;
+        }
+
+        /// <summary>
+        /// The line rows of the table regions: the page text inside a region, one row for each line
+        /// of words, split into cells by the region's column boundaries.
+        /// </summary>
+        List<LineRow> ReadLines()
+        {
+            Template t = Tpl();
+            List<LineRow> rows = new List<LineRow>();
+            foreach (var table in t.Tables.OrderBy(kv => kv.Key))
+            {
+                Dictionary<string, Box> columns;
+                t.Columns.TryGetValue(table.Key, out columns);
+                foreach (var line in m_doc.Text.Where(w => Inside(w.Area, table.Value)).GroupBy(w => w.Area.Top).OrderBy(g => g.Key))
+                {
+                    LineRow row = new LineRow { Area = new Box(table.Value.Page, table.Value.Left, line.Key, table.Value.Width, line.Max(w => w.Area.Height)) };
+                    foreach (var column in columns ?? new Dictionary<string, Box>())
+                    {
+                        row.Names.Add(column.Key);
+                        row.Values.Add(string.Join(" ", line.Where(w => Inside(w.Area, column.Value)).OrderBy(w => w.Area.Left).Select(w => w.Text)));
+                    }
+                    NormaliseRow(row);
+                    rows.Add(row);
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Processing, as the server's OCR does it: each zoned tag reads the text under its zone,
+        /// the table regions give the lines, empty tags take the template's user data; then the
+        /// document is validated.
+        /// </summary>
+        void Process()
+        {
+            Template t = Tpl();
+            foreach (var kv in t.Zones)
+            {
+                kv.Value.Extracted = true;
+                if (m_doc.Values.ContainsKey(kv.Key))
+                {
+                    m_doc.Values[kv.Key].Value = TextUnder(kv.Value.Area);
+                    m_doc.Values[kv.Key].Area = kv.Value.Area.Copy();
+                }
+            }
+            if (t.Tables.Count > 0)
+                m_doc.Lines = ReadLines();
+            foreach (var kv in t.UserValues)
+                if (m_doc.Values.ContainsKey(kv.Key) && m_doc.Values[kv.Key].Value == "")
+                    m_doc.Values[kv.Key].Value = kv.Value;
+            ValidateDocument();
         }
 
         #endregion
@@ -112,9 +166,15 @@ namespace DbCaptureServer
             return Tpl().ExtractType;
         }
 
+        /// <summary>
+        /// Marks the document for processing; it is extracted again before it is next handed out.
+        /// </summary>
         public bool wcfRefreshOCR(ref string strerrmsg)
         {
-            return wcfProcessOCRData2(false, ref strerrmsg);
+            if (NoDocument(ref strerrmsg))
+                return false;
+            m_doc.Reprocess = true;
+            return true;
         }
 
         public bool wcfProcessOCRData(ref string strerrmsg)
@@ -123,29 +183,23 @@ namespace DbCaptureServer
         }
 
         /// <summary>
-        /// Reprocessing: every zone counts as extracted, empty tags take the template's user data,
-        /// then the document is validated. bpresavetemplate makes the current template the roll-back
-        /// point.
+        /// Processes the open document at once; bpresavetemplate makes the current template the
+        /// roll-back point.
         /// </summary>
         public bool wcfProcessOCRData2(bool bpresavetemplate, ref string strerrmsg)
         {
             if (NoDocument(ref strerrmsg))
                 return false;
-            Template t = Tpl();
             if (bpresavetemplate)
-                m_savedtemplate = t.Copy();
-            foreach (Zone z in t.Zones.Values)
-                z.Extracted = true;
-            foreach (var kv in t.UserValues)
-                if (m_doc.Values.ContainsKey(kv.Key) && m_doc.Values[kv.Key].Value == "")
-                    m_doc.Values[kv.Key].Value = kv.Value;
-            ValidateDocument();
+                m_savedtemplate = Tpl().Copy();
+            Process();
             return true;
         }
 
         /// <summary>
         /// Extracts one tag, every tag ("#~ALL~#") or none ("#~NONE~#", the client's choice when
-        /// the user may not edit tags); a tag without a zone keeps its value.
+        /// the user may not edit tags): a zoned tag reads the text under its zone, a tag without a
+        /// zone keeps its value.
         /// </summary>
         public bool wcfExtractTagData(string fieldname, bool validate, bool reset, ref string strerrmsg)
         {
@@ -165,6 +219,7 @@ namespace DbCaptureServer
                     continue;
                 z.Extracted = true;
                 TagValue v = m_doc.Values[name];
+                v.Value = TextUnder(z.Area);
                 v.Area = z.Area.Copy();
                 if (reset)
                 {
@@ -186,6 +241,7 @@ namespace DbCaptureServer
                 strerrmsg = "No table boundary has been set";
                 return false;
             }
+            m_doc.Lines = ReadLines();
             return true;
         }
 
@@ -194,7 +250,7 @@ namespace DbCaptureServer
             if (NoDocument(ref strerrmsg))
                 return false;
             Tpl().Zones["PrimaryId"] = new Zone { Area = new Box(datalocation, left, top, width, height), Extracted = true };
-            value = m_doc.PrimaryId;
+            value = TextUnder(Tpl().Zones["PrimaryId"].Area);
             return true;
         }
 
@@ -204,7 +260,7 @@ namespace DbCaptureServer
                 return false;
             Template t = Tpl();
             t.Zones["SecondaryId"] = new Zone { Area = new Box(datalocation, left, top, width, height), Extracted = true };
-            value = t.Info[0];
+            value = TextUnder(t.Zones["SecondaryId"].Area);
             return true;
         }
 
@@ -217,10 +273,8 @@ namespace DbCaptureServer
                 strerrmsg = "No tag " + name;
                 return false;
             }
-            string text = TextUnder(datalocation, left, top, width, height);
             TagValue v = m_doc.Values[name];
-            if (text != "")
-                v.Value = text;
+            v.Value = TextUnder(new Box(datalocation, left, top, width, height));
             v.Area = new Box(datalocation, left, top, width, height);
             iceptleft = left; icepttop = top; iceptwidth = width; iceptheight = height;
             value = v.Value;
@@ -232,7 +286,7 @@ namespace DbCaptureServer
             if (NoDocument(ref strerrmsg))
                 return false;
             iceptleft = left; icepttop = top; iceptwidth = width; iceptheight = height;
-            value = TextUnder(datalocation, left, top, width, height);
+            value = TextUnder(new Box(datalocation, left, top, width, height));
             return true;
         }
 

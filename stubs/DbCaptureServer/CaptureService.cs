@@ -15,6 +15,8 @@ namespace DbCaptureServer
     public partial class CaptureService : IWCFClient, IWCFFileTransfer, IDisposable
     {
         static int m_nextsid = 1;
+        // The DbLogin library holds one session a process: one token is resolved at a time.
+        static readonly object m_dblogin = new object();
 
         string m_sessionid = Guid.NewGuid().ToString();
         User m_user = null;
@@ -173,6 +175,11 @@ namespace DbCaptureServer
             m_doc = doc;
             m_profile = DocProfile();
             m_savedtemplate = Tpl().Copy();
+            if (doc.Reprocess)
+            {
+                Process();
+                doc.Reprocess = false;
+            }
             strrejectmsg = doc.Reject ? doc.RejectMessage : "";
             return true;
         }
@@ -231,26 +238,40 @@ namespace DbCaptureServer
         }
 
         /// <summary>
-        /// A DbLogin token is taken as given; the user comes from the name, or from a user name
-        /// the token holds, and sets the access level.
+        /// The DbLogin token is resolved through DbLogin, as another process joins a session by its
+        /// SID; the user it names takes the level and permissions this server's users give it.
         /// </summary>
-        bool SetLogonToken(string username, string sid, ref string strerrmsg)
+        bool SetLogonToken(string dbliservername, string dbliserverport, string sid, ref string strerrmsg)
         {
             if (string.IsNullOrEmpty(sid))
             {
                 strerrmsg = "No DbLogin logon token was given";
                 return false;
             }
-            User user = ServerState.FindUser(username);
+            string name;
+            lock (m_dblogin)
+            {
+                DbLoginLib.Session session = new DbLoginLib.Session();
+                if (!session.Connect(dbliservername, dbliserverport, 514u, 257u, ref strerrmsg) || !session.GrantSession(null, null, sid, false, ref strerrmsg))
+                {
+                    strerrmsg = "DbLogin does not know the logon token: " + strerrmsg;
+                    return false;
+                }
+                name = session.GetUserName();
+            }
+            User user = ServerState.FindUser(name);
             if (user == null)
-                user = ServerState.Users.Find(u => sid.IndexOf(u.Name, StringComparison.OrdinalIgnoreCase) >= 0);
-            m_user = user ?? new User { Name = sid, Perms = 1645, Level = 3 };
+            {
+                strerrmsg = "DbLogin user " + name + " is not a user of this server";
+                return false;
+            }
+            m_user = user;
             return true;
         }
 
         public bool wcfDbLISetLogonTokenEx(string username, string dbliservername, string dbliserverport, string sid, int version, int length, ref AccessLevel accesslevel, ref string strerrmsg)
         {
-            if (!SetLogonToken(username, sid, ref strerrmsg))
+            if (!SetLogonToken(dbliservername, dbliserverport, sid, ref strerrmsg))
                 return false;
             accesslevel = new AccessLevel();
             switch (m_user.Level)
@@ -266,7 +287,7 @@ namespace DbCaptureServer
 
         public bool wcfDbLISetLogonToken(string username, string dbliservername, string dbliserverport, string sid, int version, int length, ref int perms, ref string strerrmsg)
         {
-            if (!SetLogonToken(username, sid, ref strerrmsg))
+            if (!SetLogonToken(dbliservername, dbliserverport, sid, ref strerrmsg))
                 return false;
             perms = m_user.Perms;
             return true;
@@ -964,13 +985,14 @@ namespace DbCaptureServer
         }
 
         /// <summary>
-        /// Dot-matrix print is the template's extraction type 1.
+        /// Dot-matrix print is the template's extraction type 1; the document is processed again.
         /// </summary>
         public bool wcfSetDotMatrix(bool value, ref string strerrmsg)
         {
             if (NoDocument(ref strerrmsg))
                 return false;
             Tpl().ExtractType = value ? 1 : 0;
+            m_doc.Reprocess = true;
             return true;
         }
 
@@ -979,6 +1001,7 @@ namespace DbCaptureServer
             if (NoDocument(ref strerrmsg))
                 return false;
             m_doc.ImageMode = value;
+            m_doc.Reprocess = true;
             return true;
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the DbCapture capture server's store: profiles, queue and templates kept in memory,
-// loaded at start from the tab-separated files of the sample folder.
+// loaded at start from the tab-separated files of the sample folder. Each document's page text (its
+// values, line words and printed labels, each with its box) is fixed as loaded and drawn into its pages.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -156,6 +157,15 @@ namespace DbCaptureServer
         }
     }
 
+    /// <summary>
+    /// A piece of text printed on a page, where it sits.
+    /// </summary>
+    public class Word
+    {
+        public string Text = "";
+        public Box Area = new Box();
+    }
+
     public class TagValue
     {
         public string Value = "";
@@ -198,6 +208,14 @@ namespace DbCaptureServer
         public bool Deleted = false;
         public bool ImageMode = false;
         public bool Disambiguate = false;
+        /// <summary>
+        /// What is printed on the pages: read under zones, never moved by edits.
+        /// </summary>
+        public List<Word> Text = new List<Word>();
+        /// <summary>
+        /// Set by a reprocess request; the document is extracted again before it is next handed out.
+        /// </summary>
+        public bool Reprocess = false;
     }
 
     /// <summary>
@@ -285,7 +303,7 @@ namespace DbCaptureServer
         }
 
         /// <summary>
-        /// Reads the sample folder; page images are written as blank PNGs under pagefolder.
+        /// Reads the sample folder; page images are written as PNGs under pagefolder.
         /// </summary>
         public static void Load(string folder, string pagefolder)
         {
@@ -309,12 +327,9 @@ namespace DbCaptureServer
             {
                 Document doc = new Document { Id = Num(r[0]), Profile = r[1], DbcState = Num(r[2]), Reject = r[3] == "1", RejectMessage = r[4], PrimaryId = r[5], Filter = Num(r[7]), DateScanned = r[8] };
                 doc.Folder = Path.Combine(pagefolder, doc.Id.ToString()) + Path.DirectorySeparatorChar;
-                Directory.CreateDirectory(doc.Folder);
                 for (int i = 1; i <= Num(r[6]); i++)
                 {
-                    string name = "page" + i + ".png";
-                    WriteBlankPage(Path.Combine(doc.Folder, name));
-                    doc.Pages.Add(name);
+                    doc.Pages.Add("page" + i + ".png");
                     doc.Rotations.Add(0);
                 }
                 foreach (FieldDef tag in FindProfile(doc.Profile).Tags)
@@ -323,22 +338,40 @@ namespace DbCaptureServer
             }
             foreach (string[] r in Rows(folder, "values.txt"))
             {
-                TagValue v = FindDocument(Num(r[0])).Values[r[1]];
+                Document doc = FindDocument(Num(r[0]));
+                TagValue v = doc.Values[r[1]];
                 v.Value = r[2];
                 v.Area = new Box(v.Area.Page, Num(r[3]), Num(r[4]), Num(r[5]), Num(r[6]));
+                if (v.Value != "")
+                    doc.Text.Add(new Word { Text = v.Value, Area = v.Area.Copy() });
             }
+            // A cell is "column=value@left"; it reaches to the next cell's left, the last to the row's right.
             foreach (string[] r in Rows(folder, "lines.txt"))
             {
+                Document doc = FindDocument(Num(r[0]));
                 LineRow row = new LineRow { Area = BoxAt(r, 1) };
                 for (int i = 6; i < r.Length; i++)
                 {
                     string[] cell = r[i].Split(new char[] { '=' }, 2);
+                    int at = cell[1].LastIndexOf('@');
+                    int left = Num(cell[1].Substring(at + 1));
+                    int right = i + 1 < r.Length ? Num(r[i + 1].Substring(r[i + 1].LastIndexOf('@') + 1)) : row.Area.Left + row.Area.Width;
                     row.Names.Add(cell[0]);
-                    row.Values.Add(cell[1]);
+                    row.Values.Add(cell[1].Substring(0, at));
                     row.CellStatus.Add(0);
                     row.CellMessages.Add("");
+                    if (at > 0)
+                        doc.Text.Add(new Word { Text = cell[1].Substring(0, at), Area = new Box(row.Area.Page, left, row.Area.Top, right - left, row.Area.Height) });
                 }
-                FindDocument(Num(r[0])).Lines.Add(row);
+                doc.Lines.Add(row);
+            }
+            foreach (string[] r in Rows(folder, "labels.txt"))
+                FindDocument(Num(r[0])).Text.Add(new Word { Area = BoxAt(r, 1), Text = r[6] });
+            foreach (Document doc in Queue)
+            {
+                Directory.CreateDirectory(doc.Folder);
+                for (int i = 0; i < doc.Pages.Count; i++)
+                    WritePage(Path.Combine(doc.Folder, doc.Pages[i]), doc.Text.Where(w => w.Area.Page == i + 1));
             }
         }
 
@@ -380,12 +413,20 @@ namespace DbCaptureServer
             return Queue.Find(d => d.Id == id && !d.Deleted);
         }
 
-        static void WriteBlankPage(string path)
+        /// <summary>
+        /// An 850 x 1100 page showing its text at the text's boxes.
+        /// </summary>
+        static void WritePage(string path, IEnumerable<Word> text)
         {
             using (Bitmap bmp = new Bitmap(850, 1100))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 11f, GraphicsUnit.Pixel))
+                {
                     g.Clear(Color.White);
+                    foreach (Word w in text)
+                        g.DrawString(w.Text, font, Brushes.Black, w.Area.Left, w.Area.Top);
+                }
                 bmp.Save(path, ImageFormat.Png);
             }
         }

@@ -13,7 +13,7 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// Jobs on an open document (J20, J21, J23-J30), taken from behind the licence check on the
+    /// Jobs on an open document, taken from behind the licence check on the
     /// real Form1 against the capture server stand-in (INVOICES: 1001 valid, two lines, two pages;
     /// 1003 on hold).
     /// </summary>
@@ -121,7 +121,7 @@ namespace DbCapture.Tests
             return data;
         }
 
-        // J20: an edited value reaches the server through Check and comes back with its status.
+        // An edited value reaches the server through Check and comes back with its status.
         [Fact]
         public void Check_SendsTheEditedTagAndShowsTheServersVerdict()
         {
@@ -184,7 +184,7 @@ namespace DbCapture.Tests
             return string.Join(";", Doc(h).LineData.Select(l => l.LineItems[0].Value + "/" + l.LineItems[1].Value));
         }
 
-        // J21: insert, move, delete and append rows in the line grid, then Check: the server holds
+        // Insert, move, delete and append rows in the line grid, then Check: the server holds
         // the new rows and the cell still needing input is selected.
         [Fact]
         public void LineRows_EditThenCheck()
@@ -214,7 +214,90 @@ namespace DbCapture.Tests
             }
         }
 
-        // J23 rule: errors block the accept (4) and the document stays; warnings (3) prompt, No
+        /// <summary>The line grid's inner view, and the filter row shown above it.</summary>
+        static DataGridView[] LineViews(ClientHarness h)
+        {
+            UltraGrid grid = h.Get<UltraGrid>("ultraGridLineData");
+            DataGridView view = (DataGridView)typeof(UltraGridBase).GetProperty("View", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(grid);
+            return new[] { view, grid.Controls.OfType<DataGridView>().Single(v => v != view) };
+        }
+
+        // Every row of the tool strip panels shows: each strip lies inside its panel, as wide as its
+        // buttons and clear of the others, also with the document action tool bar shown and after the
+        // window is resized.
+        [Fact]
+        public void ToolStrips_EveryStripShowsInsideItsPanel()
+        {
+            using (ClientHarness h = Open())
+            {
+                ToolStripContainer container = h.Get<ToolStripContainer>("toolStripContainerMain");
+                Action check = () =>
+                {
+                    h.Pump(100);
+                    foreach (ToolStripPanel panel in new[] { container.TopToolStripPanel, container.BottomToolStripPanel })
+                    {
+                        List<ToolStrip> strips = panel.Controls.OfType<ToolStrip>().Where(s => s.Visible).ToList();
+                        foreach (ToolStrip strip in strips)
+                        {
+                            Assert.True(panel.ClientRectangle.Contains(strip.Bounds), strip.Name + " " + strip.Bounds + " outside " + panel.ClientRectangle);
+                            Assert.True(strip.Stretch || strip.Width >= strip.PreferredSize.Width, strip.Name + " narrower than its buttons");
+                            Assert.DoesNotContain(strips, s => s != strip && s.Bounds.IntersectsWith(strip.Bounds));
+                        }
+                    }
+                };
+                check();
+                h.Get<ToolStripMenuItem>("mnuShowDocumentActionToolbar").PerformClick();
+                Assert.True(h.Get<ToolStrip>("tlbDocumentAction").Visible);
+                check();
+                h.Form.Width = h.Get<ToolStrip>("tlbDocumentAction").Right + 50;
+                check();
+            }
+        }
+
+        // View > Display line indexes numbers the line grid's row selectors; turned off they are blank.
+        [Fact]
+        public void LineIndexes_ShowInTheRowSelectors()
+        {
+            using (ClientHarness h = Open())
+            {
+                ToolStripMenuItem menu = h.Get<ToolStripMenuItem>("mnuDisplayRowIndexes");
+                if (menu.Checked)
+                {
+                    menu.PerformClick();
+                }
+                DataGridView view = LineViews(h)[0];
+                Assert.Null(view.Rows[1].HeaderCell.Value);
+                menu.PerformClick();
+                Assert.Equal("1/2", view.Rows[0].HeaderCell.Value + "/" + view.Rows[1].HeaderCell.Value);
+                menu.PerformClick();
+                Assert.Null(LineViews(h)[0].Rows[1].HeaderCell.Value);
+            }
+        }
+
+        // View > Show Line Level Filter Bar shows a filter row; a value typed above a column leaves
+        // only the rows whose cell there contains it; turned off, every row shows again.
+        [Fact]
+        public void LineFilterBar_TypedValueLeavesTheMatchingRows()
+        {
+            using (ClientHarness h = Open())
+            {
+                ToolStripMenuItem menu = h.Get<ToolStripMenuItem>("mnuShowLineFilterBar");
+                if (menu.Checked)
+                {
+                    menu.PerformClick();
+                }
+                Assert.False(LineViews(h)[1].Visible);
+                menu.PerformClick();
+                DataGridView[] views = LineViews(h);
+                Assert.True(views[1].Visible);
+                views[1].Rows[0].Cells[h.Get<LineHeaderKeys>("m_lineheaderkeys").FindLineHeaderKey("Description").ColIndex].Value = "serv";
+                Assert.Equal("Service", string.Join(";", views[0].Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => r.Cells[0].Value)));
+                menu.PerformClick();
+                Assert.Equal(2, LineViews(h)[0].Rows.Cast<DataGridViewRow>().Count(r => r.Visible));
+            }
+        }
+
+        // Rule of the accept: errors block the accept (4) and the document stays; warnings (3) prompt, No
         // keeps it, Yes accepts with mode 5 and moves on.
         [Fact]
         public void Accept_ErrorsBlockWarningsPromptYesAccepts()
@@ -240,7 +323,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J23: an accept the server answers with a hold (2) is reported and the document moves on, held.
+        // An accept the server answers with a hold (2) is reported and the document moves on, held.
         [Fact]
         public void Accept_OnHoldResultIsReportedAndTheDocumentMovesOn()
         {
@@ -258,7 +341,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J24: on hold with a reason moves on; an empty reason is refused and the document stays.
+        // On hold with a reason moves on; an empty reason is refused and the document stays.
         [Fact]
         public void OnHold_NeedsAReasonAndHoldsTheDocument()
         {
@@ -278,7 +361,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J24 change hold reason, then J25 reinstate, on the held document 1003.
+        // Change hold reason, then reinstate, on the held document 1003.
         [Fact]
         public void HeldDocument_ChangeReasonThenReinstate()
         {
@@ -304,7 +387,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J26: delete asks for a reason from the profile's list; the document leaves the queue.
+        // Delete asks for a reason from the profile's list; the document leaves the queue.
         [Fact]
         public void Delete_WithReasonRemovesTheDocument()
         {
@@ -319,7 +402,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J27: dot-matrix and image mode are switched on the server after confirmation and the
+        // Dot-matrix and image mode are switched on the server after confirmation and the
         // toggles follow; reprocess runs and hands on to the next document.
         [Fact]
         public void Reprocess_DotMatrixAndImageMode()
@@ -350,7 +433,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J28: the values saved as user data fill an emptied tag of another document of the same
+        // The values saved as user data fill an emptied tag of another document of the same
         // template when that one is reprocessed (read through a second session).
         [Fact]
         public void SaveUserData_FillsEmptyTagsOnReprocess()
@@ -373,7 +456,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J29: print resolves every page image of the document and prints one page per image, here
+        // Print resolves every page image of the document and prints one page per image, here
         // through a preview controller (Mono still needs the CUPS printer test.sh starts for the page settings).
         [Fact]
         public void Print_PrintsEveryPage()
@@ -392,7 +475,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J30: mail hands every page image to MailSend, which puts the message in the outbox.
+        // Mail hands every page image to MailSend, which puts the message in the outbox.
         [Fact]
         public void Mail_PutsTheMessageWithEveryPageInTheOutbox()
         {

@@ -305,6 +305,7 @@ namespace Infragistics.Win.UltraWinGrid
 	public class UltraGridBase : Control, ISupportInitialize
 	{
 		private DataGridView m_view;
+		private DataGridView m_filter;
 		private UltraGridLayout m_layout;
 		private RowsCollection m_rows;
 		private Selected m_selected;
@@ -390,6 +391,19 @@ namespace Infragistics.Win.UltraWinGrid
 			m_view.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
 			m_view.KeyPress += delegate(object sender, KeyPressEventArgs e) { OnKeyPress(e); };
 			Controls.Add(m_view);
+
+			// The filter row: one cell a column above the rows; what is typed there filters them.
+			m_filter = new DataGridView();
+			m_filter.Dock = DockStyle.Top;
+			m_filter.AllowUserToAddRows = false;
+			m_filter.AllowUserToDeleteRows = false;
+			m_filter.AllowUserToResizeRows = false;
+			m_filter.ColumnHeadersVisible = false;
+			m_filter.ScrollBars = ScrollBars.None;
+			m_filter.Visible = false;
+			m_filter.CurrentCellDirtyStateChanged += delegate { m_filter.CommitEdit(DataGridViewDataErrorContexts.Commit); };
+			m_filter.CellValueChanged += delegate { RefreshRows(); };
+			Controls.Add(m_filter);
 		}
 
 		internal DataGridView View { get { return m_view; } }
@@ -701,6 +715,24 @@ namespace Infragistics.Win.UltraWinGrid
 				m_view.ColumnHeadersVisible = m_layout.Bands[0].ColHeadersVisible;
 				m_view.RowHeadersVisible = m_layout.Override.RowSelectors == DefaultableBoolean.True;
 				m_view.AllowUserToOrderColumns = m_layout.Override.AllowColMoving != AllowColMoving.NotAllowed;
+				m_filter.Visible = FilterRowShown;
+				if (!m_filter.Visible || m_filter.Columns.Count != m_view.Columns.Count)
+				{
+					m_filter.Rows.Clear();
+					m_filter.Columns.Clear();
+					foreach (DataGridViewColumn viewcolumn in m_view.Columns)
+						m_filter.Columns.Add(new DataGridViewTextBoxColumn());
+					if (m_filter.Columns.Count > 0) m_filter.Rows.Add();
+				}
+				m_filter.RowHeadersVisible = m_view.RowHeadersVisible;
+				m_filter.RowHeadersWidth = m_view.RowHeadersWidth;
+				m_filter.Height = m_filter.RowTemplate.Height + 3;
+				for (int i = 0; i < m_view.Columns.Count; i++)
+				{
+					m_filter.Columns[i].Width = m_view.Columns[i].Width;
+					m_filter.Columns[i].Visible = m_view.Columns[i].Visible;
+					m_filter.Columns[i].DisplayIndex = m_view.Columns[i].DisplayIndex;
+				}
 			}
 			finally
 			{
@@ -709,7 +741,24 @@ namespace Infragistics.Win.UltraWinGrid
 			RefreshRows();
 		}
 
-		/// <summary>Rebuilds the view's rows from the grid's rows (order, hidden, value-list cells).</summary>
+		private bool FilterRowShown
+		{
+			get { return m_layout.Override.FilterUIType == FilterUIType.FilterRow && m_layout.Override.AllowRowFiltering == DefaultableBoolean.True; }
+		}
+
+		/// <summary>A row the filter row hides: one of its cells does not contain the text typed above its column.</summary>
+		private bool FilteredOut(UltraGridRow row)
+		{
+			if (!FilterRowShown || m_filter.Rows.Count == 0) return false;
+			for (int i = 0; i < m_filter.Columns.Count; i++)
+			{
+				string text = Convert.ToString(m_filter.Rows[0].Cells[i].Value);
+				if (text != "" && Convert.ToString(row.Cells[i].Value).IndexOf(text, StringComparison.OrdinalIgnoreCase) < 0) return true;
+			}
+			return false;
+		}
+
+		/// <summary>Rebuilds the view's rows from the grid's rows (order, hidden, filtered out, row selector numbers, value-list cells).</summary>
 		internal void RefreshRows()
 		{
 			if (m_binding) return;
@@ -723,7 +772,10 @@ namespace Infragistics.Win.UltraWinGrid
 				int count = m_rows.Count + (m_view.AllowUserToAddRows ? 1 : 0);
 				if (m_view.Columns.Count > 0 && count > 0) m_view.RowCount = count;
 				for (int i = 0; i < m_rows.Count; i++)
-					if (m_rows[i].Hidden) m_view.Rows[i].Visible = false;
+				{
+					if (m_rows[i].Hidden || FilteredOut(m_rows[i])) m_view.Rows[i].Visible = false;
+					if (m_layout.Override.RowSelectorNumberStyle == RowSelectorNumberStyle.RowIndex) m_view.Rows[i].HeaderCell.Value = (i + 1).ToString();
+				}
 			}
 			finally
 			{

@@ -185,7 +185,12 @@ namespace Infragistics.Win.UltraWinGrid
 			set { m_allowcolmoving = value; if (Changed != null) Changed(this, EventArgs.Empty); }
 		}
 		public AllowMultiCellOperation AllowMultiCellOperations { get; set; }
-		public DefaultableBoolean AllowRowFiltering { get; set; }
+		private DefaultableBoolean m_allowrowfiltering;
+		public DefaultableBoolean AllowRowFiltering
+		{
+			get { return m_allowrowfiltering; }
+			set { m_allowrowfiltering = value; if (Changed != null) Changed(this, EventArgs.Empty); }
+		}
 		public UIElementBorderStyle BorderStyleCell { get; set; }
 		public UIElementBorderStyle BorderStyleRow { get; set; }
 		public Appearance CardAreaAppearance { get; set; }
@@ -193,14 +198,24 @@ namespace Infragistics.Win.UltraWinGrid
 		public CellClickAction CellClickAction { get; set; }
 		public int CellPadding { get; set; }
 		public int DefaultRowHeight { get; set; }
-		public FilterUIType FilterUIType { get; set; }
+		private FilterUIType m_filteruitype;
+		public FilterUIType FilterUIType
+		{
+			get { return m_filteruitype; }
+			set { m_filteruitype = value; if (Changed != null) Changed(this, EventArgs.Empty); }
+		}
 		public Appearance GroupByRowAppearance { get; set; }
 		public Appearance HeaderAppearance { get { return m_headerappearance; } set { m_headerappearance = value ?? new Appearance(); } }
 		public HeaderClickAction HeaderClickAction { get; set; }
 		public HeaderStyle HeaderStyle { get; set; }
 		public Appearance RowAppearance { get; set; }
 		public RowSelectorHeaderStyle RowSelectorHeaderStyle { get; set; }
-		public RowSelectorNumberStyle RowSelectorNumberStyle { get; set; }
+		private RowSelectorNumberStyle m_rowselectornumberstyle;
+		public RowSelectorNumberStyle RowSelectorNumberStyle
+		{
+			get { return m_rowselectornumberstyle; }
+			set { m_rowselectornumberstyle = value; if (Changed != null) Changed(this, EventArgs.Empty); }
+		}
 		public DefaultableBoolean RowSelectors { get; set; }
 		public RowSizing RowSizing { get; set; }
 		public SelectType SelectTypeCell { get; set; }

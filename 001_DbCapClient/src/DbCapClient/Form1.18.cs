@@ -730,6 +730,44 @@ namespace DbCapClient
                 tlbDocumentAction.Visible = false;
                 this.mnuShowDocumentActionToolbar.Checked = false;
             }
+            ShowToolStripRows();
+        }
+
+        /// <summary>
+        /// Mono keeps a tool strip panel one row high, a strip as wide as the buttons it showed first
+        /// and the rows of its first layout in tab order. Each strip takes the width of its buttons;
+        /// where a strip's row comes before the row of one ahead of it, the strips are joined again in
+        /// the panel's order; laid out again from no height, each panel keeps the height of all its rows.
+        /// </summary>
+        private void ShowToolStripRows()
+        {
+            foreach (ToolStripPanel panel in new ToolStripPanel[] { toolStripContainerMain.TopToolStripPanel, toolStripContainerMain.BottomToolStripPanel })
+            {
+                int lastrow = 0;
+                bool rejoin = false;
+                foreach (Control strip in panel.Controls)
+                {
+                    int row = Array.FindIndex(panel.Rows, r => Array.IndexOf(r.Controls, strip) >= 0);
+                    rejoin |= row < lastrow;
+                    lastrow = row;
+                }
+                foreach (ToolStrip strip in new ArrayList(panel.Controls))
+                {
+                    if (!strip.Stretch)
+                    {
+                        strip.Width = strip.PreferredSize.Width;
+                    }
+                    if (rejoin)
+                    {
+                        panel.Controls.Remove(strip);
+                        panel.Controls.Add(strip);
+                    }
+                }
+                panel.MinimumSize = System.Drawing.Size.Empty;
+                panel.Height = 0;
+                panel.PerformLayout();
+                panel.MinimumSize = new System.Drawing.Size(0, panel.Height);
+            }
         }
 
         /// <summary>
@@ -741,6 +779,7 @@ namespace DbCapClient
             this.mnuShowDocumentActionToolbar.Checked = !this.mnuShowDocumentActionToolbar.Checked;
 
             tlbDocumentAction.Visible = this.mnuShowDocumentActionToolbar.Checked;
+            ShowToolStripRows();
 
             if (this.mnuShowDocumentActionToolbar.Checked == true)
             {

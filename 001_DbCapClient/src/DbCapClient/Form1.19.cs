@@ -965,6 +965,7 @@ namespace DbCapClient
 
         private void Form1_Resize(object sender, EventArgs e)
         {
+            ShowToolStripRows();
         }
 
         #region Line Level Extraction Regions Control

@@ -594,6 +594,7 @@ namespace DbCapClient {
 			btnLineExtractColumns.Visible = hascolbtnvisible;
 			tbbtnLineProperties.Visible = haspropertybtnvisible;
 			tbbtnLineExtract.Visible = hasextractbtnvisible;
+			ShowToolStripRows();
 		}
 		/**********************************
 		* Purpose: Controls the visibility of the line data pop-up menu (along with other menu pop-ups that use these controls). *

@@ -80,7 +80,7 @@ namespace DbCapture.Tests
     /// builds Form1(args) (default: alice's -u/-p) and shows it. Then either
     /// <see cref="Start"/> runs the program's own start (timer1_Tick → OnFormShown, which ends at the licence
     /// refusal), or <see cref="OpenLicensedSession"/> takes the steps OnFormShown takes after the check, with
-    /// what a licensed session holds set by the test (DESIGN.md "The licence check"), followed by the job's
+    /// what a licensed session holds set by the test, followed by the job's
     /// own handlers through <see cref="Call"/>, <see cref="Get{T}"/> and <see cref="Set"/>.</para>
     /// <para>Every modal dialog (MessageBox, ErrorAlert, the product's dialogs) shown meanwhile is recorded in
     /// <see cref="Dialogs"/> and answered from <see cref="Answers"/> (a DialogResult, or an Action&lt;Form&gt;
@@ -229,7 +229,8 @@ namespace DbCapture.Tests
         /// <see cref="ConnectBehindLicence"/>, then the rest of OnFormShown after the check: the profile
         /// (SelectProfileProcess with the given name, else -r or the stored one; must succeed), the -STATE
         /// switch, the stored selection mode, then (when openDocument) OpenDocument for -d or GotoNextDocument,
-        /// whose result is returned, and the window caption and menus.
+        /// whose result is returned, and the window caption and menus; where -d's document cannot be opened,
+        /// the form closes.
         /// </summary>
         public bool OpenLicensedSession(string profile = null, bool openDocument = true, bool linelevel = true, bool ocr = true)
         {
@@ -252,6 +253,12 @@ namespace DbCapture.Tests
                 return false;
             }
             bool opened = Get<bool>("m_oneshotmode") ? (bool)Call("OpenDocument", Get<string>("m_cmd_arg_docid")) : (bool)Call("GotoNextDocument");
+            if (!opened && Get<bool>("m_oneshotmode"))
+            {
+                // The document given could not be opened: the display is cleared and the form closes.
+                Call("SetClosedDocumentDisplay");
+                Form.Close();
+            }
             if (opened)
             {
                 Call("SetWindowsCaption");

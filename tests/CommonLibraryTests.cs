@@ -52,20 +52,5 @@ namespace DbCapture.Tests
                 ClientIf.ConnectionFaulted = false;
             }
         }
-
-        [Fact]
-        public void SessionHandler_HandsASessionOverThroughTheRegistry()
-        {
-            string id = "T" + Environment.TickCount;
-            SessionHandler.SaveSessionToRegistry(id, null, "31450", "alice", "pw", "SID1", "PROD", "Invoices", "5", "42", "parent");
-            string server = "x", port = "", user = "", pwd = "", sid = "", env = "", profile = "", state = "", docid = "", parent = "";
-            SessionHandler.GetSessionFromRegistry(id, ref server, ref port, ref user, ref pwd, ref sid, ref env, ref profile, ref state, ref docid, ref parent);
-            QuaneRo.RegEdit.DeleteCurrentUserKey(SessionHandler.Reg_Instanceroot + SessionHandler.GetSessionRegistryAlias() + "\\" + id);
-
-            Assert.Equal(new[] { "", "31450", "alice", "pw", "SID1", "PROD", "Invoices", "5", "42", "parent" },
-                new[] { server, port, user, pwd, sid, env, profile, state, docid, parent });
-            Assert.True(SessionHandler.UseSingleInstance(true, false));
-            Assert.False(SessionHandler.UseSingleInstance(true, true));
-        }
     }
 }

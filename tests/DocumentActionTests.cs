@@ -223,12 +223,12 @@ namespace DbCapture.Tests
         }
 
         // Every row of the tool strip panels shows: each strip lies inside its panel, as wide as its
-        // buttons and clear of the others, also with the document action tool bar shown and after the
-        // window is resized.
+        // buttons and clear of the others, once the window is shown, with a document open, with the
+        // document action tool bar shown and after the window is resized.
         [Fact]
         public void ToolStrips_EveryStripShowsInsideItsPanel()
         {
-            using (ClientHarness h = Open())
+            using (ClientHarness h = new ClientHarness())
             {
                 ToolStripContainer container = h.Get<ToolStripContainer>("toolStripContainerMain");
                 Action check = () =>
@@ -245,6 +245,8 @@ namespace DbCapture.Tests
                         }
                     }
                 };
+                check();
+                Assert.True(h.OpenLicensedSession("INVOICES"), h.DialogLog);
                 check();
                 h.Get<ToolStripMenuItem>("mnuShowDocumentActionToolbar").PerformClick();
                 Assert.True(h.Get<ToolStrip>("tlbDocumentAction").Visible);

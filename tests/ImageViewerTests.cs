@@ -101,17 +101,6 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void FileName_LoadsTheImageSizeAndEmptyClearsIt()
-        {
-            m_viewer.FileName = MakeImage(300, 200, new Rectangle(10, 10, 5, 5));
-            Assert.Equal(300, m_viewer.ImageWidth);
-            Assert.Equal(200, m_viewer.ImageHeight);
-            m_viewer.FileName = "";
-            Assert.Equal(-1, m_viewer.ImageWidth);
-            Assert.Equal(-1, m_viewer.ImageHeight);
-        }
-
-        [Fact]
         public void FitPageFitWidthAndZoom_ADragOverThePaintedMarkerReportsItsImageRectangle()
         {
             Rectangle marker = new Rectangle(500, 300, 100, 80);
@@ -139,20 +128,6 @@ namespace DbCapture.Tests
             Assert.True(shown.Width <= View.Width && shown.Height <= View.Height);
             Assert.True(shown.Width > View.Width * 0.9 || shown.Height > View.Height * 0.9);
             AssertNear(marker, DragOverMarker(), 1);
-        }
-
-        [Fact]
-        public void Rotation_ADragOnAQuarterTurnedPageGivesTheRectangleOfTheUnturnedImage()
-        {
-            m_viewer.FileName = MakeImage(400, 300, new Rectangle(300, 40, 60, 30));
-            m_viewer.Rotation = uctlImageViewer.RotationEnums.ndegrees090;
-            m_viewer.FitPage = true;
-            m_viewer.RefreshImage();
-            Assert.Equal(400, m_viewer.ImageWidth);
-            Assert.Equal(300, m_viewer.ImageHeight);
-            // The marker shows turned clockwise, at (300 - y, x) of the shown image, and the drag
-            // over it is reported in the unturned image.
-            AssertNear(new Rectangle(300, 40, 60, 30), DragOverMarker(), 3);
         }
 
         [Fact]

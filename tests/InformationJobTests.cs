@@ -7,7 +7,7 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// The information jobs (J45 Help, J46 About, J47 Session details) on the real Form1, before a
+    /// The information jobs (Help, About, Session details) on the real Form1, before a
     /// connection and from behind the licence check against the capture server stand-in.
     /// </summary>
     [Collection("Sequential")]

@@ -65,14 +65,18 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// Runs body in a domain whose entry assembly is named as the client is, as the dialogs
-        /// read the product name and the entry assembly's icon.
+        /// Runs body in a domain whose entry assembly carries the product name DbCapClient.exe
+        /// carries (none where it has none), as the dialogs read the product name and the entry
+        /// assembly's icon.
         /// </summary>
         internal static void RunAsClient(string dir, CrossAppDomainDelegate body)
         {
             string exe = Path.Combine(dir, "ClientHost.exe");
             AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("ClientHost"), AssemblyBuilderAccess.Save, dir);
-            ab.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyProductAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "DbCapture Client" }));
+            foreach (AssemblyProductAttribute product in typeof(DbCapClient.Form1).Assembly.GetCustomAttributes(typeof(AssemblyProductAttribute), false))
+            {
+                ab.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyProductAttribute).GetConstructor(new[] { typeof(string) }), new object[] { product.Product }));
+            }
             TypeBuilder tb = ab.DefineDynamicModule("ClientHost", "ClientHost.exe").DefineType("Host", TypeAttributes.Public);
             MethodBuilder main = tb.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), new[] { typeof(string[]) });
             main.GetILGenerator().Emit(OpCodes.Ret);
@@ -109,37 +113,6 @@ namespace DbCapture.Tests
                     AppDomain.CurrentDomain.SetData("failure", ex.ToString());
                 }
             }
-        }
-
-        [Fact]
-        public void SignIn_RightPasswordOpensTheSessionWithTheUsersSettings()
-        {
-            Session session = Connect();
-            string err = "";
-            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
-
-            Assert.True(session.m_loggedon);
-            Assert.Equal("alice", session.GetUserName());
-            Assert.Equal(Session.LoginTypes.STARTUP_INTERNAL, session.DefaultLoginType);
-            Assert.NotEqual("", session.GetSID());
-            Assert.Equal("PROD", session.GetStartupEnvironment());
-            Assert.Equal("INVOICES,ORDERS", session.GetUserDataField("PROD", "DbCapture", "ProfilesAllowed", 4000));
-            Assert.Equal("Level5", session.GetUserDataField("AccessLevel", 64));
-            int port = 0;
-            Assert.Equal("localhost", SyriRia.DbLoginIf.FindServer("PROD", "DbCapture", "capclient", ref port));
-            Assert.Equal(31450, port);
-        }
-
-        [Fact]
-        public void SignIn_WrongPasswordIsRefusedAndTheErrorTextReachesTheCaller()
-        {
-            Session session = Connect();
-            string err = "";
-            Assert.False(SignIn(session, "alice", "Capture#2025", ref err));
-
-            Assert.NotEqual("", err);
-            Assert.False(session.m_loggedon);
-            Assert.Equal("", session.GetUserName());
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// Working the queue (issue 8: J4, J14-J19, J22, J31, J8), run from behind the licence check on the
+    /// Working the queue, run from behind the licence check on the
     /// real Form1 against the capture server stand-in (INVOICES: 1001 with one page and one attachment,
     /// 1002, 1003 on hold, 1004 rejected in state 10, 1007 in state 10; ORDERS: 1005, 1006).
     /// </summary>
@@ -164,9 +164,6 @@ namespace DbCapture.Tests
             using (ClientHarness h = new ClientHarness("-u" + ClientHarness.User, "-p" + ClientHarness.Password, "-d9999"))
             {
                 Assert.False(h.OpenLicensedSession(), h.DialogLog);
-                // OnFormShown then clears the display and closes the form.
-                h.Call("SetClosedDocumentDisplay");
-                h.Form.Close();
                 h.Pump(50);
 
                 Assert.True(h.Saw("Document 9999 is not in the queue"), h.DialogLog);

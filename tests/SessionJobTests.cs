@@ -12,8 +12,8 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// The session jobs through Form1's own handlers (J2 file logon, J7 quit, J9 change environment,
-    /// J10 change user, J11 change language, J12 change password, J13 current status), against the
+    /// The session jobs through Form1's own handlers (file logon, quit, change environment,
+    /// change user, change language, change password, current status), against the
     /// capture server and DbLogin stand-ins; the document jobs from behind the licence check.
     /// </summary>
     [Collection("Sequential")]
@@ -66,7 +66,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J2: with DbLogin off, InitializeSession signs in through the server's file logon; with no
+        // With DbLogin off, InitializeSession signs in through the server's file logon; with no
         // -p the sign-in dialog asks, a wrong password asks again, and the name is kept for next time.
         [Fact]
         public void FileLogon_SignsInThroughTheDialogAndOpensTheQueue()
@@ -91,7 +91,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J7: File > Exit pushes the grid's values, closes the document and the session on the
+        // File > Exit pushes the grid's values, closes the document and the session on the
         // server, ends the DbLogin session and closes the window.
         [Fact]
         public void Exit_SavesAndReleasesTheDocumentAndEndsTheSessions()
@@ -115,22 +115,27 @@ namespace DbCapture.Tests
             }
         }
 
-        // J9: the chosen environment's settings are read, the open document is closed and the
-        // client reconnects to the environment's server, which meets the licence check again.
+        // The chosen environment's settings are read, the open document is closed and the client
+        // reconnects to the environment's server, which meets the licence check again. The dialog
+        // lists the environments holding a node for the program's product name, so the client runs
+        // in a domain started from an exe that carries DbCapClient.exe's own.
         [Fact]
         public void ChangeEnvironment_TakesTheEnvironmentsSettingsAndReconnects()
+        {
+            RunAsClient(ChangeEnvironmentAsClient);
+        }
+
+        static void ChangeEnvironmentAsClient()
         {
             using (ClientHarness h = new ClientHarness())
             {
                 Assert.True(h.OpenLicensedSession("INVOICES"), h.DialogLog);
                 Assert.Equal("1,10", h.Get<string>("m_csvstatesallowed"));
+                string listed = "";
                 h.Answer(new Action<Form>(f =>
                 {
                     Infragistics.Win.UltraWinEditors.UltraComboEditor combo = (Infragistics.Win.UltraWinEditors.UltraComboEditor)Find<Control>(f, "cbEnvironment");
-                    // The dialog lists the environments holding a node for the entry assembly's product
-                    // (the client's "DbCapture Client"); the test domain has no entry assembly, so the
-                    // test puts in the entry the client is offered.
-                    combo.Items.Add(new Infragistics.Win.ValueListItem("TEST"));
+                    listed = string.Join(",", combo.Items.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DataValue));
                     combo.Value = "TEST";
                     // OK runs the reconnect while the dialog is open: its licence refusal is answered here.
                     h.AnswerNestedMessage();
@@ -140,6 +145,7 @@ namespace DbCapture.Tests
                 h.Call("mnuChangeEnvironment_Click", null, EventArgs.Empty);
 
                 Assert.Equal("DbLoginLib.frmChangeEnvironment", h.Dialogs[0].Type.FullName);
+                Assert.Equal("PROD,TEST", listed);
                 Assert.Equal("TEST", h.Get<string>("m_runningEvn"));
                 Assert.Equal("TEST", h.Get<ToolStripStatusLabel>("sblblCurEnv").Text);
                 Assert.Equal("1", h.Get<string>("m_csvstatesallowed"));
@@ -149,7 +155,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J10: another user signing in takes over: the user's settings are read, the document is
+        // Another user signing in takes over: the user's settings are read, the document is
         // closed and the client reconnects, meeting the licence check again.
         [Fact]
         public void ChangeUser_AnotherUserTakesOverAndReconnects()
@@ -172,7 +178,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J10 mistake: a wrong password is refused and asked again; cancelling then keeps the
+        // Change user, a mistake: a wrong password is refused and asked again; cancelling then keeps the
         // current user and the open document.
         [Fact]
         public void ChangeUser_WrongPasswordThenCancelKeepsTheSession()
@@ -195,7 +201,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J11: the chosen language becomes the program's culture and the open document's grids are
+        // The chosen language becomes the program's culture and the open document's grids are
         // built again.
         [Fact]
         public void ChangeLanguage_AppliesTheChoiceToTheProgram()
@@ -236,21 +242,27 @@ namespace DbCapture.Tests
             }
         }
 
-        // J12: Change Password (its menu items stay hidden as the code has them) gives the signed-in
+        // Change Password (its menu items stay hidden as the code has them) gives the signed-in
         // user a new DbLogin password. The dialog shows the entry assembly's icon, so the client
         // runs in a domain started from an exe.
         [Fact]
         public void ChangePassword_TheNewPasswordSignsInAndTheOldOneNoLonger()
         {
-            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dbcapclient_" + Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(dir);
+            RunAsClient(ChangePasswordAsClient);
+        }
+
+        /// <summary>Runs body as the client program (LoginLibraryTests.RunAsClient) from a temp folder.</summary>
+        static void RunAsClient(CrossAppDomainDelegate body)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dbcapclient_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
             try
             {
-                LoginLibraryTests.RunAsClient(dir, ChangePasswordAsClient);
+                LoginLibraryTests.RunAsClient(dir, body);
             }
             finally
             {
-                System.IO.Directory.Delete(dir, true);
+                Directory.Delete(dir, true);
             }
         }
 
@@ -280,7 +292,7 @@ namespace DbCapture.Tests
             }
         }
 
-        // J13: Current Status shows the user, the environments and the languages.
+        // Current Status shows the user, the environments and the languages.
         [Fact]
         public void CurrentStatus_ShowsTheSignedInUsersState()
         {

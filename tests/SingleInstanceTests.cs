@@ -8,7 +8,7 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// Single-instance mode (J5 hand-over to the running copy, J6 hidden / tray / parent app), run
+    /// Single-instance mode (hand-over to the running copy; hidden, tray and parent app), run
     /// from behind the licence check on the real Form1 started with -sid, as a parent application
     /// starts it. A sender's PostMessage cannot reach another process here (stubs/user32), so the
     /// WM_APP message it posts is delivered to the running copy's window inside this process.

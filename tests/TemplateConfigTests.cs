@@ -12,7 +12,7 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// Template configuration jobs J37-J44 (issue 9), run from behind the licence check on the
+    /// Template configuration jobs, run from behind the licence check on the
     /// real Form1 against the capture server stand-in.
     /// </summary>
     [Collection("Sequential")]
@@ -145,7 +145,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J37: the table region and a column drawn on the page, a bottom anchor attached from the
+        /// The table region and a column drawn on the page, a bottom anchor attached from the
         /// region's menu and the table properties reach the server's template, lines are
         /// extracted, and all come back as annotations when the document is opened again.
         /// </summary>
@@ -196,7 +196,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J38: in filter mode the caption and the search boundary drawn for the document filter
+        /// In filter mode the caption and the search boundary drawn for the document filter
         /// mark, and its properties, reach the server's template and come back with the document.
         /// </summary>
         [Fact]
@@ -230,7 +230,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J39: the template properties changed in frmProperties (flatten duplex, multi-line rows
+        /// The template properties changed in frmProperties (flatten duplex, multi-line rows
         /// with a header condition built in frmLineConditions, a new line-data rule) reach the
         /// server's template.
         /// </summary>
@@ -287,7 +287,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J40: resetting the line extraction, then all extraction, clears the table, the tag
+        /// Resetting the line extraction, then all extraction, clears the table, the tag
         /// anchors and the filter mark in the server's template; undoing all changes puts back
         /// the template the document was opened with.
         /// </summary>
@@ -318,7 +318,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J41: re-identify and extract sends the edited values, reprocesses the document on the
+        /// Re-identify and extract sends the edited values, reprocesses the document on the
         /// server and shows the result while the same document stays open.
         /// </summary>
         [Fact]
@@ -353,7 +353,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J42: with the Tools menu offering Delete Template, deleting it after the confirmation
+        /// With the Tools menu offering Delete Template, deleting it after the confirmation
         /// removes the stored template from the server, and the reprocessed document no longer
         /// shows its table.
         /// </summary>
@@ -379,7 +379,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J43: Template Properties shows the stored template's type and structure; the template
+        /// Template Properties shows the stored template's type and structure; the template
         /// manager window lists the profile's stored templates.
         /// </summary>
         [Fact]
@@ -409,7 +409,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// J44: the tag's Properties item, from the menu a right-click on its cell opens, shows
+        /// The tag's Properties item, from the menu a right-click on its cell opens, shows
         /// where the tag is read from, its type and pattern and its anchor.
         /// </summary>
         [Fact]
@@ -431,7 +431,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// Rule of J37: with all columns in view every stored column is drawn over the table's
+        /// Rule of the line table extraction: with all columns in view every stored column is drawn over the table's
         /// height, the active line column as selected and the others unselected; Delete from the
         /// active column's menu removes that column only.
         /// </summary>
@@ -461,7 +461,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// Rule of J39: multi-line rows with neither a header nor a footer rule are questioned;
+        /// Rule of the template properties: multi-line rows with neither a header nor a footer rule are questioned;
         /// No keeps the dialog open with nothing saved, Yes saves single-line rows.
         /// </summary>
         [Fact]
@@ -510,7 +510,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// Rules of J42/J43: the template search is by the document's primary id, so on a
+        /// Rules of Delete Template and Template Properties: the template search is by the document's primary id, so on a
         /// document without a stored template the menus are off, Template Properties says so,
         /// and Delete Template deletes nothing (another profile template stays) and reports no
         /// error.
@@ -560,7 +560,7 @@ namespace DbCapture.Tests
         }
 
         /// <summary>
-        /// Rule of J37: extracting lines needs a table boundary; without one the server's refusal
+        /// Rule of the line table extraction: extracting lines needs a table boundary; without one the server's refusal
         /// is shown and the line rows stay as they were.
         /// </summary>
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 namespace DbCapture.Tests
 {
     /// <summary>
-    /// Issue 9 part a (J32-J36): zones, secondary identification, tag anchors, extraction and
+    /// Zones, secondary identification, tag anchors, extraction and
     /// patterns, from behind the licence check on the real Form1 against the capture server
     /// stand-in (document 1001 of INVOICES; its page image is 850 x 1100).
     /// </summary>
@@ -172,7 +172,7 @@ namespace DbCapture.Tests
         #endregion
 
         [Fact]
-        public void J32_ZonesDrawnForTheIdsAndATagAndAnAppliedCandidateComeBackFromTheServer()
+        public void ZonesDrawnForTheIdsAndATagAndAnAppliedCandidateComeBackFromTheServer()
         {
             using (ClientHarness h = Open())
             {
@@ -236,7 +236,7 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void J33_SecondaryIdentificationIsSwitchedOnAndOffOnTheServer()
+        public void SecondaryIdentificationIsSwitchedOnAndOffOnTheServer()
         {
             using (ClientHarness h = Open())
             {
@@ -262,7 +262,7 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void J34_APseudoAnchorIsCreatedFromCaptionAndRegionThenAttachedSelectedShownAndDeleted()
+        public void APseudoAnchorIsCreatedFromCaptionAndRegionThenAttachedSelectedShownAndDeleted()
         {
             using (ClientHarness h = Open())
             {
@@ -307,7 +307,7 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void J35_ExtractionIsExecutedDeletedAndSetToManualTemplate()
+        public void ExtractionIsExecutedDeletedAndSetToManualTemplate()
         {
             using (ClientHarness h = Open())
             {
@@ -335,7 +335,7 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void J36_DataFormatAndPatternOfATagAndALineColumnReachTheServer()
+        public void DataFormatAndPatternOfATagAndALineColumnReachTheServer()
         {
             using (ClientHarness h = Open())
             {

@@ -166,13 +166,13 @@ namespace DbCapRemote
 	{
 		public abstract TemplateDef GetTemplateRemote();
 		/// <summary>
-		/// Reports through out arguments the state and name alongside the int return value;
+		/// Reports through ref arguments the state and name alongside the int return value;
 		/// bincludereadonly controls whether read-only tags are considered.
 		/// </summary>
 		public abstract int TagInMostError(bool bincludereadonly, ref int state, ref string name);
 		public abstract void LineDataCellInMostError(ref int state, ref int rowidx, ref int colidx, ref string name);
 		/// <summary>
-		/// Overload taking input row and column indexes alongside the out row and column; callers
+		/// Overload taking input row and column indexes alongside the ref row and column; callers
 		/// receive the resulting position through rowidx and colidx.
 		/// </summary>
 		public abstract void LineDataCellInMostError(int rowidxin, int colidxin, ref int state, ref int rowidx, ref int colidx, ref string name);

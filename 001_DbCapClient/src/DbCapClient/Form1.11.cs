@@ -529,8 +529,8 @@ namespace DbCapClient
         }
 
         /// <summary>
-        /// Maps a rectangle from the viewer's unturned image into OCR page coordinates (the page
-        /// turned clockwise by nrot quarters: 1, 2 or 3; any other value leaves it unchanged). OCRCoordsToActual is meant to
+        /// Maps a rectangle from the displayed image into OCR page coordinates for rotation code
+        /// nrot (1, 2 or 3; any other value leaves it unchanged). OCRCoordsToActual is meant to
         /// undo this mapping, so a change to one rotation case must be made in both methods.
         /// </summary>
         private void ActualToOCRCoords(int nrot,
@@ -594,7 +594,7 @@ namespace DbCapClient
         }
 
         /// <summary>
-        /// Maps a rectangle from OCR page coordinates back to the viewer's unturned image. Every
+        /// Maps a rectangle from OCR page coordinates back to displayed image coordinates. Every
         /// Add*Region method calls this before drawing, because stored zones are kept in OCR
         /// coordinates.
         /// </summary>
@@ -1052,8 +1052,8 @@ namespace DbCapClient
         /// </summary>
         private void uctlImageDisplay_AnnotationCreated(Annotation annot, int annotidx)
         {
-            // The coordinates passed on are in the viewer's unturned image and are converted to
-            // OCR coordinates by the Record* method.
+            // The coordinates passed on are in displayed-image space and are not converted back to
+            // OCR coordinates here.
             Annotation objnewannot = uctlImageDisplay.Annotations[annotidx].Copy();
             uctlImageDisplay.Annotations.Clear();
             RecordZone(m_pageidx, objnewannot.Left, objnewannot.Top,

@@ -1045,6 +1045,7 @@ namespace DbCapClient
         /// </summary>
         void Form1_Shown(object sender, EventArgs e)
         {
+            ShowToolStripRows();
             this.timer1.Enabled = true;
         }
 

@@ -214,5 +214,142 @@ namespace DbCapture.Tests
             Assert.Equal(new[] { "", "", "", "", "-help" }, args);
             Assert.False(CommandLine.HelpNeeded(new[] { "-helpme", "" }));
         }
+
+        /// <summary>The server's queue as admQueue reads it.</summary>
+        static admQueue Queue(object session, int version)
+        {
+            admQueue queue = new admQueue(version);
+            string err = "";
+            Assert.True(queue.GetData(session, ref err), err);
+            return queue;
+        }
+
+        // A queue entry administered by document id: added under an allocated id with its tag values,
+        // checked, accepted (its warning overridden), held with a reason, put in another state,
+        // reinstated and deleted; admQueue and the hold message show each step.
+        [Fact]
+        public void QueueAdministration_ByDocumentId_IsSeenInTheQueue()
+        {
+            using (CaptureServer server = new CaptureServer())
+            {
+                int version = 0, docid = 0;
+                object session = server.Logon("alice", "Capture#2026", ref version);
+                string err = "", msg = "";
+                Assert.True(ClientIf.TryAllocateQueueID(session, ref docid, ref err), err);
+                Assert.Equal(1008, docid);
+                Assert.True(ClientIf.TryAddQueueEntry(session, docid, "Scanner 2", "INVOICES", 1, "InvoiceNo:INV-0008\nInvoiceDate:08/12/2026\nSupplier:Acme Ltd\nTotal:12.5", ref err), err);
+                admQueueEntry entry = Queue(session, version).FindQueueEntry(docid);
+                Assert.Equal(new object[] { "Scanner 2", "INVOICES", 1, false }, new object[] { entry.ScannerProfile, entry.DbCaptureProfile, entry.DBCState, entry.Reject });
+                Assert.Equal("INV-0008", entry.Document.Tags.Single(t => t.Name == "InvoiceNo").Value);
+
+                Assert.True(ClientIf.TryValidateDocument(session, docid, 0, ref err), err);
+                Assert.Equal((int)StatusCode.VALIDATION_WARNING, Queue(session, version).FindQueueEntry(docid).DataValid);
+                Assert.True(ClientIf.TryAcceptDocument(session, docid, 0, ref err), err);
+                Assert.Equal(Globals.DBCAP_QUEUE_STATE_TO_BE_EXPORTED, Queue(session, version).FindQueueEntry(docid).DBCState);
+
+                Assert.True(ClientIf.TryOnHoldDocumentSet(session, docid, 0, "Awaiting approval", ref err), err);
+                Assert.True(ClientIf.TryChangeDocumentState(session, new List<string[]> { new[] { docid.ToString() } }, 10, ref err), err);
+                admQueue queue = Queue(session, version);
+                Assert.Equal(new object[] { 10, true, 3 }, new object[] { queue.FindQueueEntry(docid).DBCState, queue.FindQueueEntry(docid).Reject, queue.RejectedCount });
+                Assert.Equal(1, ClientIf.TryGetRejectMessage(session, docid, ref msg, ref err));
+                Assert.Equal("Awaiting approval", msg);
+
+                Assert.True(ClientIf.TryReinstateDocument(session, docid, 0, "", ref err), err);
+                Assert.Equal(0, ClientIf.TryGetRejectMessage(session, docid, ref msg, ref err));
+                int status = 0, state = 0;
+                Assert.True(ClientIf.TryDeleteDocument(session, docid, "Duplicate", ref status, ref msg, ref state, ref err), err);
+                Assert.Equal(10, state);
+                Assert.Null(Queue(session, version).FindQueueEntry(docid));
+                Assert.False(ClientIf.TryAcceptDocument(session, docid, 0, ref err));
+                Assert.Equal("Document 1008 is not in the queue", err);
+            }
+        }
+
+        // Access levels saved on the server are the ones it gives back.
+        [Fact]
+        public void AccessLevels_SavedOnTheServerAreReadBack()
+        {
+            using (CaptureServer server = new CaptureServer())
+            {
+                int version = 0;
+                object session = server.Logon("alice", "Capture#2026", ref version);
+                List<AccessLevel> levels;
+                string err = "";
+                Assert.True(ClientIf.TryGetAccessLevels(session, out levels, ref err), err);
+                Assert.Equal(new[] { "Level1", "Level2", "Level3", "Level4", "Level5" }, levels.Select(l => l.Name));
+                AccessLevel checker = new AccessLevel { Name = "Checker", Description = "Checks and holds" };
+                checker.ApplyLevel2();
+                levels.Add(checker);
+                Assert.True(ClientIf.TrySaveAccessLevels(session, levels, ref err), err);
+
+                Assert.True(ClientIf.TryGetAccessLevels(session, out levels, ref err), err);
+                AccessLevel read = levels.Single(l => l.Name == "Checker");
+                Assert.Equal("Checks and holds", read.Description);
+                Assert.Equal(checker.AcceptDocument, read.AcceptDocument);
+                Assert.False(read.DeleteDocument);
+            }
+        }
+
+        // A query runs over the queue table; one the database cannot run gives its error.
+        [Fact]
+        public void SQLExecuteQueryData_QueriesTheQueueAndReportsAQueryItCannotRun()
+        {
+            using (CaptureServer server = new CaptureServer())
+            {
+                int version = 0;
+                object session = server.Logon("alice", "Capture#2026", ref version);
+                System.Data.DataSet ds = null;
+                string err = "";
+                Assert.Equal(2, ClientIf.TrySQLExecuteQueryData(session, "SELECT docid, onholdmessage FROM queue WHERE onhold = 1 ORDER BY docid", ref ds, ref err));
+                Assert.Equal("1003 Awaiting purchase order", ds.Tables[0].Rows[0][0] + " " + ds.Tables[0].Rows[0][1]);
+                Assert.Equal(1004L, ds.Tables[0].Rows[1][0]);
+
+                Assert.Equal(-1, ClientIf.TrySQLExecuteQueryData(session, "SELECT docid FROM documents", ref ds, ref err));
+                Assert.Contains("no such table", err);
+                Assert.False(ClientIf.ConnectionFaulted);
+            }
+        }
+
+        // A file uploaded to a document comes back by its name.
+        [Fact]
+        public void UploadFile_ThenDownloadPage_GivesTheSameFile()
+        {
+            string source = Path.GetTempFileName(), target = Path.GetTempFileName();
+            try
+            {
+                using (CaptureServer server = new CaptureServer())
+                {
+                    int version = 0;
+                    object session = server.Logon("alice", "Capture#2026", ref version);
+                    byte[] bytes = Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray();
+                    File.WriteAllBytes(source, bytes);
+                    string err = "";
+                    Assert.True(FileTransfer.UploadFile(session, 1001, source, "page3.png", ref err), err);
+                    Assert.True(FileTransfer.DownloadPage(session, "1001", 3, "page3.png", target, ref err), err);
+                    Assert.Equal(bytes, File.ReadAllBytes(target));
+                }
+            }
+            finally
+            {
+                File.Delete(source);
+                File.Delete(target);
+            }
+        }
+
+        // LicenceValidation2 is a licence check: it refuses, with its message.
+        [Fact]
+        public void LicenceValidation2_IsRefused()
+        {
+            using (CaptureServer server = new CaptureServer())
+            {
+                int version = 0;
+                object session = server.Connect(ref version);
+                string licence = "", company = "", err = "";
+                bool linelevel = true, pdf = true;
+                Assert.Equal(0, ClientIf.TryLicenceValidation2(session, ref licence, ref company, ref linelevel, ref pdf, ref err));
+                Assert.False(linelevel || pdf || ClientIf.ConnectionFaulted);
+                Assert.NotEqual("", err);
+            }
+        }
     }
 }

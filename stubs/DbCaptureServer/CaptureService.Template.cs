@@ -812,58 +812,5 @@ namespace DbCaptureServer
         }
 
         #endregion
-
-        #region operations this stand-in does not serve
-
-        public int wcfTagInMostError(bool bincludereadonly, out int state, out string name) { throw Unsupported("wcfTagInMostError"); }
-        public int wcfLicenceValidation2(ref string licensenumber, ref string companyname, ref bool linelevelenabled, ref bool pdfsupport, ref string strerrmsg) { throw Unsupported("wcfLicenceValidation2"); }
-        public bool wcfDbLISetLogonTokenSystemMaintenance(string username, string dbliservername, string dbliserverport, string sid, int version, int length, ref AccessLevel accesslevel, ref string strerrmsg) { throw Unsupported("wcfDbLISetLogonTokenSystemMaintenance"); }
-        public string[] wcfGetDateFormats() { throw Unsupported("wcfGetDateFormats"); }
-        public string[] wcfGetNumericFormats() { throw Unsupported("wcfGetNumericFormats"); }
-        public void wcfLineDataCellInMostError2(int rowidxin, int colidxin, out int state, out int rowidx, out int colidx, out string name) { throw Unsupported("wcfLineDataCellInMostError2"); }
-        public string[] wcfGetLineItemData(int colidx, int rowidx) { throw Unsupported("wcfGetLineItemData"); }
-        public List<string[]> wcfTagGetOptionItems(int tagidx) { throw Unsupported("wcfTagGetOptionItems"); }
-        public string[] wcfTagGetData(int tagidx) { throw Unsupported("wcfTagGetData"); }
-        public int wcfSetupDatabase(bool queueupdate, bool createdatabase) { throw Unsupported("wcfSetupDatabase"); }
-        public bool wcfAllocateQueueID(ref int docid, ref string strerrmsg) { throw Unsupported("wcfAllocateQueueID"); }
-        public bool wcfAddQueueEntry(int docid, string scannerprofile, string dbcprofile, int pagecount, string tags, ref string strerrmsg) { throw Unsupported("wcfAddQueueEntry"); }
-        public bool wcfAddQueueEntryEx(int docid, string scannerprofile, string dbcprofile, int pagecount, string tags, int priority, int dbtype, string password, ref string strerrmsg) { throw Unsupported("wcfAddQueueEntryEx"); }
-        public string wcfGetRemotePath() { throw Unsupported("wcfGetRemotePath"); }
-        public bool wcfValidateDocument(int docid, int slot, ref string strerrmsg) { throw Unsupported("wcfValidateDocument"); }
-        public bool wcfValidateDocumentEx(int docid, int slot, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfValidateDocumentEx"); }
-        public bool wcfValidateDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfValidateDocuments"); }
-        public bool wcfClearLocks(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfClearLocks"); }
-        public bool wcfReprocessDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfReprocessDocuments"); }
-        public bool wcfAcceptDocument(int docid, int slot, ref string strerrmsg) { throw Unsupported("wcfAcceptDocument"); }
-        public bool wcfAcceptDocumentEx(int docid, int slot, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfAcceptDocumentEx"); }
-        public bool wcfAcceptDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfAcceptDocuments"); }
-        public bool wcfReinstateDocument(int docid, int slot, string strmsg, ref string strerrmsg) { throw Unsupported("wcfReinstateDocument"); }
-        public bool wcfReinstateDocumentEx(int docid, int slot, string strmsg, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfReinstateDocumentEx"); }
-        public bool wcfReinstateDocuments(List<string[]> docids, ref string strerrconcat) { throw Unsupported("wcfReinstateDocuments"); }
-        public bool wcfDeleteDocuments(List<string[]> docids, string delmsg, ref string strerrconcat) { throw Unsupported("wcfDeleteDocuments"); }
-        public bool wcfOnHoldDocumentSet(int docid, int slot, string strmsg, ref string strerrmsg) { throw Unsupported("wcfOnHoldDocumentSet"); }
-        public bool wcfOnHoldDocumentSetEx(int docid, int slot, string strmsg, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfOnHoldDocumentSetEx"); }
-        public bool wcfOnHoldDocumentsSet(List<string[]> docids, string strmsg, ref string strerrconcat) { throw Unsupported("wcfOnHoldDocumentsSet"); }
-        public bool wcfChangeDocumentState(List<string[]> docids, int newstate, ref string strerrconcat) { throw Unsupported("wcfChangeDocumentState"); }
-        public int wcfGetRejectMessage(int docid, ref string strmsg, ref string strerrmsg) { throw Unsupported("wcfGetRejectMessage"); }
-        public bool wcfGetLockedQueueEntrySlots(ref List<string> qslots, ref string strerrmsg) { throw Unsupported("wcfGetLockedQueueEntrySlots"); }
-        public bool wcfGetLockedQueueEntrySlots2(ref string[] qslots, ref string[] lockedowners, ref string[] lockedtimes, ref string[] ocrrequests, ref string strerrmsg) { throw Unsupported("wcfGetLockedQueueEntrySlots2"); }
-        public bool TryGetDocumentChangeFlag(int docid, int dbcstate, bool reject, ref string errmessage) { throw Unsupported("TryGetDocumentChangeFlag"); }
-        public bool wcfExportDocumentPost(int docid, ref int dbcstate, ref int nstatus, ref string strstatus, ref string strerrmsg) { throw Unsupported("wcfExportDocumentPost"); }
-        public bool wcfExportDocumentPostEx(int docid, ref int dbcstate, ref int nstatus, ref string strstatus, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfExportDocumentPostEx"); }
-        public bool wcfDeleteDocument(int docid, string message, ref int nstatus, ref string strstatus, ref int dbcstate, ref string strerrmsg) { throw Unsupported("wcfDeleteDocument"); }
-        public bool wcfDeleteDocumentEx(int docid, string message, ref string[] lockedoutdata, ref int nstatus, ref string strstatus, ref int dbcstate, ref string strerrmsg) { throw Unsupported("wcfDeleteDocumentEx"); }
-        public bool wcfGetTemplateDetectionTypes(string strprofile, ref List<string[]> results, ref string strerrmsg) { throw Unsupported("wcfGetTemplateDetectionTypes"); }
-        public bool wcfReidentifyAndExtractDocument(int docid, ref string[] lockedoutdata, ref string strerrmsg) { throw Unsupported("wcfReidentifyAndExtractDocument"); }
-        public bool wcfGetAccessLevels(out List<AccessLevel> accesslevels, ref string strerrmsg) { throw Unsupported("wcfGetAccessLevels"); }
-        public bool wcfSaveAccessLevels(List<AccessLevel> accesslevels, ref string strerrmsg) { throw Unsupported("wcfSaveAccessLevels"); }
-        public void wcfSetEnvironment(string username) { throw Unsupported("wcfSetEnvironment"); }
-        public int wcfSQLExecuteQueryData(string sql, ref DataSet ds, ref string strerrmsg) { throw Unsupported("wcfSQLExecuteQueryData"); }
-        public void wcfDiagGetData(Int32 numbytes, ref Byte[] gotbytes) { throw Unsupported("wcfDiagGetData"); }
-        public byte[] wcfDiagGetData2(Int32 numbytes) { throw Unsupported("wcfDiagGetData2"); }
-        public void wcfDiagPutData(Int32 numbytes, Byte[] putbytes) { throw Unsupported("wcfDiagPutData"); }
-        public void wcfPutFile(RemoteFileInfo info) { throw Unsupported("wcfPutFile"); }
-
-        #endregion
     }
 }

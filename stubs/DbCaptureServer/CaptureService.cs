@@ -29,11 +29,6 @@ namespace DbCaptureServer
 
         #region helpers
 
-        static NotSupportedException Unsupported(string name)
-        {
-            return new NotSupportedException(name + " is not supported by this server");
-        }
-
         static string Bool(bool b)
         {
             return b ? "True" : "False";
@@ -167,11 +162,34 @@ namespace DbCaptureServer
             return Math.Max(1, Math.Min(doc.Pages.Count, last));
         }
 
+        /// <summary>
+        /// The queue document docid where no other session holds it; else null, with why (and
+        /// lockedoutdata naming the holder).
+        /// </summary>
+        Document Unlocked(int docid, ref string[] lockedoutdata, ref string strerrmsg)
+        {
+            Document doc = ServerState.FindDocument(docid);
+            if (doc == null)
+            {
+                strerrmsg = "Document " + docid + " is not in the queue";
+                return null;
+            }
+            if (doc.LockedBy != null && doc.LockedBy != m_sessionid)
+            {
+                lockedoutdata = new string[] { "1", "1", doc.LockedUser };
+                strerrmsg = "Document " + docid + " is locked by " + doc.LockedUser;
+                return null;
+            }
+            lockedoutdata = new string[0];
+            return doc;
+        }
+
         bool OpenAndLock(Document doc, ref string strrejectmsg)
         {
             Release();
             doc.LockedBy = m_sessionid;
             doc.LockedUser = m_user == null ? "" : m_user.Name;
+            doc.LockedTime = DateTime.Now;
             m_doc = doc;
             m_profile = DocProfile();
             m_savedtemplate = Tpl().Copy();
@@ -198,6 +216,12 @@ namespace DbCaptureServer
             linelevelenabled = false;
             strerrmsg = "No DbCapture server licence is installed on this server";
             return 0;
+        }
+
+        public int wcfLicenceValidation2(ref string licensenumber, ref string companyname, ref bool linelevelenabled, ref bool pdfsupport, ref string strerrmsg)
+        {
+            pdfsupport = false;
+            return wcfLicenceValidation(ref licensenumber, ref companyname, ref linelevelenabled, ref strerrmsg);
         }
 
         public int wcfLicenceValidation3(ref string licensenumber, ref string companyname, ref bool linelevelenabled, ref bool ocrenabled, ref bool pdfsupport, ref string strerrmsg)
@@ -269,19 +293,20 @@ namespace DbCaptureServer
             return true;
         }
 
+        /// <summary>
+        /// The server's access level named for the user's level ("Level5"), else none.
+        /// </summary>
+        AccessLevel UserAccessLevel()
+        {
+            lock (ServerState.Sync)
+                return ServerState.AccessLevels.Find(a => a.Name == "Level" + m_user.Level) ?? new AccessLevel();
+        }
+
         public bool wcfDbLISetLogonTokenEx(string username, string dbliservername, string dbliserverport, string sid, int version, int length, ref AccessLevel accesslevel, ref string strerrmsg)
         {
             if (!SetLogonToken(dbliservername, dbliserverport, sid, ref strerrmsg))
                 return false;
-            accesslevel = new AccessLevel();
-            switch (m_user.Level)
-            {
-                case 1: accesslevel.ApplyLevel1(); break;
-                case 2: accesslevel.ApplyLevel2(); break;
-                case 3: accesslevel.ApplyLevel3(); break;
-                case 4: accesslevel.ApplyLevel4(); break;
-                default: accesslevel.ApplyLevel5(); break;
-            }
+            accesslevel = UserAccessLevel();
             return true;
         }
 
@@ -468,18 +493,9 @@ namespace DbCaptureServer
             }
             lock (ServerState.Sync)
             {
-                Document doc = ServerState.FindDocument(docid);
+                Document doc = Unlocked(docid, ref lockedoutdata, ref strerrmsg);
                 if (doc == null)
-                {
-                    strerrmsg = "Document " + docid + " is not in the queue";
                     return false;
-                }
-                if (doc.LockedBy != null && doc.LockedBy != m_sessionid)
-                {
-                    lockedoutdata = new string[] { "1", "1", doc.LockedUser };
-                    strerrmsg = "Document " + docid + " is locked";
-                    return false;
-                }
                 if (!StateAllowed(doc.DbcState, dbcstatesallowed))
                 {
                     strerrmsg = "Document " + docid + " is in state " + doc.DbcState + ", which is not allowed";
@@ -489,7 +505,6 @@ namespace DbCaptureServer
                 profilename = doc.Profile;
                 pages = PageList(doc);
                 profile = ProfileOptions(DocProfile());
-                lockedoutdata = new string[0];
                 return true;
             }
         }
@@ -786,7 +801,7 @@ namespace DbCaptureServer
                 message = f.DisplayName + ": " + value + " is not a number";
                 return (int)StatusCode.VALIDATION_ERROR;
             }
-            if (f.DataType == 3 && !DateTime.TryParseExact(value, new string[] { "dd/MM/yyyy", "dd/MM/yy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            if (f.DataType == 3 && !DateTime.TryParseExact(value, DateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
             {
                 message = f.DisplayName + ": " + value + " is not a date (dd/mm/yyyy)";
                 return (int)StatusCode.VALIDATION_ERROR;
@@ -1022,7 +1037,7 @@ namespace DbCaptureServer
         {
             Template t = ServerState.FindProfile(d.Profile).FindTemplate(d.PrimaryId);
             string[] f = Enumerable.Repeat("", 35).ToArray();
-            f[0] = d.Id.ToString(); f[1] = d.Id.ToString(); f[2] = ""; f[3] = d.Profile; f[4] = "1"; f[5] = "100"; f[6] = "0";
+            f[0] = d.Id.ToString(); f[1] = d.Id.ToString(); f[2] = d.ScannerProfile; f[3] = d.Profile; f[4] = "1"; f[5] = "100"; f[6] = "0";
             f[7] = d.DateScanned; f[8] = d.DateScanned; f[9] = t == null ? "0" : "1"; f[10] = d.Pages.Count.ToString();
             f[13] = d.PrimaryId; f[14] = t == null ? "" : t.Info[4]; f[15] = t == null ? "" : t.Info[0];
             f[21] = t == null ? "" : t.Info[1]; f[23] = t == null ? "" : t.Info[5];

@@ -189,6 +189,7 @@ namespace DbCaptureServer
     {
         public int Id = 0;
         public string Profile = "";
+        public string ScannerProfile = "";
         public int DbcState = 1;
         public bool Reject = false;
         public string RejectMessage = "";
@@ -204,6 +205,7 @@ namespace DbCaptureServer
         public string StatusMessage = "";
         public string LockedBy = null;
         public string LockedUser = "";
+        public DateTime LockedTime;
         public string DeleteReason = "";
         public bool Deleted = false;
         public bool ImageMode = false;
@@ -228,6 +230,14 @@ namespace DbCaptureServer
         public static List<User> Users = new List<User>();
         public static List<ProfileDef> Profiles = new List<ProfileDef>();
         public static List<Document> Queue = new List<Document>();
+        /// <summary>
+        /// Queue ids handed out for entries still to be added.
+        /// </summary>
+        public static HashSet<int> Allocated = new HashSet<int>();
+        /// <summary>
+        /// The access levels users are given by name ("Level1" .. "Level5" at start).
+        /// </summary>
+        public static List<DbCapCommon.AccessLevel> AccessLevels = new List<DbCapCommon.AccessLevel>();
         /// <summary>
         /// The sample folder the state was loaded from, and the folder of the page images.
         /// </summary>
@@ -309,6 +319,13 @@ namespace DbCaptureServer
         {
             Folder = folder;
             PageFolder = pagefolder;
+            Action<DbCapCommon.AccessLevel>[] presets = { a => a.ApplyLevel1(), a => a.ApplyLevel2(), a => a.ApplyLevel3(), a => a.ApplyLevel4(), a => a.ApplyLevel5() };
+            for (int i = 0; i < presets.Length; i++)
+            {
+                DbCapCommon.AccessLevel level = new DbCapCommon.AccessLevel { Name = "Level" + (i + 1) };
+                presets[i](level);
+                AccessLevels.Add(level);
+            }
             foreach (string[] r in Rows(folder, "users.txt"))
                 Users.Add(new User { Name = r[0], Password = r[1], Perms = Num(r[2]), Level = Num(r[3]) });
 
@@ -416,7 +433,7 @@ namespace DbCaptureServer
         /// <summary>
         /// An 850 x 1100 page showing its text at the text's boxes.
         /// </summary>
-        static void WritePage(string path, IEnumerable<Word> text)
+        public static void WritePage(string path, IEnumerable<Word> text)
         {
             using (Bitmap bmp = new Bitmap(850, 1100))
             {

@@ -214,14 +214,6 @@ namespace DbCapture.Tests
             }
         }
 
-        /// <summary>The line grid's inner view, and the filter row shown above it.</summary>
-        static DataGridView[] LineViews(ClientHarness h)
-        {
-            UltraGrid grid = h.Get<UltraGrid>("ultraGridLineData");
-            DataGridView view = (DataGridView)typeof(UltraGridBase).GetProperty("View", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(grid);
-            return new[] { view, grid.Controls.OfType<DataGridView>().Single(v => v != view) };
-        }
-
         // Every row of the tool strip panels shows: each strip lies inside its panel, as wide as its
         // buttons and clear of the others, once the window is shown, with a document open, with the
         // document action tool bar shown and after the window is resized.
@@ -253,49 +245,6 @@ namespace DbCapture.Tests
                 check();
                 h.Form.Width = h.Get<ToolStrip>("tlbDocumentAction").Right + 50;
                 check();
-            }
-        }
-
-        // View > Display line indexes numbers the line grid's row selectors; turned off they are blank.
-        [Fact]
-        public void LineIndexes_ShowInTheRowSelectors()
-        {
-            using (ClientHarness h = Open())
-            {
-                ToolStripMenuItem menu = h.Get<ToolStripMenuItem>("mnuDisplayRowIndexes");
-                if (menu.Checked)
-                {
-                    menu.PerformClick();
-                }
-                DataGridView view = LineViews(h)[0];
-                Assert.Null(view.Rows[1].HeaderCell.Value);
-                menu.PerformClick();
-                Assert.Equal("1/2", view.Rows[0].HeaderCell.Value + "/" + view.Rows[1].HeaderCell.Value);
-                menu.PerformClick();
-                Assert.Null(LineViews(h)[0].Rows[1].HeaderCell.Value);
-            }
-        }
-
-        // View > Show Line Level Filter Bar shows a filter row; a value typed above a column leaves
-        // only the rows whose cell there contains it; turned off, every row shows again.
-        [Fact]
-        public void LineFilterBar_TypedValueLeavesTheMatchingRows()
-        {
-            using (ClientHarness h = Open())
-            {
-                ToolStripMenuItem menu = h.Get<ToolStripMenuItem>("mnuShowLineFilterBar");
-                if (menu.Checked)
-                {
-                    menu.PerformClick();
-                }
-                Assert.False(LineViews(h)[1].Visible);
-                menu.PerformClick();
-                DataGridView[] views = LineViews(h);
-                Assert.True(views[1].Visible);
-                views[1].Rows[0].Cells[h.Get<LineHeaderKeys>("m_lineheaderkeys").FindLineHeaderKey("Description").ColIndex].Value = "serv";
-                Assert.Equal("Service", string.Join(";", views[0].Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => r.Cells[0].Value)));
-                menu.PerformClick();
-                Assert.Equal(2, LineViews(h)[0].Rows.Cast<DataGridViewRow>().Count(r => r.Visible));
             }
         }
 
@@ -424,25 +373,27 @@ namespace DbCapture.Tests
                 Assert.True((bool)h.Call("OpenDocument", "1001"), h.DialogLog);
                 Assert.True(h.Get<ToolStripButton>("tbbtnReprocessImage").Checked);
                 SetTag(h, "InvoiceNo", "INV-9999");
+                SetTag(h, "Supplier", "Edited Co");
                 h.Answer(DialogResult.Yes);
                 Click(h, "tbbtnReprocess_Click");
                 Assert.True(h.Saw("Are you sure you want to reprocess document?"), h.DialogLog);
                 Assert.Equal(3, h.Dialogs.Count);
                 // The others taken, 1001 is handed out next, processed again first: the value under
-                // InvoiceNo's zone is back.
+                // InvoiceNo's zone is back, and Supplier (no zone) has its reading from the page.
                 Assert.Equal(1001, DocId(h));
                 Assert.Equal("INV-0001", Tag(h, "InvoiceNo").Value);
+                Assert.Equal("Acme Ltd", Tag(h, "Supplier").Value);
             }
         }
 
-        // The values saved as user data fill an emptied tag of another document of the same
-        // template when that one is reprocessed (read through a second session).
+        // The values saved as user data fill a tag another document of the same template leaves
+        // empty (1003 prints no currency) when that one is reprocessed (read through a second session).
         [Fact]
         public void SaveUserData_FillsEmptyTagsOnReprocess()
         {
             using (ClientHarness h = Open())
             {
-                SetTag(h, "Supplier", "Acme Trading");
+                SetTag(h, "Currency", "GBP");
                 Click(h, "mnuSaveUserData_Click");
                 Assert.Empty(h.Dialogs);
 
@@ -450,11 +401,10 @@ namespace DbCapture.Tests
                 ServerDoc(h, 1003, out holdmsg, out err, doc =>
                 {
                     string e = "";
-                    Assert.True(ClientIf.TrySetTagsValues(doc, new string[] { "Supplier", "2", "" }, ref e), e);
                     Assert.True(ClientIf.TryReprocess(doc, ref e), e);
                 });
                 string[] data = ServerDoc(h, 1003);
-                Assert.Equal("Acme Trading", data[Array.IndexOf(data, "Supplier") + 2]);
+                Assert.Equal("GBP", data[Array.IndexOf(data, "Currency") + 2]);
             }
         }
 

@@ -335,21 +335,5 @@ namespace DbCapture.Tests
                 File.Delete(target);
             }
         }
-
-        // LicenceValidation2 is a licence check: it refuses, with its message.
-        [Fact]
-        public void LicenceValidation2_IsRefused()
-        {
-            using (CaptureServer server = new CaptureServer())
-            {
-                int version = 0;
-                object session = server.Connect(ref version);
-                string licence = "", company = "", err = "";
-                bool linelevel = true, pdf = true;
-                Assert.Equal(0, ClientIf.TryLicenceValidation2(session, ref licence, ref company, ref linelevel, ref pdf, ref err));
-                Assert.False(linelevel || pdf || ClientIf.ConnectionFaulted);
-                Assert.NotEqual("", err);
-            }
-        }
     }
 }

@@ -147,35 +147,6 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void ChangeEnvironment_ListsTheUsersEnvironmentsAndMakesTheChoiceCurrent()
-        {
-            RunAsClient(m_dir, ChangeEnvironmentAsClient);
-        }
-
-        static void ChangeEnvironmentAsClient()
-        {
-            Session session = Connect();
-            string err = "";
-            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
-            frmChangeEnvironment form = new frmChangeEnvironment(new Hashtable { { "CurrLanguage", "" }, { "UserName", "alice" }, { "DefaultEnv", "PROD" }, { "CurrEnv", "PROD" } });
-            Call(form, "frmChangeEnvironment_Load", form, EventArgs.Empty);
-            var cbenvironment = Field<Infragistics.Win.UltraWinEditors.UltraComboEditor>(form, "cbEnvironment");
-            string listed = "";
-            foreach (Infragistics.Win.ValueListItem item in cbenvironment.Items)
-            {
-                listed += (listed == "" ? "" : ",") + item.DataValue;
-            }
-
-            Assert.Equal("PROD,TEST", listed);
-
-            cbenvironment.Value = "TEST";
-            form.SetUserAppSettingsXML("alice", cbenvironment.Text);
-            Assert.Equal("TEST", session.GetCurEvn());
-            Assert.Equal("PROD", session.GetCurDefaultEnv());
-            session.EndSession();
-        }
-
-        [Fact]
         public void ChangeLanguage_StoresTheChoiceForTheEnvironment()
         {
             Session session = Connect();

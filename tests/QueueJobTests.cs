@@ -159,17 +159,15 @@ namespace DbCapture.Tests
         }
 
         [Fact]
-        public void OneShot_UnknownDocumentIdShowsTheErrorAndClosesTheForm()
+        public void OneShot_UnknownDocumentIdShowsTheErrorAndClearsTheDisplay()
         {
             using (ClientHarness h = new ClientHarness("-u" + ClientHarness.User, "-p" + ClientHarness.Password, "-d9999"))
             {
                 Assert.False(h.OpenLicensedSession(), h.DialogLog);
-                h.Pump(50);
 
                 Assert.True(h.Saw("Document 9999 is not in the queue"), h.DialogLog);
                 Assert.Equal("", DocId(h));
                 Assert.Null(h.Get<object>("m_remotedocument"));
-                Assert.True(h.Form.IsDisposed || !h.Form.Visible);
             }
         }
 

@@ -42,6 +42,13 @@ namespace DbCapture.Tests
             return new Point((int)Math.Round(x * zoom) + 1, (int)Math.Round(y * zoom) + 1);
         }
 
+        /// <summary>The canvas rectangle over this part of the page image.</summary>
+        static Rectangle OnCanvas(ClientHarness h, int left, int top, int right, int bottom)
+        {
+            Point from = OnCanvas(h, left, top), to = OnCanvas(h, right, bottom);
+            return new Rectangle(from.X, from.Y, to.X - from.X, to.Y - from.Y);
+        }
+
         /// <summary>A left-button drag over the viewer's canvas, as the user draws a region.</summary>
         static Annotation Drag(ClientHarness h, Rectangle r)
         {
@@ -157,14 +164,15 @@ namespace DbCapture.Tests
                 Open(h);
                 h.Call("tbbtnSelectMode_Click", null, EventArgs.Empty);
                 h.Call("btnLineExtractConfig_Click", null, EventArgs.Empty);
-                Annotation region = Drag(h, new Rectangle(20, 30, 400, 300));
+                // The region over 1001's second line alone, the Quantity column over its quantity.
+                Annotation region = Drag(h, OnCanvas(h, 30, 335, 810, 359));
 
                 LineHeaderKeys keys = h.Get<LineHeaderKeys>("m_lineheaderkeys");
                 int col = Enumerable.Range(0, keys.Count).First(i => ((LineHeaderKey)keys[i]).Name == "Quantity");
                 Infragistics.Win.UltraWinGrid.UltraGrid lines = h.Get<Infragistics.Win.UltraWinGrid.UltraGrid>("ultraGridLineData");
                 lines.ActiveCell = lines.Rows[0].Cells[col];
                 h.Call("btnLineExtractColumns_Click", null, EventArgs.Empty);
-                Annotation column = Drag(h, new Rectangle(150, 30, 60, 300));
+                Annotation column = Drag(h, OnCanvas(h, 362, 335, 470, 359));
 
                 h.Call("mnurctabledisplayanchors_Click", null, EventArgs.Empty);
                 h.Call("btnLineExtractBoundary_Click", null, EventArgs.Empty);
@@ -177,6 +185,8 @@ namespace DbCapture.Tests
                 h.Call("mnurctableproperties_Click", null, EventArgs.Empty);
                 h.Call("tbbtnLineExtract_Click", null, EventArgs.Empty);
                 Assert.True(h.Dialogs.Count(d => d.Type != typeof(frmTableExtractProperties)) == 0, h.DialogLog);
+                // That line alone is extracted, split into cells by the column boundaries.
+                Assert.Equal("Service/1/250.00/250.00", string.Join(";", h.Get<DocumentData>("m_documentdata").LineData.Select(l => string.Join("/", l.LineItems.Select(c => c.Value)))));
 
                 Assert.True((bool)h.Call("OpenDocument", "1001"), h.DialogLog);
                 h.Call("btnLineExtractConfig_Click", null, EventArgs.Empty);
@@ -335,9 +345,9 @@ namespace DbCapture.Tests
                 h.Call("mnuReidentify_Click", null, EventArgs.Empty);
                 Assert.Empty(h.Dialogs);
                 Assert.Equal("1001", h.Get<DocumentData>("m_documentdata").Name);
-                // The zoned InvoiceNo is read from the page again; Supplier, without a zone, keeps the value sent.
+                // The zoned InvoiceNo is read from the page again; Supplier, without a zone, has its reading from the page.
                 Assert.Equal("INV-0001", Tag(h, "InvoiceNo").Value);
-                Assert.Equal("Acme Trading", Tag(h, "Supplier").Value);
+                Assert.Equal("Acme Ltd", Tag(h, "Supplier").Value);
                 TagKey key = h.Get<TagKeys>("m_tagkeys").FindTagKey("InvoiceNo");
                 Assert.Equal("INV-0001", tags.Rows[key.RowIndex].Cells[(int)h.Call("CellValueIndex")].Value);
             }
@@ -427,6 +437,20 @@ namespace DbCapture.Tests
                 Assert.Contains("^INV-[0-9]{4}$", h.Dialogs[0].Text);
                 Assert.Contains("lblInvoice", h.Dialogs[0].Text);
                 Assert.Contains("Anchor succeeded", h.Dialogs[0].Text);
+
+                // Its anchor's caption changed to a text the page does not hold, the anchor is not found.
+                h.Call("tbbtnSelectMode_Click", null, EventArgs.Empty);
+                h.Call("ExecuteTagPopup", tags.Rows[key.RowIndex].Cells[2], 5, 5);
+                h.Get<ContextMenuStrip>("mnuTagFromGrid").Hide();
+                h.Call("mnurctagSelectAnchor_Click", null, EventArgs.Empty);
+                h.Get<ToolStripTextBox>("tbtxtPseudoData").Text = "Invoice Number:";
+                h.Call("tbbtnPseudoOperation_Click", null, EventArgs.Empty);
+                h.Call("tbbtnPseudoOK_Click", null, EventArgs.Empty);
+                h.Call("ExecuteTagPopup", tags.Rows[key.RowIndex].Cells[2], 5, 5);
+                h.Get<ContextMenuStrip>("mnuTagFromGrid").Hide();
+                h.Call("mnuittagProperties_Click", null, EventArgs.Empty);
+                Assert.True(h.Dialogs.Count == 2 && h.Dialogs[1].Type == typeof(frmTagProperties), h.DialogLog);
+                Assert.Contains("Anchor failed", h.Dialogs[1].Text);
             }
         }
 
@@ -535,27 +559,6 @@ namespace DbCapture.Tests
                 Assert.True(h.Dialogs.Count == 2, h.DialogLog);
                 Assert.Contains(Stored(h), k => k.PrimaryID == "ACME");
                 Assert.Equal("1002", h.Get<DocumentData>("m_documentdata").Name);
-            }
-        }
-
-        /// <summary>
-        /// A table region drawn over the second line of 1001 alone extracts that line, split into
-        /// cells by the template's column boundaries.
-        /// </summary>
-        [Fact]
-        public void ExtractLinesReadsTheRowsInsideTheTableRegion()
-        {
-            using (ClientHarness h = new ClientHarness())
-            {
-                Open(h);
-                h.Call("tbbtnSelectMode_Click", null, EventArgs.Empty);
-                h.Call("btnLineExtractConfig_Click", null, EventArgs.Empty);
-                Point from = OnCanvas(h, 30, 335), to = OnCanvas(h, 810, 359);
-                Drag(h, new Rectangle(from.X, from.Y, to.X - from.X, to.Y - from.Y));
-                h.Call("tbbtnLineExtract_Click", null, EventArgs.Empty);
-                DocumentData doc = h.Get<DocumentData>("m_documentdata");
-                Assert.Equal("Service/1/250.00/250.00", string.Join(";", doc.LineData.Select(l => string.Join("/", l.LineItems.Select(c => c.Value)))));
-                Assert.Equal("", h.DialogLog);
             }
         }
 

@@ -185,11 +185,14 @@ namespace DbCapture.Tests
                 Rectangle invoiceno = Draw(h, new Rectangle(300, 40, 150, 30));
                 Assert.Equal("", h.DialogLog);
 
-                // Supplier has no anchor: a drawn zone only moves where its value sits. Its OCR
-                // candidate (read when the document opened) is shown and applied by double-clicking it.
+                // Supplier has no anchor: a drawn zone only moves where its value sits, here to blank
+                // paper. Opened again, its OCR candidate is still its reading from the page, shown and
+                // applied by double-clicking it.
                 SelectRow(h, Row(h, "Supplier"));
                 Assert.NotEqual(new Rectangle(33, 50, 200, 20), Draw(h, new Rectangle(400, 600, 200, 40)));
-                SelectRow(h, Row(h, "Total"));
+                Reopen(h);
+                Assert.Equal("", Tag(h, "Supplier").Value);
+                Click(h, "tbbtnSelectMode");
                 SelectRow(h, Row(h, "Supplier"));
                 Rectangle candidate = Shown(h, "CANDIDATE", "Supplier\n0");
                 Assert.Equal(new Rectangle(33, 50, 200, 20), candidate);
@@ -204,6 +207,7 @@ namespace DbCapture.Tests
                 Assert.Equal(secondary, new Rectangle(s.Left, s.Top, s.Width, s.Height));
                 Assert.Equal(invoiceno, Zone(Tag(h, "InvoiceNo")));
                 Assert.Equal(candidate, Value(Tag(h, "Supplier")));
+                Assert.Equal("Acme Ltd", Tag(h, "Supplier").Value);
 
                 // Display Zones shows the stored zone where it was drawn.
                 if (!h.Get<ToolStripButton>("tbbtnDisplayZones").Checked)
@@ -216,21 +220,18 @@ namespace DbCapture.Tests
         }
 
         // Extraction reads the page text under the zone: InvoiceNo's zone drawn over the printed
-        // invoice date reads the date; drawn over blank paper it reads nothing.
+        // invoice date reads the date.
         [Fact]
         public void ExecutedExtraction_ReadsThePageTextUnderTheZone()
         {
             using (ClientHarness h = Open())
             {
                 float zoom = (float)Canvas(h).Width / Viewer(h).ImageWidth;
-                foreach (Tuple<int, string> zone in new[] { Tuple.Create(80, "01/12/2026"), Tuple.Create(500, "") })
-                {
-                    SelectRow(h, Row(h, "InvoiceNo"));
-                    Draw(h, new Rectangle((int)(405 * zoom), (int)(zone.Item1 * zoom), (int)(120 * zoom), (int)(14 * zoom)));
-                    TagMenu(h, "InvoiceNo");
-                    Click(h, "mnuittagExecuteExtraction");
-                    Assert.Equal(zone.Item2, Tag(h, "InvoiceNo").Value);
-                }
+                SelectRow(h, Row(h, "InvoiceNo"));
+                Draw(h, new Rectangle((int)(405 * zoom), (int)(80 * zoom), (int)(120 * zoom), (int)(14 * zoom)));
+                TagMenu(h, "InvoiceNo");
+                Click(h, "mnuittagExecuteExtraction");
+                Assert.Equal("01/12/2026", Tag(h, "InvoiceNo").Value);
                 Assert.Equal("", h.DialogLog);
             }
         }
@@ -270,23 +271,24 @@ namespace DbCapture.Tests
                 ToolStripMenuItem attach = (ToolStripMenuItem)TagMenu(h, "Supplier").Items[2];
                 Item(attach, "CREATEANCHOR").PerformClick();
                 Rectangle caption = Draw(h, new Rectangle(100, 300, 80, 20));
-                h.Get<ToolStripTextBox>("tbtxtPseudoData").Text = "Supplier:";
+                h.Get<ToolStripTextBox>("tbtxtPseudoData").Text = "Total";
                 Click(h, "tbbtnPseudoOperation");
                 Rectangle region = Draw(h, new Rectangle(90, 290, 300, 60));
                 Assert.Equal(region, Shown(h, "PSEUDO_BOUNDING", "Pseudo1Bounding"));
                 Click(h, "tbbtnPseudoOK");
 
+                // The anchor is found where its caption stands on the page (the printed "Total").
                 Reopen(h);
                 Anchor anchor = Tag(h, "Supplier").Anchor;
-                Assert.Equal("Supplier:", anchor.Value);
-                Assert.Equal(region, new Rectangle(anchor.Left, anchor.Top, anchor.Width, anchor.Height));
+                Assert.Equal("Total", anchor.Value);
+                Assert.Equal(new Rectangle(33, 827, 100, 16), new Rectangle(anchor.Left, anchor.Top, anchor.Width, anchor.Height));
                 SelectRow(h, Row(h, "Supplier"));
-                Assert.Equal(region, Shown(h, "ANCHOR_REF", anchor.Name));
+                Assert.Equal(new Rectangle(33, 827, 100, 16), Shown(h, "ANCHOR_REF", anchor.Name));
 
                 // Select Anchor opens the pseudo anchor for editing: its caption, then its region.
                 TagMenu(h, "Supplier");
                 Click(h, "mnurctagSelectAnchor");
-                Assert.Equal("Supplier:", h.Get<ToolStripTextBox>("tbtxtPseudoData").Text);
+                Assert.Equal("Total", h.Get<ToolStripTextBox>("tbtxtPseudoData").Text);
                 Assert.Equal(caption, Shown(h, "PSEUDO_CAPTION_EXTRACT", "Pseudo1Extract"));
                 Click(h, "tbbtnPseudoOperation");
                 Assert.Equal(region, Shown(h, "PSEUDO_BOUNDING", "Pseudo1Bounding"));

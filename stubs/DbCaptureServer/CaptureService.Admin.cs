@@ -157,6 +157,7 @@ namespace DbCaptureServer
                     if (tag.Length == 2 && doc.Values.ContainsKey(tag[0]))
                         doc.Values[tag[0]].Value = tag[1];
                 }
+                doc.Read = doc.Values.ToDictionary(kv => kv.Key, kv => kv.Value.Copy(), StringComparer.OrdinalIgnoreCase);
                 ServerState.Allocated.Remove(docid);
                 ServerState.Queue.Add(doc);
             }
@@ -585,7 +586,7 @@ namespace DbCaptureServer
                     return ds.Tables.Count > 0 ? ds.Tables[0].Rows.Count : 0;
                 }
             }
-            catch (SqliteException ex)
+            catch (Exception ex)
             {
                 strerrmsg = ex.Message;
                 return -1;

@@ -133,12 +133,13 @@ namespace DbCaptureServer
 
         /// <summary>
         /// Processing, as the server's OCR does it: each zoned tag reads the text under its zone,
-        /// the table regions give the lines, empty tags take the template's user data; then the
-        /// document is validated.
+        /// any other tag takes its reading from the page as loaded, the table regions give the
+        /// lines, empty tags take the template's user data; then the document is validated. A
+        /// document whose primary id has no template reads no zones and is given none.
         /// </summary>
         void Process()
         {
-            Template t = Tpl();
+            Template t = DocProfile().FindTemplate(m_doc.PrimaryId) ?? new Template();
             foreach (var kv in t.Zones)
             {
                 kv.Value.Extracted = true;
@@ -147,6 +148,11 @@ namespace DbCaptureServer
                     m_doc.Values[kv.Key].Value = TextUnder(kv.Value.Area);
                     m_doc.Values[kv.Key].Area = kv.Value.Area.Copy();
                 }
+            }
+            foreach (var kv in m_doc.Read.Where(r => !t.Zones.ContainsKey(r.Key)))
+            {
+                m_doc.Values[kv.Key].Value = kv.Value.Value;
+                m_doc.Values[kv.Key].Area = kv.Value.Area.Copy();
             }
             if (t.Tables.Count > 0)
                 m_doc.Lines = ReadLines();
@@ -753,6 +759,14 @@ namespace DbCaptureServer
 
         static readonly string[] TemplateColumns = { "PrimaryIdentifier", "SecondaryIdentifier", "UserData", "UserName", "DetectionText", "TemplateType", "Country", "TemplateCatagory" };
 
+        /// <summary>
+        /// A template the open document's work made but nothing was recorded in is not stored.
+        /// </summary>
+        static bool Stored(Template t)
+        {
+            return t != null && t.Zones.Count + t.Anchors.Count + t.Tables.Count > 0;
+        }
+
         static string[] TemplateRow(Template t)
         {
             // A primary template ("0" secondary) has no secondary id in the store.
@@ -774,8 +788,7 @@ namespace DbCaptureServer
                 strerrmsg = "Profile " + strprofile + " does not exist";
                 return false;
             }
-            // A template the open document's work made but nothing was recorded in is not stored.
-            List<string[]> rows = p.Templates.Where(t => t.Zones.Count + t.Anchors.Count + t.Tables.Count > 0).Select(TemplateRow).Where(r => string.IsNullOrEmpty(strtemplatetype) || r[5] == strtemplatetype).ToList();
+            List<string[]> rows = p.Templates.Where(Stored).Select(TemplateRow).Where(r => string.IsNullOrEmpty(strtemplatetype) || r[5] == strtemplatetype).ToList();
             for (int i = 0; names != null && i < names.Count; i++)
             {
                 int col = Array.FindIndex(TemplateColumns, c => string.Equals(c, names[i], StringComparison.OrdinalIgnoreCase));

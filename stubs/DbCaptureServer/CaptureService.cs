@@ -569,8 +569,11 @@ namespace DbCaptureServer
             AnchorDef a = t.FindAnchor(anchorname);
             if (a != null)
             {
+                // Found where its caption stands in the page text; else its box is all zeros.
                 category = AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_PSEUDO;
-                return new string[] { a.Name, a.Caption, a.Area.Left.ToString(), a.Area.Top.ToString(), a.Area.Width.ToString(), a.Area.Height.ToString(), a.Caption, a.Area.Page.ToString() };
+                Word found = m_doc.Text.Find(w => w.Text == a.Caption);
+                Box b = found == null ? new Box(a.Area.Page, 0, 0, 0, 0) : found.Area;
+                return new string[] { a.Name, a.Caption, b.Left.ToString(), b.Top.ToString(), b.Width.ToString(), b.Height.ToString(), a.Caption, b.Page.ToString() };
             }
             FieldDef f = DocProfile().Tags.Find(x => string.Equals(x.Name, anchorname, StringComparison.OrdinalIgnoreCase));
             if (f != null)
@@ -760,14 +763,14 @@ namespace DbCaptureServer
         }
 
         /// <summary>
-        /// Groups of candidates: one per tag holding a value, its value and where it sits.
+        /// Groups of candidates: one per tag read from the page as loaded, that reading and where it sits.
         /// </summary>
         public bool wcfGetCandidates(ref string[] arrcandidates, ref string strerrmsg)
         {
             if (NoDocument(ref strerrmsg))
                 return false;
             List<string> a = new List<string>();
-            List<KeyValuePair<string, TagValue>> held = m_doc.Values.Where(kv => kv.Value.Value != "").ToList();
+            List<KeyValuePair<string, TagValue>> held = m_doc.Read.Where(kv => kv.Value.Value != "").ToList();
             a.Add(held.Count.ToString());
             foreach (var kv in held)
                 a.AddRange(new string[] { kv.Key, kv.Value.Value, "1", kv.Value.Value, kv.Value.Area.Left.ToString(), kv.Value.Area.Top.ToString(), kv.Value.Area.Width.ToString(), kv.Value.Area.Height.ToString() });
@@ -1036,6 +1039,8 @@ namespace DbCaptureServer
         static string QueueHeader(Document d)
         {
             Template t = ServerState.FindProfile(d.Profile).FindTemplate(d.PrimaryId);
+            if (!Stored(t))
+                t = null;
             string[] f = Enumerable.Repeat("", 35).ToArray();
             f[0] = d.Id.ToString(); f[1] = d.Id.ToString(); f[2] = d.ScannerProfile; f[3] = d.Profile; f[4] = "1"; f[5] = "100"; f[6] = "0";
             f[7] = d.DateScanned; f[8] = d.DateScanned; f[9] = t == null ? "0" : "1"; f[10] = d.Pages.Count.ToString();

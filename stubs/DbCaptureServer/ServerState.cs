@@ -172,6 +172,12 @@ namespace DbCaptureServer
         public int Status = 0;
         public string Message = "";
         public Box Area = new Box();
+        public TagValue Copy()
+        {
+            TagValue v = (TagValue)MemberwiseClone();
+            v.Area = Area.Copy();
+            return v;
+        }
     }
 
     public class LineRow
@@ -214,6 +220,11 @@ namespace DbCaptureServer
         /// What is printed on the pages: read under zones, never moved by edits.
         /// </summary>
         public List<Word> Text = new List<Word>();
+        /// <summary>
+        /// Each tag's reading from the page as loaded (value and box): what processing gives a tag
+        /// without a zone, and the tag's OCR candidate.
+        /// </summary>
+        public Dictionary<string, TagValue> Read = new Dictionary<string, TagValue>(StringComparer.OrdinalIgnoreCase);
         /// <summary>
         /// Set by a reprocess request; the document is extracted again before it is next handed out.
         /// </summary>
@@ -386,6 +397,7 @@ namespace DbCaptureServer
                 FindDocument(Num(r[0])).Text.Add(new Word { Area = BoxAt(r, 1), Text = r[6] });
             foreach (Document doc in Queue)
             {
+                doc.Read = doc.Values.ToDictionary(kv => kv.Key, kv => kv.Value.Copy(), StringComparer.OrdinalIgnoreCase);
                 Directory.CreateDirectory(doc.Folder);
                 for (int i = 0; i < doc.Pages.Count; i++)
                     WritePage(Path.Combine(doc.Folder, doc.Pages[i]), doc.Text.Where(w => w.Area.Page == i + 1));

@@ -216,7 +216,8 @@ namespace DbCapture.Tests
 
         // Every row of the tool strip panels shows: each strip lies inside its panel, as wide as its
         // buttons and clear of the others, once the window is shown, with a document open, with the
-        // document action tool bar shown and after the window is resized.
+        // document action tool bar shown and after the window is resized; with the document open
+        // the line grid lies inside its pane.
         [Fact]
         public void ToolStrips_EveryStripShowsInsideItsPanel()
         {
@@ -240,6 +241,8 @@ namespace DbCapture.Tests
                 check();
                 Assert.True(h.OpenLicensedSession("INVOICES"), h.DialogLog);
                 check();
+                Control lines = h.Get<Control>("ultraGridLineData");
+                Assert.True(lines.Parent.ClientRectangle.Contains(lines.Bounds), "line grid " + lines.Bounds + " outside its pane " + lines.Parent.ClientRectangle);
                 h.Get<ToolStripMenuItem>("mnuShowDocumentActionToolbar").PerformClick();
                 Assert.True(h.Get<ToolStrip>("tlbDocumentAction").Visible);
                 check();

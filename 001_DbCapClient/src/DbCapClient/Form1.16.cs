@@ -519,6 +519,7 @@ namespace DbCapClient
                 splitContainer3.SplitterDistance = splitContainer3.ClientRectangle.Height - bottomheight;
 
                 splitContainer1.Panel2Collapsed = false;
+                SizeControlsLineData(splitContainer1.Panel2);
                 LineToolbarControlsVisible(true);
                 ultraGridLineData.Visible = true;
 

@@ -428,29 +428,40 @@ namespace DbCapture.Tests
             using (ClientHarness h = new ClientHarness())
             {
                 Open(h);
-                TagKey key = h.Get<TagKeys>("m_tagkeys").FindTagKey("InvoiceNo");
                 Infragistics.Win.UltraWinGrid.UltraGrid tags = h.Get<Infragistics.Win.UltraWinGrid.UltraGrid>("ultraGridTags");
-                h.Call("ExecuteTagPopup", tags.Rows[key.RowIndex].Cells[2], 5, 5);
-                h.Get<ContextMenuStrip>("mnuTagFromGrid").Hide();
-                h.Call("mnuittagProperties_Click", null, EventArgs.Empty);
+                // Opens the tag's menu as a right click on its value cell does, then runs the item.
+                Action<string, string> menu = (tag, item) =>
+                {
+                    h.Call("ExecuteTagPopup", tags.Rows[h.Get<TagKeys>("m_tagkeys").FindTagKey(tag).RowIndex].Cells[2], 5, 5);
+                    h.Get<ContextMenuStrip>("mnuTagFromGrid").Hide();
+                    if (item != null)
+                        h.Call(item, null, EventArgs.Empty);
+                };
+                menu("InvoiceNo", "mnuittagProperties_Click");
                 Assert.True(h.Dialogs.Count == 1 && h.Dialogs[0].Type == typeof(frmTagProperties), h.DialogLog);
                 Assert.Contains("^INV-[0-9]{4}$", h.Dialogs[0].Text);
-                Assert.Contains("lblInvoice", h.Dialogs[0].Text);
+                Assert.Contains("\"Invoice No:\"", h.Dialogs[0].Text);
                 Assert.Contains("Anchor succeeded", h.Dialogs[0].Text);
 
                 // Its anchor's caption changed to a text the page does not hold, the anchor is not found.
                 h.Call("tbbtnSelectMode_Click", null, EventArgs.Empty);
-                h.Call("ExecuteTagPopup", tags.Rows[key.RowIndex].Cells[2], 5, 5);
-                h.Get<ContextMenuStrip>("mnuTagFromGrid").Hide();
-                h.Call("mnurctagSelectAnchor_Click", null, EventArgs.Empty);
+                menu("InvoiceNo", "mnurctagSelectAnchor_Click");
                 h.Get<ToolStripTextBox>("tbtxtPseudoData").Text = "Invoice Number:";
                 h.Call("tbbtnPseudoOperation_Click", null, EventArgs.Empty);
                 h.Call("tbbtnPseudoOK_Click", null, EventArgs.Empty);
-                h.Call("ExecuteTagPopup", tags.Rows[key.RowIndex].Cells[2], 5, 5);
-                h.Get<ContextMenuStrip>("mnuTagFromGrid").Hide();
-                h.Call("mnuittagProperties_Click", null, EventArgs.Empty);
+                menu("InvoiceNo", "mnuittagProperties_Click");
                 Assert.True(h.Dialogs.Count == 2 && h.Dialogs[1].Type == typeof(frmTagProperties), h.DialogLog);
                 Assert.Contains("Anchor failed", h.Dialogs[1].Text);
+
+                // Total attached to the InvoiceNo tag from its anchor list names that tag.
+                h.Get<ToolStripMenuItem>("mnuDisplayAnchors").PerformClick();
+                menu("Total", null);
+                ToolStripMenuItem attach = (ToolStripMenuItem)h.Get<ContextMenuStrip>("mnuTagFromGrid").Items[2];
+                attach.DropDownItems.Cast<ToolStripItem>().First(x => (x.Tag as string) == "TAG\nInvoiceNo").PerformClick();
+                menu("Total", "mnuittagProperties_Click");
+                Assert.True(h.Dialogs.Count == 3 && h.Dialogs[2].Type == typeof(frmTagProperties), h.DialogLog);
+                Assert.Contains("InvoiceNo", h.Dialogs[2].Text);
+                Assert.Contains("Anchor succeeded", h.Dialogs[2].Text);
             }
         }
 

@@ -121,10 +121,10 @@ namespace DbCapture.Tests
             return new Rectangle(t.Left, t.Top, t.Width, t.Height);
         }
 
-        /// <summary>Closes the document and opens it again, so everything shown comes from the server.</summary>
-        static void Reopen(ClientHarness h)
+        /// <summary>Closes the document and opens it, or the one named, again, so everything shown comes from the server.</summary>
+        static void Reopen(ClientHarness h, string docid = null)
         {
-            string docid = h.Get<string>("m_docid");
+            docid = docid ?? h.Get<string>("m_docid");
             h.Call("CloseDocument");
             Assert.True((bool)h.Call("OpenDocument", docid), h.DialogLog);
             Assert.Equal(docid, h.Get<string>("m_docid"));
@@ -185,20 +185,6 @@ namespace DbCapture.Tests
                 Rectangle invoiceno = Draw(h, new Rectangle(300, 40, 150, 30));
                 Assert.Equal("", h.DialogLog);
 
-                // Supplier has no anchor: a drawn zone only moves where its value sits, here to blank
-                // paper. Opened again, its OCR candidate is still its reading from the page, shown and
-                // applied by double-clicking it.
-                SelectRow(h, Row(h, "Supplier"));
-                Assert.NotEqual(new Rectangle(33, 50, 200, 20), Draw(h, new Rectangle(400, 600, 200, 40)));
-                Reopen(h);
-                Assert.Equal("", Tag(h, "Supplier").Value);
-                Click(h, "tbbtnSelectMode");
-                SelectRow(h, Row(h, "Supplier"));
-                Rectangle candidate = Shown(h, "CANDIDATE", "Supplier\n0");
-                Assert.Equal(new Rectangle(33, 50, 200, 20), candidate);
-                DoubleClick(h, candidate);
-                Assert.Equal("", h.DialogLog);
-
                 Reopen(h);
                 string err = "";
                 PrimaryData p = (PrimaryData)h.Call("GetPrimaryData", err);
@@ -206,8 +192,6 @@ namespace DbCapture.Tests
                 SecondaryData s = (SecondaryData)h.Call("GetSecondaryData", err);
                 Assert.Equal(secondary, new Rectangle(s.Left, s.Top, s.Width, s.Height));
                 Assert.Equal(invoiceno, Zone(Tag(h, "InvoiceNo")));
-                Assert.Equal(candidate, Value(Tag(h, "Supplier")));
-                Assert.Equal("Acme Ltd", Tag(h, "Supplier").Value);
 
                 // Display Zones shows the stored zone where it was drawn.
                 if (!h.Get<ToolStripButton>("tbbtnDisplayZones").Checked)
@@ -216,6 +200,25 @@ namespace DbCapture.Tests
                 }
                 SelectRow(h, Row(h, "InvoiceNo"));
                 Assert.Equal(invoiceno, Shown(h, "TAG_EXTRACT", "InvoiceNo"));
+
+                // 1002 has no template, so InvoiceDate's anchor to the document id fails: a drawn
+                // zone only moves where its value sits, here to blank paper. Opened again, its OCR
+                // candidate is still its reading from the page, shown and applied by double-clicking it.
+                Reopen(h, "1002");
+                Click(h, "tbbtnSelectMode");
+                SelectRow(h, Row(h, "InvoiceDate"));
+                Assert.NotEqual(new Rectangle(400, 77, 133, 20), Draw(h, new Rectangle(400, 600, 200, 40)));
+                Reopen(h);
+                Assert.Equal("", Tag(h, "InvoiceDate").Value);
+                Click(h, "tbbtnSelectMode");
+                SelectRow(h, Row(h, "InvoiceDate"));
+                Rectangle candidate = Shown(h, "CANDIDATE", "InvoiceDate\n0");
+                Assert.Equal(new Rectangle(400, 77, 133, 20), candidate);
+                DoubleClick(h, candidate);
+                Assert.Equal("", h.DialogLog);
+                Reopen(h);
+                Assert.Equal(candidate, Value(Tag(h, "InvoiceDate")));
+                Assert.Equal("02/12/2026", Tag(h, "InvoiceDate").Value);
             }
         }
 
@@ -399,7 +402,10 @@ namespace DbCapture.Tests
         {
             using (ClientHarness h = Open())
             {
-                // Unanchored: the zone only says where the value sits, the template gets no zone.
+                // Unanchored (1002 has no template to anchor to): the zone only says where the
+                // value sits, the template gets no zone.
+                Reopen(h, "1002");
+                Click(h, "tbbtnSelectMode");
                 SelectRow(h, Row(h, "Supplier"));
                 Rectangle first = Draw(h, new Rectangle(400, 600, 200, 40));
                 Assert.Equal(first, Value(Tag(h, "Supplier")));
@@ -407,7 +413,7 @@ namespace DbCapture.Tests
 
                 Click(h, "mnuDisplayAnchors");
                 ToolStripMenuItem attach = (ToolStripMenuItem)TagMenu(h, "Supplier").Items[2];
-                Item(attach, "PSEUDO\nlblInvoice").PerformClick();
+                Item(attach, "TAG\nInvoiceNo").PerformClick();
                 SelectRow(h, Row(h, "Supplier"));
                 Rectangle second = Draw(h, new Rectangle(300, 500, 150, 30));
                 Reopen(h);

@@ -29,12 +29,13 @@ namespace DbCapCommon
     }
 
     /// <summary>
-    /// Anchor categories as the int Anchor.Catagory holds them.
+    /// Anchor categories as the int Anchor.Catagory holds them; 0 and 3 are the document's primary
+    /// and secondary identification.
     /// </summary>
     public static class AnchorCatagoryEnum
     {
-        public const int ACCEPTABLE_ANCHOR_TAG = 0;
-        public const int ACCEPTABLE_ANCHOR_PSEUDO = 1;
+        public const int ACCEPTABLE_ANCHOR_TAG = 1;
+        public const int ACCEPTABLE_ANCHOR_PSEUDO = 2;
     }
 
     public static class Constants

@@ -578,10 +578,15 @@ namespace DbCaptureServer
             FieldDef f = DocProfile().Tags.Find(x => string.Equals(x.Name, anchorname, StringComparison.OrdinalIgnoreCase));
             if (f != null)
             {
+                category = AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_TAG;
                 TagValue v = m_doc.Values[f.Name];
                 return new string[] { f.Name, f.DisplayName, v.Area.Left.ToString(), v.Area.Top.ToString(), v.Area.Width.ToString(), v.Area.Height.ToString(), v.Value, v.Area.Page.ToString() };
             }
-            return new string[] { "", "", "0", "0", "0", "0", "", "0" };
+            // The document id stands where the template's detection text stands in the page text.
+            string detection = t.Info[3];
+            Word id = detection == "" ? null : m_doc.Text.Find(w => w.Text == detection);
+            Box d = id == null ? new Box() : id.Area;
+            return new string[] { "", "", d.Left.ToString(), d.Top.ToString(), d.Width.ToString(), d.Height.ToString(), "", d.Page.ToString() };
         }
 
         /// <summary>

@@ -214,10 +214,11 @@ namespace DbCapture.Tests
             }
         }
 
-        // Every row of the tool strip panels shows: each strip lies inside its panel, as wide as its
-        // buttons and clear of the others, once the window is shown, with a document open, with the
-        // document action tool bar shown and after the window is resized; with the document open
-        // the line grid lies inside its pane.
+        // Every row of the tool strip panels, the anchor and document status strips of the tag pane
+        // among them, shows: each strip lies inside its panel, as wide as its buttons and clear of
+        // the others, once the window is shown, with a document open, with the document action tool
+        // bar shown and after the window is resized; with the document open the anchor caption box
+        // has its width and the line grid lies inside its pane.
         [Fact]
         public void ToolStrips_EveryStripShowsInsideItsPanel()
         {
@@ -227,7 +228,7 @@ namespace DbCapture.Tests
                 Action check = () =>
                 {
                     h.Pump(100);
-                    foreach (ToolStripPanel panel in new[] { container.TopToolStripPanel, container.BottomToolStripPanel })
+                    foreach (ToolStripPanel panel in new[] { container.TopToolStripPanel, container.BottomToolStripPanel, h.Get<ToolStripContainer>("toolStripContainerStatus").TopToolStripPanel })
                     {
                         List<ToolStrip> strips = panel.Controls.OfType<ToolStrip>().Where(s => s.Visible).ToList();
                         foreach (ToolStrip strip in strips)
@@ -241,6 +242,7 @@ namespace DbCapture.Tests
                 check();
                 Assert.True(h.OpenLicensedSession("INVOICES"), h.DialogLog);
                 check();
+                Assert.Equal(120, h.Get<ToolStripTextBox>("tbtxtPseudoData").Width);
                 Control lines = h.Get<Control>("ultraGridLineData");
                 Assert.True(lines.Parent.ClientRectangle.Contains(lines.Bounds), "line grid " + lines.Bounds + " outside its pane " + lines.Parent.ClientRectangle);
                 h.Get<ToolStripMenuItem>("mnuShowDocumentActionToolbar").PerformClick();

@@ -741,7 +741,7 @@ namespace DbCapClient
         /// </summary>
         private void ShowToolStripRows()
         {
-            foreach (ToolStripPanel panel in new ToolStripPanel[] { toolStripContainerMain.TopToolStripPanel, toolStripContainerMain.BottomToolStripPanel })
+            foreach (ToolStripPanel panel in new ToolStripPanel[] { toolStripContainerMain.TopToolStripPanel, toolStripContainerMain.BottomToolStripPanel, toolStripContainerStatus.TopToolStripPanel })
             {
                 int lastrow = 0;
                 bool rejoin = false;

@@ -115,6 +115,8 @@ namespace DbCapClient
             m_oneshotmode = d != 0;
 
             InitializeComponent();
+            // Mono sizes a tool strip text box to its text; the anchor caption box keeps its designed width.
+            tbtxtPseudoData.TextBox.MinimumSize = tbtxtPseudoData.TextBox.MaximumSize = new System.Drawing.Size(120, 0);
 
             // The tray icon is shown only when the session handler reports single-instance use,
             // given whether a -sid switch was passed and the one-shot mode.

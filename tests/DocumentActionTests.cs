@@ -243,6 +243,13 @@ namespace DbCapture.Tests
                 Assert.True(h.OpenLicensedSession("INVOICES"), h.DialogLog);
                 check();
                 Assert.Equal(120, h.Get<ToolStripTextBox>("tbtxtPseudoData").Width);
+                // An anchor status wider than its strip is placed, cut at the strip's edge.
+                h.Get<ToolStripMenuItem>("mnuDisplayAnchors").PerformClick();
+                h.Call("SelectTagCell", TagRow(h, "InvoiceNo"), false, false);
+                check();
+                ToolStripStatusLabel status = h.Get<ToolStripStatusLabel>("sblblDocStat");
+                Assert.True(status.GetPreferredSize(Size.Empty).Width > status.Owner.Width, status.Text);
+                Assert.Equal(ToolStripItemPlacement.Main, status.Placement);
                 Control lines = h.Get<Control>("ultraGridLineData");
                 Assert.True(lines.Parent.ClientRectangle.Contains(lines.Bounds), "line grid " + lines.Bounds + " outside its pane " + lines.Parent.ClientRectangle);
                 h.Get<ToolStripMenuItem>("mnuShowDocumentActionToolbar").PerformClick();

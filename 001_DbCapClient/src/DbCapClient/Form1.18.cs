@@ -737,7 +737,8 @@ namespace DbCapClient
         /// Mono keeps a tool strip panel one row high, a strip as wide as the buttons it showed first
         /// and the rows of its first layout in tab order. Each strip takes the width of its buttons;
         /// where a strip's row comes before the row of one ahead of it, the strips are joined again in
-        /// the panel's order; laid out again from no height, each panel keeps the height of all its rows.
+        /// the panel's order, each keeping its layout style; laid out again from no height, each panel
+        /// keeps the height of all its rows.
         /// </summary>
         private void ShowToolStripRows()
         {
@@ -759,8 +760,10 @@ namespace DbCapClient
                     }
                     if (rejoin)
                     {
+                        ToolStripLayoutStyle style = strip.LayoutStyle;
                         panel.Controls.Remove(strip);
                         panel.Controls.Add(strip);
+                        strip.LayoutStyle = style;
                     }
                 }
                 panel.MinimumSize = System.Drawing.Size.Empty;

@@ -170,6 +170,9 @@ namespace DbCapClient
                 }
 
             }
+            // Mono's tool strip panel gives the status strip it takes overflow layout, where a status wider
+            // than the strip is not drawn; the status strip's own table layout cuts it at the strip's edge.
+            sbDocStat.LayoutStyle = ToolStripLayoutStyle.Table;
 
             // This must run after the status bar layout is chosen, so the text reaches whichever
             // control is in use.

@@ -130,8 +130,9 @@ namespace DbCapClient
                 tagcount = val;
             }
 
-            // A missing or unparsable count leaves tagcount at 0, so no tags are read. Tags are
-            // appended, so a second call adds to the existing list.
+            // A missing or unparsable count leaves tagcount at 0, so no tags are read. The list is
+            // cleared first, so a second call replaces the existing tags.
+            m_tags.Clear();
             for (i = 0; i < tagcount; i++)
             {
                 TagData tagdata = new TagData(m_serverversion);
@@ -155,7 +156,7 @@ namespace DbCapClient
         {
             Int32 val = 0;
             Int32 numlinehdrs = 0;
-            // Cleared first, unlike the tag list, so re-reading replaces the headers rather than
+            // Cleared first, like the tag list, so re-reading replaces the headers rather than
             // adding duplicates.
             m_lineheaders.Clear();
 

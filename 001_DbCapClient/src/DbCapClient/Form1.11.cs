@@ -1231,6 +1231,7 @@ namespace DbCapClient
         {
             string strerrmsg = "";
             string strextval = "";
+            TryUpdateDataFromGrids();
             // Transmitting Data To Server
             if (!DbCapCommon.ClientIf.TryExtractSecondaryData(m_remotedocument, datalocation,
                 left, top, width, height, ref strextval, ref strerrmsg))

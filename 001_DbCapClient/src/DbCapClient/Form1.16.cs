@@ -796,7 +796,7 @@ namespace DbCapClient
             int validendorsingpos = GetDocPage(m_lastsheetidx - 1, true);
             if (m_pageidx > validendorsingpos)
             {
-                m_pageidx = m_lastsheetidx;
+                m_pageidx = validendorsingpos;
             }
 
             // Only change the candidates availability at this point

@@ -603,7 +603,7 @@ namespace DbCapClient
         {
             string sError = "";
 
-            if (m_remotedocument == null)
+            if (m_remotedocument != null)
                 TryUpdateDataFromGrids();
 
             if (CliToRemTagsUltra() == false)
@@ -634,7 +634,7 @@ namespace DbCapClient
         {
             string sError = "";
 
-            if (m_remotedocument == null)
+            if (m_remotedocument != null)
                 TryUpdateDataFromGrids();
 
             if (CliToRemTagsUltra() == false)

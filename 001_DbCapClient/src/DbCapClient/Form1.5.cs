@@ -466,8 +466,8 @@ namespace DbCapClient
             return true;
         }
         /// <summary>
-        /// The secondary row is always added, blank when it is not displayable, so it keeps row
-        /// index 1 for the Hidden toggle below.
+        /// The secondary row is always added, blank when it is not displayable, so it keeps its
+        /// own row for the Hidden toggle below.
         /// </summary>
         private bool AddSecondaryRowToGridUltra(SecondaryData objsecondarydata, System.Data.DataTable dt, ref int rowidx, ref string strerrmsg)
         {
@@ -483,7 +483,7 @@ namespace DbCapClient
             r[2] = strvalue;
             dt.Rows.Add(r);
             rowidx += 1;
-            ultraGridTags.Rows[1].Hidden = !m_ocrenabled;
+            ultraGridTags.Rows[rowidx - 1].Hidden = !m_ocrenabled;
             return true;
         }
         /// <summary>
@@ -499,9 +499,12 @@ namespace DbCapClient
             string tagname = "";
             int datatype = 0;
             m_tagkeys.Clear();
-            // The primary cell's status is refreshed before tag rows are added. This needs a row
-            // at m_primaryrowidx to already exist.
-            SetCellUltraBuiltPrimary(ultraGridTags.Rows[m_primaryrowidx].Cells[2]);
+            // The primary cell's status is refreshed before tag rows are added, when a primary
+            // row exists at m_primaryrowidx.
+            if (m_primaryrowidx >= 0)
+            {
+                SetCellUltraBuiltPrimary(ultraGridTags.Rows[m_primaryrowidx].Cells[2]);
+            }
             foreach (TagData t in m_documentdata.Tags)
             {
                 if (bshowhidden || t.Hidden == 0)

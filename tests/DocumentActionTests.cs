@@ -211,6 +211,12 @@ namespace DbCapture.Tests
                 UltraGridCell active = h.Get<UltraGrid>("ultraGridLineData").ActiveCell;
                 Assert.Equal(2, active.Row.Index);
                 Assert.Equal(h.Get<LineHeaderKeys>("m_lineheaderkeys").FindLineHeaderKey("Quantity").ColIndex, active.Column.Index);
+
+                // From a server that sends no line entry row, every row that has data is still sent.
+                Doc(h).LineEntryRow = null;
+                SetLine(h, 2, "Description", "Washers");
+                Click(h, "tbbtnLineCheck_Click");
+                Assert.True("Nuts/5;Widgets/10;Washers/" == Lines(h), Lines(h) + " " + h.DialogLog);
             }
         }
 

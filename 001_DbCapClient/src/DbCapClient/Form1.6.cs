@@ -143,14 +143,14 @@ namespace DbCapClient
         }
 
         /// <summary>
-        /// Returns false when there is no line entry row or the index is out of range. Such columns
-        /// never force a row to be uploaded.
+        /// Returns true when there is no line entry row, and false when the index is out of range.
+        /// Out-of-range columns never force a row to be uploaded.
         /// </summary>
         bool IsDifferentFromLineEntry(int hdridx, string strvalue)
         {
             if (m_documentdata.LineEntryRow == null)
             {
-                return false;
+                return true;
             }
 
             if (hdridx < 0 || hdridx >= m_documentdata.LineEntryRow.LineItems.Count)

@@ -1066,12 +1066,15 @@ namespace DbCapClient
 				}
 				linedata = m_documentdata.LineData[rowidx];
 
-				// The range is checked against LineItems.Count, but the item is fetched through
-				// the header key's HeaderIndex.
-				if (colidx < 0 || colidx >= linedata.LineItems.Count) {
+				// The column is checked against the header keys, and the header key's HeaderIndex
+				// is checked against LineItems.Count before the item is fetched.
+				if (colidx < 0 || colidx >= m_lineheaderkeys.Count) {
 					return null;
 				}
 				LineHeaderKey headerkey = (LineHeaderKey) m_lineheaderkeys[colidx];
+				if (headerkey.HeaderIndex < 0 || headerkey.HeaderIndex >= linedata.LineItems.Count) {
+					return null;
+				}
 				lineitemdata = linedata.LineItems[headerkey.HeaderIndex];
 			} else {
 				// Older servers are queried per cell. A return of 0 or less gives null, and an

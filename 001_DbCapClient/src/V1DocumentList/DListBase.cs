@@ -405,7 +405,7 @@ namespace V1DocumentList
                 }
                 return true;
             }
-            catch (IOException e)
+            catch (Exception e)
             {
                 err = "dl read. " + e.Message;
             }

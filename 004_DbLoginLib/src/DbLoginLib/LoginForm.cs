@@ -62,7 +62,7 @@ public class LoginForm : System.Windows.Forms.Form
         // A missing setting yields null, and then the registry read below is skipped.
         string RegistryPath = ConfigurationManager.AppSettings["StyleRegistryPath"];
         LogoIconFilename = ConfigurationManager.AppSettings["ApplicationIcon"];
-        LogoFilename = ConfigurationManager.AppSettings["BranchLogo"];
+        LogoFilename = ConfigurationManager.AppSettings["BranchLogo"] ?? "";
 
         Assembly ExeAssembly = Assembly.GetEntryAssembly();
         if (ExeAssembly != null)

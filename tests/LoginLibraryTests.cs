@@ -171,6 +171,17 @@ namespace DbCapture.Tests
             Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
             Assert.Equal("de-DE", session.GetCurLanguage("PROD"));
             Assert.Equal("", session.GetCurLanguage("TEST"));
+
+            // Keeping the Windows default, which the box shows ticked, saves no default.
+            form = new frmChangeLanguage(new Hashtable { { "UserName", "alice" }, { "EnvName", "TEST" }, { "CurrLanguage", "" },
+                { "DefaultLanguage", "" }, { "LanguageList", "UseWindowsDefault^Windows default,en-US^English" }, { "AppName", "DbCapture" } });
+            Call(form, "frmChangeLanguage_Load", form, EventArgs.Empty);
+            Assert.True(Field<System.Windows.Forms.CheckBox>(form, "chkDefaultLanguage").Checked);
+            Assert.True(form.SetUserAppSettingsXML("alice", "UseWindowsDefault"));
+            session.EndSession();
+            session = Connect();
+            Assert.True(SignIn(session, "alice", "Capture#2026", ref err), err);
+            Assert.Equal("", session.GetCurLanguage("TEST"));
         }
     }
 }

@@ -260,7 +260,7 @@ namespace DbLoginLib
         private bool IsChanged(ref string newDefLang)
         {
             string oldLang = m_hasParam["DefaultLanguage"].ToString();
-            string newLang = cbLanguage.Value.ToString();
+            string newLang = cbLanguage.Value.ToString() == "UseWindowsDefault" ? "" : cbLanguage.Value.ToString();
 
             // The saved default becomes the selection when the box is ticked. When it is not
             // ticked, an existing default is kept, unless it equals the selection, in which case

@@ -557,7 +557,7 @@ namespace DbCapCommon
 		/// </summary>
 		public AccessLevel Copy(AccessLevel objaccesslevel)
 		{
-			Copy(this, objaccesslevel);
+			Copy(objaccesslevel, this);
 			return this;
 		}
 		public AccessLevel Copy()

@@ -51,7 +51,7 @@ namespace DbCapCommon
             if (idx < 0 || idx >= this.Count)
                 return null;
             string[] arr = this[idx];
-            if (arr[1] == "")
+            if (arr.Length < 2 || arr[1] == "")
                 return arr[0];
             else
                 return arr[1];
@@ -61,7 +61,7 @@ namespace DbCapCommon
             string[] profile = FindProfile(name);
             if (profile == null)
                 return null;
-            if (profile[1] == "")
+            if (profile.Length < 2 || profile[1] == "")
                 return profile[0];
             else
                 return profile[1];

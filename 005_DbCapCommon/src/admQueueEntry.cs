@@ -362,11 +362,10 @@ namespace DbCapCommon
                   {
                      string strnum = queueName.Substring(3);
                      nState = 0;
-                     // This matches DBCState == n only when viewAllDocuments is false, but any
-                     // DBCState >= 100 matches regardless of n or the flag. A non-numeric suffix
-                     // leaves the result false.
+                     // This matches DBCState == n, and with viewAllDocuments also any
+                     // DBCState >= 100. A non-numeric suffix leaves the result false.
                      if (Int32.TryParse(strnum, out nState))
-                        ret = ((DBCState == nState && viewAllDocuments == false || DBCState >= 100) && Reject == false);
+                        ret = ((DBCState == nState || viewAllDocuments == true && DBCState >= 100) && Reject == false);
                   }
                }
                // This runs after the TBC check for every default name. A name can't begin with
@@ -379,7 +378,7 @@ namespace DbCapCommon
                      nState = 0;
                      // Same rule as TBCn, but only rejected entries match.
                      if (Int32.TryParse(strnum, out nState))
-                        ret = ((DBCState == nState && viewAllDocuments == false || DBCState >= 100) && Reject == true);
+                        ret = ((DBCState == nState || viewAllDocuments == true && DBCState >= 100) && Reject == true);
                   }
                }
                break;

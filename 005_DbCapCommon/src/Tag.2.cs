@@ -107,7 +107,7 @@ namespace DbCapCommon
                     return (true);
                 }
             }
-            catch (IOException e)
+            catch (Exception e)
             {
                 err = "tags read error. " + e.Message;
             }

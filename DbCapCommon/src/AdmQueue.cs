@@ -111,73 +111,73 @@ namespace DbCapCommon
         /// </summary>
         public int GetSQLServerData(object clidef, admProfile objprofiledata, bool bapplylocale, ref string strerrmsg)
         {
-            int nretval, naccpos = 1;
-            bool bold = false;
-            Array valaccids;
-            Array valdocids;
-            Array valhelds;
-            Array valconfs;
-            Array valnums;
-            Array valheldmsgs;
-            Array valstatemsgs;
-            Array valscandates;
-            Array valdocdats;
-            Array arrsubtypename = null;
-            Array arrsubtypedesc = null;
-            Array arrsubtypegroup = null;
-            Array arrsubtypeformat = null;
-            Array arrsubtypecountry = null;
-            Array arrsubtypedefn = null; 
+            int nretval, ndbcstate = 1;
+            bool brejected = false;
+            Array arrdocids;
+            Array arrdbcstates;
+            Array arronholds;
+            Array arrpagecounts;
+            Array arrdatastates;
+            Array arronholdmsgs;
+            Array arrdatastatemsgs;
+            Array arrdatesscanned;
+            Array arrdocs;
+            Array arrprimarytplids = null;
+            Array arrprimarytpltexts = null;
+            Array arrsecondarytplids = null;
+            Array arrsecondarytpltexts = null;
+            Array arrtemplatetypes = null;
+            Array arrtemplatetypedisplays = null; 
 
             nretval = 0;
-            valaccids = Array.CreateInstance(typeof(int), 0);
-            valdocids = Array.CreateInstance(typeof(int), 0);
-            valhelds = Array.CreateInstance(typeof(bool), 0);
-            valheldmsgs = Array.CreateInstance(typeof(String), 0);
-            valnums = Array.CreateInstance(typeof(int), 0);
-            valconfs = Array.CreateInstance(typeof(int), 0);
-            valstatemsgs = Array.CreateInstance(typeof(String), 0);
-            valscandates = Array.CreateInstance(typeof(String), 0);
-            valdocdats = Array.CreateInstance(typeof(String), 0);
+            arrdocids = Array.CreateInstance(typeof(int), 0);
+            arrdbcstates = Array.CreateInstance(typeof(int), 0);
+            arronholds = Array.CreateInstance(typeof(bool), 0);
+            arronholdmsgs = Array.CreateInstance(typeof(String), 0);
+            arrdatastates = Array.CreateInstance(typeof(int), 0);
+            arrpagecounts = Array.CreateInstance(typeof(int), 0);
+            arrdatastatemsgs = Array.CreateInstance(typeof(String), 0);
+            arrdatesscanned = Array.CreateInstance(typeof(String), 0);
+            arrdocs = Array.CreateInstance(typeof(String), 0);
             Clear();
             ResetCounters();
-            // Servers at version 108 or later also return template subtype arrays, and only those
+            // Servers at version 108 or later also return template arrays, and only those
             // arrays are allocated here. On older servers they stay null, and
             // BuildQueueFromSQLData skips the matching entry properties.
             if (m_serverversion >= 108)
             {
-                arrsubtypename = Array.CreateInstance(typeof(String), 0);
-                arrsubtypedesc = Array.CreateInstance(typeof(String), 0);
-                arrsubtypegroup = Array.CreateInstance(typeof(Int32), 0);
-                arrsubtypeformat = Array.CreateInstance(typeof(String), 0);
-                arrsubtypecountry = Array.CreateInstance(typeof(Int32), 0);
-                arrsubtypedefn = Array.CreateInstance(typeof(String), 0);
+                arrprimarytplids = Array.CreateInstance(typeof(String), 0);
+                arrprimarytpltexts = Array.CreateInstance(typeof(String), 0);
+                arrsecondarytplids = Array.CreateInstance(typeof(Int32), 0);
+                arrsecondarytpltexts = Array.CreateInstance(typeof(String), 0);
+                arrtemplatetypes = Array.CreateInstance(typeof(Int32), 0);
+                arrtemplatetypedisplays = Array.CreateInstance(typeof(String), 0);
 
-                nretval = ClientIf.TrySQLGetQueue2(clidef, ref naccpos, ref bold,
-                                ref valaccids, ref valdocids, ref valhelds, 
-                                ref valheldmsgs, ref valconfs, ref valnums,
-                                ref valstatemsgs, ref valscandates,
-                                ref arrsubtypename, ref arrsubtypedesc,
-                                ref arrsubtypegroup, ref arrsubtypeformat,
-                                ref arrsubtypecountry, ref arrsubtypedefn,
-                                ref valdocdats,
+                nretval = ClientIf.TrySQLGetQueue2(clidef, ref ndbcstate, ref brejected,
+                                ref arrdocids, ref arrdbcstates, ref arronholds, 
+                                ref arronholdmsgs, ref arrpagecounts, ref arrdatastates,
+                                ref arrdatastatemsgs, ref arrdatesscanned,
+                                ref arrprimarytplids, ref arrprimarytpltexts,
+                                ref arrsecondarytplids, ref arrsecondarytpltexts,
+                                ref arrtemplatetypes, ref arrtemplatetypedisplays,
+                                ref arrdocs,
                                 ref strerrmsg);
             }
             else
             {
-                nretval = ClientIf.TrySQLGetQueue(clidef, ref naccpos, ref bold,
-                                ref valaccids, ref valdocids, ref valhelds, ref valheldmsgs,
-                                ref valconfs, ref valnums, ref valstatemsgs, ref valscandates,
-                                ref valdocdats,
+                nretval = ClientIf.TrySQLGetQueue(clidef, ref ndbcstate, ref brejected,
+                                ref arrdocids, ref arrdbcstates, ref arronholds, ref arronholdmsgs,
+                                ref arrpagecounts, ref arrdatastates, ref arrdatastatemsgs, ref arrdatesscanned,
+                                ref arrdocs,
                                 ref strerrmsg);
             }
             // The list and counters were already cleared above, so a zero or negative result
             // leaves the queue empty rather than holding stale entries.
             if (nretval > 0)
             {
-                if (BuildQueueFromSQLData(objprofiledata, valaccids, valdocids, valhelds, valheldmsgs,
-                    valconfs, valnums, valstatemsgs, valscandates, arrsubtypename, arrsubtypedesc,
-                    arrsubtypegroup, arrsubtypeformat, arrsubtypecountry, arrsubtypedefn, valdocdats,
+                if (BuildQueueFromSQLData(objprofiledata, arrdocids, arrdbcstates, arronholds, arronholdmsgs,
+                    arrpagecounts, arrdatastates, arrdatastatemsgs, arrdatesscanned, arrprimarytplids, arrprimarytpltexts,
+                    arrsecondarytplids, arrsecondarytpltexts, arrtemplatetypes, arrtemplatetypedisplays, arrdocs,
                     bapplylocale, ref strerrmsg) == false)
                 {
                     return -1; // Error
@@ -204,9 +204,8 @@ namespace DbCapCommon
         }
 
         /// <summary>
-        /// The parameter names differ from the caller's argument names, and the order is
-        /// positional. For example, the caller's account id array arrives as arrdocids and its held
-        /// flags as arronholds, so any change to either signature must keep the order aligned.
+        /// The arrays are passed by position, so any change to either signature must keep the
+        /// order aligned.
         /// </summary>
         private bool BuildQueueFromSQLData(admProfile objprofiledata, Array arrdocids, Array arrdbcstates, 
             Array arronholds, Array arronholdmsgs, Array arrpagecounts, Array arrdatastates, Array arrdatastatemsgs,

@@ -501,9 +501,9 @@ namespace DbCapCommon
         /// <summary>
         /// The session method receives the arguments in this same order.
         /// </summary>
-        public bool SetTableExtractLocation(int pos, int newdatalocation,int newsheetidMainx, int newpageextract, ref string strerrmsg)
+        public bool SetTableExtractLocation(int pos, int newdatalocation,int newsheetidx, int newpageextract, ref string strerrmsg)
         {
-            return m_session.wcfSetTableExtractLocation(pos, newdatalocation,newsheetidMainx,newpageextract,ref strerrmsg);
+            return m_session.wcfSetTableExtractLocation(pos, newdatalocation,newsheetidx,newpageextract,ref strerrmsg);
         }
 
         public bool SaveMainProperties(int ocrpages, int flattenduplex, int linelevel, ref string strerrmsg)
@@ -963,28 +963,28 @@ namespace DbCapCommon
             int idx = 0;
             // The constant 10 must equal the number of entries written per header below.
             nsize = lineheaders.Count * 10 + 1; //add one more at the front for the number of header rows
-            string[] arrdatatypes = new string[nsize];
+            string[] arrheaderdata = new string[nsize];
 
-            arrdatatypes[idx++] = lineheaders.Count.ToString();
+            arrheaderdata[idx++] = lineheaders.Count.ToString();
 
-            foreach (LineHeader acpt in lineheaders)
+            foreach (LineHeader objlineheader in lineheaders)
             {
             
-                arrdatatypes[idx++] = acpt.Name;
-                arrdatatypes[idx++] = acpt.DisplayName;
-                arrdatatypes[idx++] = acpt.DataType.ToString();
-                arrdatatypes[idx++] = acpt.Flags.ToString();
-                arrdatatypes[idx++] = acpt.InternalValidationLevel.ToString();
-                arrdatatypes[idx++] = acpt.Hidden.ToString();
-                arrdatatypes[idx++] = acpt.ReadOnlyData.ToString();
-                arrdatatypes[idx++] = acpt.PatternAllowOverride.ToString();
-                arrdatatypes[idx++] = acpt.Pattern;
-                arrdatatypes[idx++] = acpt.PatternMode.ToString();
+                arrheaderdata[idx++] = objlineheader.Name;
+                arrheaderdata[idx++] = objlineheader.DisplayName;
+                arrheaderdata[idx++] = objlineheader.DataType.ToString();
+                arrheaderdata[idx++] = objlineheader.Flags.ToString();
+                arrheaderdata[idx++] = objlineheader.InternalValidationLevel.ToString();
+                arrheaderdata[idx++] = objlineheader.Hidden.ToString();
+                arrheaderdata[idx++] = objlineheader.ReadOnlyData.ToString();
+                arrheaderdata[idx++] = objlineheader.PatternAllowOverride.ToString();
+                arrheaderdata[idx++] = objlineheader.Pattern;
+                arrheaderdata[idx++] = objlineheader.PatternMode.ToString();
                 
             }
 
 
-            return arrdatatypes;
+            return arrheaderdata;
         }
 
 

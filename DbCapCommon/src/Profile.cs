@@ -1022,13 +1022,13 @@ namespace DbCapCommon
         void ExtractOnHoldReasons()
         {
             m_onholdreasons.Clear();
-            List<string> lstdbcstatesdata = null;
+            List<string> lstholdreasonsdata = null;
             try
             {
-                lstdbcstatesdata = m_dbcpfilesections["[HOLDREASONS]"];
-                if (lstdbcstatesdata != null)
+                lstholdreasonsdata = m_dbcpfilesections["[HOLDREASONS]"];
+                if (lstholdreasonsdata != null)
                 {
-                    foreach (string reason in lstdbcstatesdata)
+                    foreach (string reason in lstholdreasonsdata)
                     {
                         m_onholdreasons.Add(reason);
                     }
@@ -1043,13 +1043,13 @@ namespace DbCapCommon
         void ExtractDeleteReasons()
         {
             m_deletereasons.Clear();
-            List<string> lstdbcstatesdata = null;
+            List<string> lstdeletereasonsdata = null;
             try
             {
-                lstdbcstatesdata = m_dbcpfilesections["[DELETEREASONS]"];
-                if (lstdbcstatesdata != null)
+                lstdeletereasonsdata = m_dbcpfilesections["[DELETEREASONS]"];
+                if (lstdeletereasonsdata != null)
                 {
-                    foreach (string reason in lstdbcstatesdata)
+                    foreach (string reason in lstdeletereasonsdata)
                     {
                         m_deletereasons.Add(reason);
                     }
@@ -1234,8 +1234,8 @@ namespace DbCapCommon
                     // The on-hold text is everything after the second colon, so any further colons
                     // are kept. When it is empty, the TBC message is used. Example:
                     // "State101:Review:" gives "Review" for both.
-                    string onholddisplaystate = data;
-                    if (onholddisplaystate == "") onholddisplaystate = tbcdisplaymessage;
+                    string onholddisplaymessage = data;
+                    if (onholddisplaymessage == "") onholddisplaymessage = tbcdisplaymessage;
 
                     if (statenumber >= min_statenumber && statenumber <= max_statenumber && states_found[statenumber] == false)
                     {
@@ -1243,7 +1243,7 @@ namespace DbCapCommon
                         dbcState dbcstate = new dbcState();
                         dbcstate.State = statenumber;
                         dbcstate.TbcDisplayMessage = tbcdisplaymessage;
-                        dbcstate.OnHoldDisplayMessage = onholddisplaystate;
+                        dbcstate.OnHoldDisplayMessage = onholddisplaymessage;
 
                         this.m_dbcstates.Add(dbcstate);
                     }

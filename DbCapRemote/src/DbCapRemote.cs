@@ -239,7 +239,7 @@ namespace DbCapRemote
 		public abstract bool DeleteTableExtractionBoundary(int pageidx, ref string strerrmsg);
 		public abstract bool DeleteTableExtractionBoundaryColumn(int pageidx, string name, ref string strerrmsg);
 		public abstract bool DeleteTableAnchor(int pageidx, bool btop, ref string strerrmsg);
-		public abstract bool SetTableExtractLocation(int pos, int newdatalocation, int newsheetidMainx, int newpageextract, ref string strerrmsg);
+		public abstract bool SetTableExtractLocation(int pos, int newdatalocation, int newsheetidx, int newpageextract, ref string strerrmsg);
 		public abstract bool SaveMainProperties(int ocrpages, int flattenduplex, int linelevel, ref string strerrmsg);
 		public abstract bool SaveLineLevelProperties(int rowpartitionmode, int discardheader, int discardfooter, string entityspacemax, string subrowspacemax, List<string[]> headerconditions, List<string[]> footerconditions, List<string[]> rules, ref string strerrmsg);
 		public abstract string[] GetDocumentFilterMark();

@@ -32,10 +32,10 @@ namespace DbCapClient
 			
 			int maxstate2 = 0; int maxstate2rowidx = 0; int maxstate2colidx = 0; string maxstate2name = "";
 			
-			System.Collections.Generic.List<DbCapCommon.LineHeader> linerow = null;
+			System.Collections.Generic.List<DbCapCommon.LineHeader> lineheaders = null;
 			System.Collections.Generic.List<LineHeaderKey> ilinekeys = null;
 			
-			OrderLineHeadersToDisplaySequence(out ilinekeys, out linerow);
+			OrderLineHeadersToDisplaySequence(out ilinekeys, out lineheaders);
 
 			// Clamp the range to the grid so out-of-range arguments are tolerated. With an empty
 			// grid rowend becomes 0, rowstart ends at 0 and the loop does not run, giving return 1
@@ -59,11 +59,11 @@ namespace DbCapClient
 				if(linedata != null)
 				{
 				    int thiscol = 0;
-				    // ilinekeys and linerow come back in the same display order, so thiscol pairs
+				    // ilinekeys and lineheaders come back in the same display order, so thiscol pairs
 				    // each key with its header by position.
 				    foreach (LineHeaderKey headerkey in ilinekeys)
 					{
-						LineHeader header = linerow[thiscol];
+						LineHeader header = lineheaders[thiscol];
 						LineItemData objLineItemData = linedata.LineItems[headerkey.HeaderIndex];
 						// Cells in UltraHidden columns are tracked separately and, once any is
 						// non-zero, win over everything else at the end of the method.
@@ -955,11 +955,11 @@ namespace DbCapClient
 		/// The viewer and the stored record are both rotated before the page and thumbnails are
 		/// redrawn. The OCR warning is shown at most once per form instance.
 		/// </summary>
-		private void RotatePage(bool blockwise)
+		private void RotatePage(bool clockwise)
 		{
-			RotateInViewer(blockwise);
+			RotateInViewer(clockwise);
 
-			RotateRecord(blockwise);
+			RotateRecord(clockwise);
 
 			//refresh page
 			this.DisplayConfigure(true);

@@ -873,13 +873,13 @@ namespace DbCapClient
 		}
 
 		/// <summary>
-		/// The first entry must be a two-item header of sheet type and last sheet index; the
+		/// The first entry must be a two-item header of the pages' folder and last sheet index; the
 		/// remaining entries are the pages. An empty list throws here.
 		/// </summary>
 		private bool BindPages(List<string[]> arrpages, ref string strerrmsg)
 		{
 			int nsheetidx;
-			string strsheetidx;
+			string strfolder;
 
 			string[] temppage;
 
@@ -898,13 +898,13 @@ namespace DbCapClient
 				return(false);
 			}
 
-			// extract the type of document for pages
-			strsheetidx=temppage[0];
+			// the folder holding the pages
+			strfolder=temppage[0];
 
 			// Fill document from list
 			m_pages = new V1DocumentList.DListBase();
 			// On failure m_pages is cleared so no partly loaded list remains.
-			if(!m_pages.LoadPages(strsheetidx,arrpages.GetRange(1,arrpages.Count-1), ref strerrmsg))
+			if(!m_pages.LoadPages(strfolder,arrpages.GetRange(1,arrpages.Count-1), ref strerrmsg))
 			{
 				m_pages = null;
 				ErrorAlert(COA.Globalization.MessageFactory.GetString("OpenPrompt_Title","Open Document"),strerrmsg);

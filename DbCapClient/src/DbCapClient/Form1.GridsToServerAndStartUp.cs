@@ -1174,8 +1174,8 @@ namespace DbCapClient
                 m_specifieddbcstate = specifieddbcstate;
             }
 
-            SelectionModeEnum semeMode = (SelectionModeEnum)QuaneRo.RegEdit.GetSetting(@"HKEY_CURRENT_USER\Software\ElviRa\DbCapture\Settings", "SelectionMode", 0);
-            this.SetImageSelectionMode(semeMode);
+            SelectionModeEnum selectionmode = (SelectionModeEnum)QuaneRo.RegEdit.GetSetting(@"HKEY_CURRENT_USER\Software\ElviRa\DbCapture\Settings", "SelectionMode", 0);
+            this.SetImageSelectionMode(selectionmode);
 
             if (m_oneshotmode)
             {

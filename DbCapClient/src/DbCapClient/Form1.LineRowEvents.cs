@@ -451,15 +451,15 @@ namespace DbCapClient
 
             char[] delimiterChars = {'\n'};
 
-            string[] dbg = m_contextmenutag.Split(delimiterChars);
+            string[] sarr = m_contextmenutag.Split(delimiterChars);
 
-            if (dbg.Length != 2)
+            if (sarr.Length != 2)
                 return;
-            if (dbg[0] != "TAG")
+            if (sarr[0] != "TAG")
                 return;
 
             /* get key */
-            var key = m_tagkeys.FindTagKey(dbg[1]);
+            var key = m_tagkeys.FindTagKey(sarr[1]);
             if (key == null)
             {
                 ErrorAlert("Get Tag Data", "Unable to find tag key");

@@ -762,8 +762,8 @@ namespace DbCapClient
                 return (false);
             }
 
-            PrimaryData imgdata = GetPrimaryData(ref error);
-            if (imgdata == null)
+            PrimaryData objprimarydata = GetPrimaryData(ref error);
+            if (objprimarydata == null)
             {
                 ErrorAlert("Reprocess Document", error);
                 return (false);
@@ -883,7 +883,7 @@ namespace DbCapClient
             tbbtnLineLevel.Checked = m_linelevelvisible;
 
 
-            SelectInitialCell(imgdata);
+            SelectInitialCell(objprimarydata);
 
             DisplayDocumentStatusData();
             SetWindowsCaption();

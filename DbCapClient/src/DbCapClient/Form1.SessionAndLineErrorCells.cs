@@ -406,7 +406,6 @@ namespace DbCapClient
         {
             string errmsg="";
 
-            // Fix for issue 1149 
             if (ClientIf.ConnectionFaulted && SessionHandler.UseSingleInstance(!string.IsNullOrEmpty(m_cmd_arg_sid), m_oneshotmode) && !m_systemshutdown)
             {
                 // Send messages to any child forms to close if they are open
@@ -420,7 +419,6 @@ namespace DbCapClient
             ClearBitmap();
             CloseDocument();
 
-            // Fix for issue 1149 
             if (ClientIf.ConnectionFaulted && SessionHandler.UseSingleInstance(!string.IsNullOrEmpty(m_cmd_arg_sid), m_oneshotmode) && !m_systemshutdown)
             {
                 // Send messages to any child forms to close if they are open
@@ -478,10 +476,10 @@ namespace DbCapClient
                 parentkey += m_profilename;
             string namecol = "Name";
             string imagecol = "Image";
-            string trytovaluecol = "Value";
+            string valuecol = "Value";
             RegEdit.SaveSetting(parentkey, "Name_Width", ultraGridTags.DisplayLayout.Bands[0].Columns[namecol].Width);
             RegEdit.SaveSetting(parentkey, "Image_Width", ultraGridTags.DisplayLayout.Bands[0].Columns[imagecol].Width);
-            RegEdit.SaveSetting(parentkey, "Value_Width", ultraGridTags.DisplayLayout.Bands[0].Columns[trytovaluecol].Width);
+            RegEdit.SaveSetting(parentkey, "Value_Width", ultraGridTags.DisplayLayout.Bands[0].Columns[valuecol].Width);
         }
 
         #region SelectNextLineDataCell
@@ -493,7 +491,7 @@ namespace DbCapClient
         private void SelectNextLineEntryDataCell(int rowidx)
         {
             int state = 0;
-            int goodcolidx = 0;
+            int badrowidx = 0;
             int badcolidx = 0;
             string badheadername = "";
             int leftmostidx = 0;
@@ -506,9 +504,7 @@ namespace DbCapClient
             int result;
             if (m_serverversion >= 106)
             {
-                // The value that comes back in goodcolidx is the row index, which
-                // SelectLineDataCell takes as its first argument.
-                result = GetLineDataCellInMostErrorForCurrentLine(rowidx, mnuShowHidden.Checked, out state, out goodcolidx, out badcolidx, out badheadername);
+                result = GetLineDataCellInMostErrorForCurrentLine(rowidx, mnuShowHidden.Checked, out state, out badrowidx, out badcolidx, out badheadername);
                 if (result == 3)
                 {
                     string errmsg = MessageFactory.GetString("Select_Next_Line_Ultra_Hidden_Err_Msg", "Hidden line data requires attention. Do you wish to display hidden columns?");
@@ -521,22 +517,22 @@ namespace DbCapClient
                         // can be reached. If the user answers No, the selection falls back to the
                         // leftmost column.
                         RestoreLineColumnDefaultsDefaults(2);
-                        SelectLineDataCell(goodcolidx, badcolidx, false, false);
+                        SelectLineDataCell(badrowidx, badcolidx, false, false);
                         return;
                     }
-                    SelectLineDataCell(goodcolidx, leftmostidx, false, false);
+                    SelectLineDataCell(badrowidx, leftmostidx, false, false);
                     return;
                 }
                 else if (!mnuShowHidden.Checked && result == 2)
                 {
-                    SelectLineDataCell(goodcolidx, leftmostidx, false, false);
+                    SelectLineDataCell(badrowidx, leftmostidx, false, false);
                     ErrorAlert(MessageFactory.GetString("Select_Next_Line_Hidden_Err_Title", "Select Next Line Data Cell"), MessageFactory.GetString("Select_Next_Line_Hidden_Err_Msg", "Hidden line data requires attention, contact administrator."));
                     return;
                 }
             }
             if (state == 0)
             {
-                SelectLineDataCell(goodcolidx, leftmostidx, false, false);
+                SelectLineDataCell(badrowidx, leftmostidx, false, false);
                 return;
             }
             // A column name that no longer matches a line header key falls back to the default
@@ -544,10 +540,10 @@ namespace DbCapClient
             LineHeaderKey failkey = m_lineheaderkeys.FindLineHeaderKey(badheadername);
             if (failkey == null)
             {
-                SelectLineDataCell(goodcolidx, leftmostidx, false, false);
+                SelectLineDataCell(badrowidx, leftmostidx, false, false);
                 return;
             }
-            SelectLineDataCell(goodcolidx, failkey.ColIndex, false, false);
+            SelectLineDataCell(badrowidx, failkey.ColIndex, false, false);
         }
 
 
@@ -559,7 +555,7 @@ namespace DbCapClient
         private void SelectNextLineDataCell()
         {
             int state = 0;
-            int goodcolidx = 0;
+            int badrowidx = 0;
             int badcolidx = 0;
             bool ok = false;
             string errmsg = "";
@@ -577,7 +573,7 @@ namespace DbCapClient
             int result;
             if (m_serverversion >= 106)
             {
-                result = GetLineDataCellInMostError(m_selectedlinerowindex, m_selectedlinecolindex,mnuShowHidden.Checked, out state, out goodcolidx, out badcolidx, out badheadername);
+                result = GetLineDataCellInMostError(m_selectedlinerowindex, m_selectedlinecolindex,mnuShowHidden.Checked, out state, out badrowidx, out badcolidx, out badheadername);
                 if (result == 3)
                 {
                     string errmsg1 = MessageFactory.GetString("Select_Next_Line_Ultra_Hidden_Err_Msg", "Hidden line data requires attention. Do you wish to display hidden columns?");
@@ -587,7 +583,7 @@ namespace DbCapClient
                     if (btnresult == System.Windows.Forms.DialogResult.Yes)
                     {
                         RestoreLineColumnDefaultsDefaults(2);
-                        SelectLineDataCell(goodcolidx, badcolidx, false, false);
+                        SelectLineDataCell(badrowidx, badcolidx, false, false);
                         return;
                     }
                     SelectLineDataCell(bottomidx, rightmostidx, false, false);
@@ -604,7 +600,7 @@ namespace DbCapClient
             {
                 // Servers older than 106 choose the cell themselves and report no hidden or
                 // ultra-hidden result.
-                ok = DbCapCommon.ClientIf.TryGetNextMostLineDataError(m_remotedocument, ref goodcolidx, ref badcolidx, ref badheadername, ref state, ref errmsg);
+                ok = DbCapCommon.ClientIf.TryGetNextMostLineDataError(m_remotedocument, ref badrowidx, ref badcolidx, ref badheadername, ref state, ref errmsg);
                 if (ok == false) // If error occurs the errmsg contains the error message
                 {
                     ErrorAlert("Hidden tag data requires attention", errmsg);
@@ -622,7 +618,7 @@ namespace DbCapClient
                 SelectLineDataCell(bottomidx, rightmostidx, false, false);
                 return;
             }
-            SelectLineDataCell(goodcolidx,failkey.ColIndex, false,false);
+            SelectLineDataCell(badrowidx,failkey.ColIndex, false,false);
         }
 
         /// <summary>
@@ -739,25 +735,25 @@ namespace DbCapClient
             int locresult1 = 0;
             int locresult2 = 0;
 
-            int glaobalstate = 0;
-            int goodrowidx = 0;
+            int globalstate = 0;
+            int globalrowidx = 0;
             int globalcolidx = 0;
             string globalheadername = "";
             int badstate = 0;
 
-            locresult1 = GetLineDataCellInMostErrorGlobalToEndFromStart(rowidxin, bshowhidden, out glaobalstate, out goodrowidx, out globalcolidx, out globalheadername);
+            locresult1 = GetLineDataCellInMostErrorGlobalToEndFromStart(rowidxin, bshowhidden, out globalstate, out globalrowidx, out globalcolidx, out globalheadername);
             if (locresult1 == 3) // Error found below/behind current row
             {
-                state = glaobalstate;
-                rowidx = goodrowidx;
+                state = globalstate;
+                rowidx = globalrowidx;
                 colidx = globalcolidx;
                 name = globalheadername;
                 return locresult1;
             }
             else if (!bshowhidden && locresult1 == 2) 
             {
-                state = glaobalstate;
-                rowidx = goodrowidx;
+                state = globalstate;
+                rowidx = globalrowidx;
                 colidx = globalcolidx;
                 name = globalheadername;
                 return locresult1;
@@ -771,7 +767,7 @@ namespace DbCapClient
             {
                 if (locresult2 == 2 && locresult1 != 2)
                 {
-                    if (glaobalstate == 0)
+                    if (globalstate == 0)
                     {
                         state = badstate;
                         rowidx = rowidxin;
@@ -784,8 +780,8 @@ namespace DbCapClient
                 {
                     if (badstate == 0)
                     {
-                        state = glaobalstate;
-                        rowidx = goodrowidx;
+                        state = globalstate;
+                        rowidx = globalrowidx;
                         colidx = globalcolidx;
                         name = globalheadername;
                         return locresult1;
@@ -799,7 +795,7 @@ namespace DbCapClient
             {
                 usecurrent = true;
             }
-            else if (badstate != 0 && glaobalstate != 3)
+            else if (badstate != 0 && globalstate != 3)
             {
                 usecurrent = true;
             }
@@ -817,8 +813,8 @@ namespace DbCapClient
                 return 1;
             }
 
-            state = glaobalstate;
-            rowidx = goodrowidx;
+            state = globalstate;
+            rowidx = globalrowidx;
             colidx = globalcolidx;
             name = globalheadername;
             if (locresult1 == 2)

@@ -200,17 +200,17 @@ namespace DbCapClient
       TableExtractData objtableextract = new TableExtractData();      
 
       if (!m_linelevelenabled) { DbCapCommon.Globals.LogClientDebugMessage("Linelevel not enabled: " + m_linelevelenabled); return -2; }
-      int connectiontype = objtableextract.GetData(m_remotedocument, m_pageidx, ref strerrmsg);            
-      DbCapCommon.Globals.LogClientDebugMessage("objtableextract.GetData returned: " + connectiontype);            
-      if (connectiontype == -1)
+      int nret = objtableextract.GetData(m_remotedocument, m_pageidx, ref strerrmsg);            
+      DbCapCommon.Globals.LogClientDebugMessage("objtableextract.GetData returned: " + nret);            
+      if (nret == -1)
       {
         m_tableextract = null;
-        return connectiontype;
+        return nret;
       }
-      if (connectiontype == 0)
+      if (nret == 0)
       {
         m_tableextract = null;
-        return connectiontype;
+        return nret;
       }          
       m_tableextract = objtableextract;
       return 1;

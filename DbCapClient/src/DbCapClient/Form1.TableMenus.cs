@@ -322,7 +322,7 @@ namespace DbCapClient
         {
             int rtn = 0;
             int newlocn = 0;
-            string strlocnspe = "";
+            string strerrmsg = "";
             if (m_tableextract == null)
             {
                 return;
@@ -345,19 +345,19 @@ namespace DbCapClient
                 Globals.LogClientDebugMessage("SetTableExtractLocation: pageidx=" + m_pageidx + " datalocation=" + objform.DataLocation +
                     " newsheetidx=" + newlocn + " pageextract=" + objform.PageExtract);
                 WaitCursorEnabled(true);
-                rtn = ClientIf.TrySetTableExtractLocation(m_remotedocument, m_pageidx, objform.DataLocation, newlocn, objform.PageExtract, ref strlocnspe);
+                rtn = ClientIf.TrySetTableExtractLocation(m_remotedocument, m_pageidx, objform.DataLocation, newlocn, objform.PageExtract, ref strerrmsg);
                 WaitCursorEnabled(false);
                 Globals.LogClientDebugMessage("SetTableExtractLocation returned " + rtn);
-                Globals.LogClientDebugMessage("Error message: " + strlocnspe);
+                Globals.LogClientDebugMessage("Error message: " + strerrmsg);
                 // -1 is a failure with nothing to refresh; 0 is a partial result that shows the
                 // message and still refreshes; other values only refresh.
                 if (rtn == -1)
                 {
-                    ErrorAlert("Set Table Properties", strlocnspe);
+                    ErrorAlert("Set Table Properties", strerrmsg);
                 }
                 else if (rtn == 0)
                 {
-                    ErrorAlert("Set Table Properties", strlocnspe);
+                    ErrorAlert("Set Table Properties", strerrmsg);
                     DisplayConfigure(true);
                 }
                 else
@@ -366,10 +366,10 @@ namespace DbCapClient
                 }
                 // The table extraction is re-read after any OK, whatever the server result, so
                 // local state follows the server.
-                if (GetTableExtraction(ref strlocnspe) == -1)
+                if (GetTableExtraction(ref strerrmsg) == -1)
                 {
-                    Globals.LogClientDebugMessage("GetTableExtraction error: " + strlocnspe);
-                    ErrorAlert("Get Table Properties", strlocnspe);
+                    Globals.LogClientDebugMessage("GetTableExtraction error: " + strerrmsg);
+                    ErrorAlert("Get Table Properties", strerrmsg);
                 }
             }
             objform.Close();
@@ -553,20 +553,20 @@ namespace DbCapClient
         private void FilterDocumentMode()
         {
             string strdocfiltermark = "";
-            int dbgres = 0; 
+            int nret = 0; 
             DocumentFilterMark objfiltermark = new DocumentFilterMark();
             WaitCursorEnabled(true);
-            dbgres = objfiltermark.GetData(m_remotedocument, ref strdocfiltermark);
+            nret = objfiltermark.GetData(m_remotedocument, ref strdocfiltermark);
             WaitCursorEnabled(false);
             // GetData returns -1 on error, 0 when no mark exists, and another value when one was
             // read.
-            if (dbgres == (int)-1)
+            if (nret == (int)-1)
             {
                 ErrorAlert("Get Document Filiter Mark", strdocfiltermark);
                 return;
             }
             m_documentfiltermode = true;
-            if (dbgres == 0)
+            if (nret == 0)
             {
                 m_cfgdemnew = true;
                 m_cfgdempageidx = m_pageidx;

@@ -287,10 +287,10 @@ namespace DbCapClient {
 
 		private void helpToolStripMenuItem_DropDownOpening(object sender, EventArgs e) {
 			// Queries the server each time the Help menu opens, on servers from version 107 up.
-			bool provopen = TemplateExists();
+			bool templateexists = TemplateExists();
 
 			// Template properties need both a stored template and an open remote document.
-			mnuhelpTemplateProperties.Enabled = (provopen && (m_remotedocument != null));
+			mnuhelpTemplateProperties.Enabled = (templateexists && (m_remotedocument != null));
 
 			// Changing the environment, user, password or language requires an authenticated
 			// session.
@@ -367,7 +367,7 @@ namespace DbCapClient {
 		}
 		private void MainMenuControlsVisible() {
 			bool hasdeleteright = DeleteAllowedInAccessLevel();
-			bool hasmodesight = TemplateExtractionConfigureEnabled();
+			bool hasmoderight = TemplateExtractionConfigureEnabled();
 			bool hasconfigureright = TemplateExtractionConfigureEnabled();
 			bool hasextractright = (TemplateExtractionConfigureEnabled() && (EditTagAllowedInAccessLevel()));
 			bool haseditlineright = (m_linelevelenabled && TemplateExtractionConfigureEnabled() && ExtractLineDataAllowedInAccessLevel());
@@ -382,7 +382,7 @@ namespace DbCapClient {
 			bool hasreidentifyrights = (ReprocessEnabled() && EditTagAllowedInAccessLevel());
 			// separators //
 			toolStripSeparator2.Visible = (hasdeleteright || hassettingrights);
-			toolStripSeparator4.Visible = hasmodesight || hasconfigureright || hasextractright || haseditlineright || hasfilterright || hasprocessingright || hastemplatedeleteright || hastemplatepropright || hasreidentifyrights;
+			toolStripSeparator4.Visible = hasmoderight || hasconfigureright || hasextractright || haseditlineright || hasfilterright || hasprocessingright || hastemplatedeleteright || hastemplatepropright || hasreidentifyrights;
 			// menu operations //
 			mnuDelete.Visible = hasdeleteright;
 			mnuSaveUserData.Visible = hassettingrights;
@@ -411,7 +411,7 @@ namespace DbCapClient {
 			bool hasreprocessright = ReprocessEnabled();
 			bool hasdotmatrixright = ReprocessEnabled();
 			bool hasimagereprocessright = ReprocessEnabled();
-			bool haszoommaking = TemplateExtractionConfigureEnabled();
+			bool haszoommode = TemplateExtractionConfigureEnabled();
 			bool hasselectmode = TemplateExtractionConfigureEnabled();
 			bool hashidezones = TemplateExtractionConfigureEnabled();
 			bool hassecondaryrights = TemplateExtractionConfigureEnabled();
@@ -431,11 +431,11 @@ namespace DbCapClient {
 			// separator 4 //
 			tbmainSeparator4.Visible = hasdeleteright || hasreprocessright || hasdotmatrixright || hasimagereprocessright;
 			// tool buttons //
-			tbbtnZoomMode.Visible = haszoommaking;
+			tbbtnZoomMode.Visible = haszoommode;
 			tbbtnSelectMode.Visible = hasselectmode;
 			tbbtnDisplayZones.Visible = hashidezones;
 			// separator //
-			tbmainSeparator5.Visible = haszoommaking || hasselectmode || hashidezones;
+			tbmainSeparator5.Visible = haszoommode || hasselectmode || hashidezones;
 			// tool buttons //
 			tbbtnSecondaryId.Visible = hassecondaryrights;
 			tbbtnFilterDocument.Visible = hasfilterright;

@@ -68,7 +68,7 @@ namespace DbLoginLib
 			this.cbLanguage.Name = "cbLanguage";
 			this.cbLanguage.Size = new System.Drawing.Size(164, 21);
 			this.cbLanguage.TabIndex = 1;
-			this.cbLanguage.ValueChanged += new System.EventHandler(this.cbEnvironment_ValueChanged);
+			this.cbLanguage.ValueChanged += new System.EventHandler(this.cbLanguage_ValueChanged);
 			// 
 			// chkDefaultLanguage
 			// 
@@ -390,7 +390,7 @@ namespace DbLoginLib
             return xmlNodeList;
         }
 
-        private void cbEnvironment_ValueChanged(object sender, System.EventArgs e)
+        private void cbLanguage_ValueChanged(object sender, System.EventArgs e)
         {
             if (this.cbLanguage.Text != "")
             {

@@ -156,10 +156,10 @@ namespace DbLoginLib
 
             StringBuilder sb = new StringBuilder(32000);
             int buffsize = sb.Capacity;
-            int token = -1;
+            int iRetCode = -1;
 
-            token = DbLoginIf.GetCurrentPassword(sb, ref buffsize);
-            if (token != 0)
+            iRetCode = DbLoginIf.GetCurrentPassword(sb, ref buffsize);
+            if (iRetCode != 0)
             {
                 throw new Exception("Exception while getting old password");
             }

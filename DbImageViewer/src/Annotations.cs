@@ -109,7 +109,7 @@ namespace DbImageViewer
             DeselectAnnotations();
             for (int daannotidx = (Count - 1); daannotidx >= 0; daannotidx--)
             {
-                Annotation daannot = (Annotation)this[daannotidx];
+                Annotation daannot = this[daannotidx];
                 // Deleted, hidden or disabled annotations are skipped, so the last usable one
                 // wins.
                 if (!daannot.Deleted && daannot.Visible && daannot.Enabled)
@@ -133,7 +133,7 @@ namespace DbImageViewer
             idx = Count - 1;
             while (idx >= 0)
             {
-                Annotation daannot = (Annotation)this[idx];
+                Annotation daannot = this[idx];
                 if (daannot.Selected)
                 {
                     return daannot;
@@ -157,7 +157,7 @@ namespace DbImageViewer
             idx = Count - 1;
             while (idx >= 0)
             {
-                Annotation daannot = (Annotation)this[idx];
+                Annotation daannot = this[idx];
                 if (daannot.IsHighlighted)
                 {
                     return daannot;

@@ -421,7 +421,7 @@ namespace DbCapClient
                 // Table anchors are keyed by m_cfglinetop, not by a tag name.
                 DeleteTableAnchor(m_cfglinetop);
             } else {
-                DeleteAnchor((string) this.m_cfgtagsource);
+                DeleteAnchor(this.m_cfgtagsource);
             }
             System.Console.WriteLine("m_contextmenutag=" + m_contextmenutag);
         }
@@ -795,7 +795,7 @@ namespace DbCapClient
             if (ultraGridLineData.DisplayLayout.Override.AllowAddNew ==  AllowAddNew.No) return;
 
             Point p = new Point(e.X, e.Y);
-            UIElement uiElement =  ((UIElement) ((UltraGrid) sender).DisplayLayout.UIElement).ElementFromPoint(p);
+            UIElement uiElement =  ((UltraGrid) sender).DisplayLayout.UIElement.ElementFromPoint(p);
 			
             if (!(uiElement is EmptyRowCellUIElement)) return;
 
@@ -814,7 +814,7 @@ namespace DbCapClient
 
             Point p = new Point(e.X, e.Y);
 
-            UIElement uiElement =  ((UIElement) ((UltraGrid) sender).DisplayLayout.UIElement).ElementFromPoint(p);
+            UIElement uiElement =  ((UltraGrid) sender).DisplayLayout.UIElement.ElementFromPoint(p);
 
             if (uiElement  == null) return;
 

@@ -750,7 +750,7 @@ namespace DbCapClient
 				return;
 			}
 			
-			LineHeaderKey headerkey = (LineHeaderKey) m_lineheaderkeys[colidx];
+			LineHeaderKey headerkey = m_lineheaderkeys[colidx];
 			m_selectedlinehdrname = headerkey.Name;
 		}
 
@@ -775,7 +775,7 @@ namespace DbCapClient
 				return;
 			}
 
-			TagKey key = (TagKey) m_tagkeys.FindTagKeyFromRowIdx(selrowidx);
+			TagKey key = m_tagkeys.FindTagKeyFromRowIdx(selrowidx);
 			if (key == null) {
 				return;
 			}
@@ -1071,7 +1071,7 @@ namespace DbCapClient
 				if (colidx < 0 || colidx >= m_lineheaderkeys.Count) {
 					return null;
 				}
-				LineHeaderKey headerkey = (LineHeaderKey) m_lineheaderkeys[colidx];
+				LineHeaderKey headerkey = m_lineheaderkeys[colidx];
 				if (headerkey.HeaderIndex < 0 || headerkey.HeaderIndex >= linedata.LineItems.Count) {
 					return null;
 				}

@@ -924,7 +924,7 @@ namespace DbCapClient
 
             // A null LanguageList means the appSettings key is absent, and the language dialog
             // cannot offer any choices.
-            mylanguageList = (string)(System.Configuration.ConfigurationManager.AppSettings["LanguageList"]);
+            mylanguageList = System.Configuration.ConfigurationManager.AppSettings["LanguageList"];
             if (mylanguageList == null)
             {
                 ErrorAlert("Change Password", "Unable to perform operation, no languages could not be found in application config, contact administrator");

@@ -360,7 +360,7 @@ namespace DbCapClient
                 // checked.
                 if (tagdatatype == arrFormatCodes[i])
                 {
-                    ToolStripMenuItem mnuitpopup = (ToolStripMenuItem)((ToolStripMenuItem)(objdataformats.DropDownItems[idxsubitem]));
+                    ToolStripMenuItem mnuitpopup = (ToolStripMenuItem)objdataformats.DropDownItems[idxsubitem];
                     mnuitpopup.Checked = true;
                 }
                 idxsubitem++;

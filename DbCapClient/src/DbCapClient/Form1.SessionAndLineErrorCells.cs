@@ -849,7 +849,7 @@ namespace DbCapClient
             {
                 return 0;
             }
-            objlinedata = (LineData)m_documentdata.LineData[locindx];
+            objlinedata = m_documentdata.LineData[locindx];
 
             ok = LineItemDataCellInMostError(objlinedata, bshowhidden, out state, out colidx, out name);
 
@@ -870,7 +870,7 @@ namespace DbCapClient
             linehdrkeys = new List<LineHeaderKey>();
             foreach (LineHeaderKey linehdrkey in m_ultralineheaderkeys)
             {
-                LineHeader hdr = ((LineHeader)m_lineheaders[linehdrkey.HeaderIndex]).Copy();
+                LineHeader hdr = m_lineheaders[linehdrkey.HeaderIndex].Copy();
                 // Ultra-hidden columns are marked Hidden = 2 on the copy only, so they stay apart
                 // from ordinary hidden columns (Hidden == 1) while m_lineheaders keeps its own
                 // values.

@@ -235,7 +235,7 @@ namespace DbCapClient
             // The splitter sits so the tag pane keeps its saved width. Example: a 1200 pixel
             // client area with a 450 pixel pane gives 750. Any result of 100 or less is clamped to
             // 100 so the image pane stays usable.
-            int nSpPosition = (int)(this.splitContainer2.ClientRectangle.Width - nPaneWidth);
+            int nSpPosition = this.splitContainer2.ClientRectangle.Width - nPaneWidth;
             if (nSpPosition > 100)
             {
                 splitContainer2.SplitterDistance = nSpPosition;

@@ -560,7 +560,7 @@ namespace DbCapClient
             WaitCursorEnabled(false);
             // GetData returns -1 on error, 0 when no mark exists, and another value when one was
             // read.
-            if (nret == (int)-1)
+            if (nret == -1)
             {
                 ErrorAlert("Get Document Filiter Mark", strdocfiltermark);
                 return;
@@ -846,7 +846,7 @@ namespace DbCapClient
         {
             // ClassicMode 1 swaps the palette: warnings show cyan and errors show yellow, ignoring
             // the WarningColor and ErrorColor settings.
-            int iclamode = (int)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "ClassicMode", 0);
+            int iclamode = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "ClassicMode", 0);
             if (iclamode == 1)
             {
                 return Color.Cyan;
@@ -858,7 +858,7 @@ namespace DbCapClient
             bool bok = false;
             string strval = "";
             Color objcolor = default(Color);
-            strval = (string)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "WarningColor", "Yellow");
+            strval = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "WarningColor", "Yellow");
             bok = DeriveColor(strval, ref objcolor);
             if (!bok)
             {
@@ -870,7 +870,7 @@ namespace DbCapClient
         {
             // In ClassicMode errors use yellow, which is the default colour for warnings in the
             // non-classic palette.
-            int iclamode = (int)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "ClassicMode", 0);
+            int iclamode = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "ClassicMode", 0);
             if (iclamode == 1)
             {
                 return Color.Yellow;
@@ -921,7 +921,7 @@ namespace DbCapClient
             Color objcolor = default(Color);
             // The default is stored as a decimal RGB string, not a colour name; it goes through
             // the integer branch of DeriveColor.
-            strval = (string)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "ErrorColor", "16744576");
+            strval = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "ErrorColor", "16744576");
             bok = DeriveColor(strval, ref objcolor);
             if (!bok)
             {
@@ -935,7 +935,7 @@ namespace DbCapClient
             bool bok = false;
             string strval = "";
             Color objcolor = default(Color);
-            strval = (string)QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "OKColor", "GreenYellow");
+            strval = QuaneRo.RegEdit.GetSetting("HKEY_CURRENT_USER\\Software\\Northwind Labs\\DbCapture\\Settings", "OKColor", "GreenYellow");
             bok = DeriveColor(strval, ref objcolor);
             if (!bok)
             {

@@ -210,7 +210,7 @@ public class LoginForm : System.Windows.Forms.Form
         // If the version is empty, the designer's placeholder text stays.
         if (!string.IsNullOrEmpty(version))
             this.lbVersion.Text = MessageStrings.GetString("LoginLib_Dialog_Version",
-                "Version {0}", new string[]{version.ToString()});
+                "Version {0}", new string[]{version});
     }
 
     private void btnCancel_Click(object sender, System.EventArgs e)

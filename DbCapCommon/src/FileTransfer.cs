@@ -66,16 +66,13 @@ namespace DbCapCommon
             string docidx, int pageidx, string name, string targetname, ref string strerrmsg)
         {
             Globals.LogClientDebugMessage("About to download file");
-            DocumentImageRequest request = new DocumentImageRequest();
-            request.PageIdx = pageidx;
             RemoteFileInfo fileinfo = FileTransfer.TryDownloadImage(objsession, docidx, pageidx, name, ref strerrmsg);
             // strerrmsg has already been set by TryDownloadImage.
             if(fileinfo == null) return false;
 
-            string strsavename = targetname;
             // FileMode.Create overwrites any existing target. Errors while writing are not caught
             // here and propagate to the caller.
-            using (FileStream targetStream = new FileStream(strsavename, FileMode.Create))
+            using (FileStream targetStream = new FileStream(targetname, FileMode.Create))
             {
                 Globals.CopyTo(fileinfo.FileByteStream, targetStream);
             }

@@ -1219,7 +1219,6 @@ namespace DbCapClient
 							}
 							else if ( (e.KeyChar == '\b') || m_tagctrl_v)
 							{
-								System.String keyvalue;
 								SelectTagCell(m_selectedrowindex,
 											  false,
 											  true,
@@ -1229,10 +1228,9 @@ namespace DbCapClient
 								{
 									if (ultraGridTags.ActiveCell.IsInEditMode)
 									{
-										keyvalue = e.KeyChar.ToString();
 										// The key is replayed through SendKeys so the editor that
 										// has just opened receives it as normal input.
-										System.Windows.Forms.SendKeys.Send(keyvalue);
+										System.Windows.Forms.SendKeys.Send(e.KeyChar.ToString());
 									}
 								}
 							}

@@ -153,10 +153,9 @@ namespace DbCapClient
         private void ExecuteTagPopup(UltraGridCell cell, int x, int y)
         {
             string strerror = "";
-            System.Windows.Forms.Control ctl = (System.Windows.Forms.Control)this.ultraGridTags;
             // The menu is placed in screen coordinates, converted from the grid-relative mouse
             // position passed in.
-            Point pt = ctl.PointToScreen(new Point(x, y));
+            Point pt = this.ultraGridTags.PointToScreen(new Point(x, y));
 
             // Cleared before each popup so a handler never acts on the row from a previous right
             // click if this popup is left early.

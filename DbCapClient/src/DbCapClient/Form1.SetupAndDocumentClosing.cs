@@ -292,8 +292,7 @@ namespace DbCapClient
 
             // A fixed add-row at the top lets operators type extra line items. Its prompt text and
             // colours are set below.
-            Infragistics.Win.UltraWinGrid.AllowAddNew allowAddNew = Infragistics.Win.UltraWinGrid.AllowAddNew.FixedSingleOnTop;
-            ultraGridLineData.DisplayLayout.Override.AllowAddNew = allowAddNew;
+            ultraGridLineData.DisplayLayout.Override.AllowAddNew = Infragistics.Win.UltraWinGrid.AllowAddNew.FixedSingleOnTop;
 
             this.ultraGridLineData.DisplayLayout.Override.SpecialRowSeparator = Infragistics.Win.UltraWinGrid.SpecialRowSeparator.FilterRow;
             // A value of -1 lets the grid choose the separator height.

@@ -20,9 +20,7 @@ namespace DbCapClient
     {
         private void ExecuteLineDataPopup(UltraGridCell cell, int x, int y, bool bgridcolumns)
         {
-            Control obji = ultraGridLineData;
-            Point p;
-            p = obji.PointToScreen(new Point(x, y));
+            Point p = ultraGridLineData.PointToScreen(new Point(x, y));
             mnurcColumnsDefault.Visible = bgridcolumns;
             LineLineLevelRCMenuControlVisible(bgridcolumns, !bgridcolumns, false, false);
             mnurcInsertLine.Enabled = m_linelevelenabled && m_linelevelvisible;

@@ -64,9 +64,7 @@ namespace DbCapClient {
 			TemplateManager.frmdbctQuery query;
 			// Opens the template query window without blocking this form, for the current
 			// profile's connection.
-			var tm_gui = new TemplateManager.frmdbctQuery();
-
-			query = tm_gui;
+			query = new TemplateManager.frmdbctQuery();
 			query.RemoteClient = m_remoteclient;
 			query.ProfileName = m_profiledata.Name;
 			query.ProfileDisplayName = m_profiledata.DisplayName;

@@ -341,16 +341,16 @@ namespace DbCapCommon
             case "BEING_PROCESSED":
                // The state check and the view-all clause are grouped, so Reject == false applies
                // to both.
-               ret = ((DBCState == 0 || viewAllDocuments == true && DBCState >= 100) && Reject == false);
+               ret = ((DBCState == Globals.DBCAP_QUEUE_STATE_BEING_PROCESSED || viewAllDocuments == true && DBCState >= 100) && Reject == false);
                break;
             case "TO_BE_CHECKED":
-               ret = ((DBCState == 1 || viewAllDocuments == true && DBCState >= 100) && Reject == false);
+               ret = ((DBCState == Globals.DBCAP_QUEUE_STATE_TO_BE_CHECKED || viewAllDocuments == true && DBCState >= 100) && Reject == false);
                break;
             case "EXPORTED":
-               ret = ((DBCState == 2 || viewAllDocuments == true && DBCState >= 100) && Reject == false);
+               ret = ((DBCState == Globals.DBCAP_QUEUE_STATE_EXPORTED || viewAllDocuments == true && DBCState >= 100) && Reject == false);
                break;
             case "TO_BE_EXPORTED":
-               ret = ((DBCState == 3 || viewAllDocuments == true && DBCState >= 100) && Reject == false);
+               ret = ((DBCState == Globals.DBCAP_QUEUE_STATE_TO_BE_EXPORTED || viewAllDocuments == true && DBCState >= 100) && Reject == false);
                break;
             default:
                nState = 0;

@@ -219,9 +219,9 @@ namespace DbCapClient
                 sDataAnchorValue = MessageFactory.GetString("PrimaryId_Description", "Primary Identification");	
             } else if (objtagdata.Anchor.Catagory == 3) {
                 sDataAnchorValue = MessageFactory.GetString("SecondaryId_Description", "Secondary Identification");	
-            } else if (objtagdata.Anchor.Catagory == 1) {
+            } else if (objtagdata.Anchor.Catagory == AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_TAG) {
                 sDataAnchorValue = objtagdata.Anchor.Name;
-            } else if (objtagdata.Anchor.Catagory == 2) {
+            } else if (objtagdata.Anchor.Catagory == AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_PSEUDO) {
                 sDataAnchorValue = "\"" + objtagdata.Anchor.Value + "\"";
             }
 

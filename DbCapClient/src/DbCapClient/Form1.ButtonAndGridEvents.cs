@@ -176,7 +176,7 @@ namespace DbCapClient
 
 		private void tbbtnProperties_Click(object sender, System.EventArgs e)
 		{
-			Properties(3);
+			Properties((int)frmProperties.ConfigModeEnum.System | (int)frmProperties.ConfigModeEnum.LineLevel);
 		}
 
 		private void cmdAccept_Click(object sender, System.EventArgs e)

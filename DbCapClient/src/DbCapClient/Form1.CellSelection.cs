@@ -96,7 +96,7 @@ namespace DbCapClient
 						{
 							// A status of 3 in a visible column ends the search at once with the
 							// first such cell in row, then display, order.
-							if(objLineItemData.Status == 3)
+							if(objLineItemData.Status == (int)StatusCode.NEEDS_USER_INPUT)
 							{
 								//error state should be ignored, its top priority, return imediately
 								colidx = headerkey.ColIndex;
@@ -175,7 +175,7 @@ namespace DbCapClient
 				{
 					// The first visible tag with status 3 stops the scan. Hidden tags after it are
 					// not examined, but a hidden tag found earlier still takes precedence.
-					if(tagdata.Status == 3)
+					if(tagdata.Status == (int)StatusCode.NEEDS_USER_INPUT)
 					{
 						maxstate1index = i;
 						maxstate1name = tagdata.Name;
@@ -278,7 +278,7 @@ namespace DbCapClient
 			int rowidx = tagkey.RowIndex;
 			// Only an error state (3) opens the dropdown and enters edit mode; lower states just
 			// select the cell.
-			if(state == 3)
+			if(state == (int)StatusCode.NEEDS_USER_INPUT)
 			{
 				SelectTagCell(rowidx, true, true);
 			}

@@ -1104,7 +1104,7 @@ namespace DbCapClient
 				// Status 3 means the cell needs input, so the text is an instruction on a white
 				// background. Other statuses are colored by row status: 2 is error and 1 is
 				// warning.
-				if (itemdata.Status == 3) {
+				if (itemdata.Status == (int)StatusCode.NEEDS_USER_INPUT) {
 					if (!String.IsNullOrEmpty(itemdata.StatusMessage)) {
 						itemmsg = InterpretServerMessageLanguageVariant(itemdata.StatusMessage);
 					} else {
@@ -1122,9 +1122,9 @@ namespace DbCapClient
 						}
 					}
 					System.Drawing.Color rowcolor;
-					if (itemdata.RowStatus == 2) {
+					if (itemdata.RowStatus == (int)StatusCode.VALIDATION_ERROR) {
 						rowcolor = DataErrorColor();
-					} else if (itemdata.RowStatus == 1) {
+					} else if (itemdata.RowStatus == (int)StatusCode.VALIDATION_WARNING) {
 						rowcolor = DataWarningColor();
 					} else {
                         rowcolor = System.Drawing.Color.White;

@@ -351,7 +351,7 @@ namespace DbCapClient
                 return;
             }
 
-            if (m_documentdata.PrimaryFieldStatus == 0)
+            if (m_documentdata.PrimaryFieldStatus == (int)StatusCode.APPEARS_OKAY)
             {
                 SelectNextTagCell(true);
                 return;

@@ -1246,7 +1246,7 @@ namespace DbCapClient
             // 0x8000 is WM_APP, the first message number free for application use. Another process
             // posts it with WParam holding the expected message id and LParam holding the registry
             // subkey name of the session being handed over.
-            if (m.Msg == 0x8000)
+            if (m.Msg == (int)SessionHandler.WindowsMessages.WM_APP)
             {
                 //CopyData msg
 

@@ -240,40 +240,40 @@ namespace DbCapClient
 
             if (!accesslevel.ReadOnlyAccess)
             {
-                retperm += 8;
-                retperm += 32;
-                retperm += 64;
-                retperm += 4;
+                retperm += (int)DbCapConsts.Perm.EDITTPL;
+                retperm += (int)DbCapConsts.Perm.EDITTPLUSERDATA;
+                retperm += (int)DbCapConsts.Perm.EDITTPLUSERDATAFORCE;
+                retperm += (int)DbCapConsts.Perm.EDITDOCDAT;
 
                 if (!accesslevel.ReadOnlyAccess)
                 {
-                    retperm += 1;
+                    retperm += (int)DbCapConsts.Perm.MODIFY;
                 }
                 if (accesslevel.AcceptDocument)
                 {
-                    retperm += 512;
+                    retperm += (int)DbCapConsts.Perm.ACCEPT;
                 }
                 if (accesslevel.DeleteDocument)
                 {
-                    retperm += 2;
+                    retperm += (int)DbCapConsts.Perm.DELETE;
                 }
                 if (accesslevel.OnHoldDocument)
                 {
-                    retperm += 1024;
+                    retperm += (int)DbCapConsts.Perm.ONHOLD;
                 }
                 if (accesslevel.ReinstateDocument)
                 {
-                    retperm += 2048;
+                    retperm += (int)DbCapConsts.Perm.REINSTATE;
                 }
                 if (accesslevel.ReprocessDocument)
                 {
-                    retperm += 4096;
+                    retperm += (int)DbCapConsts.Perm.REPROCESS;
                 }
                 if (accesslevel.ModifyTemplateExtraction)
                 {
-                    retperm += 256;
-                    retperm += 16;
-                    retperm += 128;
+                    retperm += (int)DbCapConsts.Perm.DISPLAYZONES;
+                    retperm += (int)DbCapConsts.Perm.EDITTPLZONES;
+                    retperm += (int)DbCapConsts.Perm.EDITTPLPROPS;
                 }
                 // Any one of these four rights sets the same bit 8192.
                 if (accesslevel.ViewAllDBCStates ||
@@ -281,15 +281,15 @@ namespace DbCapClient
                     accesslevel.DocumentLockMaintenance ||
                     accesslevel.AllowHiddenFields)
                 {
-                    retperm += 8192;
+                    retperm += (int)DbCapConsts.Perm.ADMINMANAGE;
                 }
                 if (accesslevel.AdministrationAccess)
                 {
-                    retperm += 16384;
+                    retperm += (int)DbCapConsts.Perm.ADMINACCESS;
                 }
                 if (accesslevel.ShowExportedDocuments)
                 {
-                    retperm += 32768;
+                    retperm += (int)DbCapConsts.Perm.SHOWEXPORTEDDOCUMENTS;
                 }
             }
             return (retperm);
@@ -1315,7 +1315,7 @@ namespace DbCapClient
             }
 
             // Reinstatement needs a rejected document whose DBCState is not 0, 2 or 3.
-            if (!((m_documentdata.Reject == true) && (m_documentdata.DBCState != 0) && (m_documentdata.DBCState != 2) && (m_documentdata.DBCState != 3)))
+            if (!((m_documentdata.Reject == true) && (m_documentdata.DBCState != Globals.DBCAP_QUEUE_STATE_BEING_PROCESSED) && (m_documentdata.DBCState != Globals.DBCAP_QUEUE_STATE_EXPORTED) && (m_documentdata.DBCState != Globals.DBCAP_QUEUE_STATE_TO_BE_EXPORTED)))
             {
                 return (false);
             }

@@ -712,16 +712,16 @@ namespace DbCapClient
             System.Data.DataRowView dataRowView = (System.Data.DataRowView)gridrow.ListObject;
             int index = 0;
             index = objcell.Column.Index;
-            if ((nstate == 1) || (nstate == 2))
+            if ((nstate == (int)StatusCode.VALIDATION_WARNING) || (nstate == (int)StatusCode.VALIDATION_ERROR))
             {
                 #region cell error
                 string strtooltip = "";
-                if (nstate == 1)
+                if (nstate == (int)StatusCode.VALIDATION_WARNING)
                 {
                     objcell.Appearance.BackColor = DataWarningColor();
                     strtooltip = MessageFactory.GetString("TagCellStatus_TagStatusWarning", "Field validation warning");
                 }
-                if (nstate == 2)
+                if (nstate == (int)StatusCode.VALIDATION_ERROR)
                 {
                     objcell.Appearance.BackColor = DataErrorColor();
                     strtooltip = MessageFactory.GetString("TagCellStatus_TagStatusError", "Field validation error");
@@ -802,16 +802,16 @@ namespace DbCapClient
             UltraGridRow gridrow = objcell.Row;
             System.Data.DataRowView drv = (System.Data.DataRowView)gridrow.ListObject;
             int index = objcell.Column.Index;
-            if ((nstate == 1) || (nstate == 2))
+            if ((nstate == (int)StatusCode.VALIDATION_WARNING) || (nstate == (int)StatusCode.VALIDATION_ERROR))
             {
                 #region cell error
                 string strtooltip = "";
-                if (nstate == 1)
+                if (nstate == (int)StatusCode.VALIDATION_WARNING)
                 {
                     objcell.Appearance.BackColor = DataWarningColor();
                     strtooltip = MessageFactory.GetString("TagCellStatus_TagStatusWarning", "Field validation warning");
                 }
-                if (nstate == 2)
+                if (nstate == (int)StatusCode.VALIDATION_ERROR)
                 {
                     objcell.Appearance.BackColor = DataErrorColor();
                     strtooltip = MessageFactory.GetString("TagCellStatus_TagStatusError", "Field validation error");

@@ -516,7 +516,7 @@ namespace DbCapClient
                         // Shows hidden columns again before selecting, so the ultra-hidden cell
                         // can be reached. If the user answers No, the selection falls back to the
                         // leftmost column.
-                        RestoreLineColumnDefaultsDefaults(2);
+                        RestoreLineColumnDefaultsDefaults((int)RestoreGridDefaultsEnum.COLUMN_VISIBILITY);
                         SelectLineDataCell(badrowidx, badcolidx, false, false);
                         return;
                     }
@@ -582,7 +582,7 @@ namespace DbCapClient
                         System.Windows.Forms.MessageBoxIcon.Asterisk);
                     if (btnresult == System.Windows.Forms.DialogResult.Yes)
                     {
-                        RestoreLineColumnDefaultsDefaults(2);
+                        RestoreLineColumnDefaultsDefaults((int)RestoreGridDefaultsEnum.COLUMN_VISIBILITY);
                         SelectLineDataCell(badrowidx, badcolidx, false, false);
                         return;
                     }
@@ -681,7 +681,7 @@ namespace DbCapClient
                 }
                 else
                 {
-                    if (lineitem.Status == 3)
+                    if (lineitem.Status == (int)StatusCode.NEEDS_USER_INPUT)
                     {
                         colidx = linehdrkey.ColIndex;
                         state = lineitem.Status;
@@ -791,11 +791,11 @@ namespace DbCapClient
             // Example: the current row has state 2 and the global search has state 3, so the
             // global cell is used. If the current row has state 2 and the global search has state
             // 2, the current row is kept.
-            if (badstate == 3)
+            if (badstate == (int)StatusCode.NEEDS_USER_INPUT)
             {
                 usecurrent = true;
             }
-            else if (badstate != 0 && globalstate != 3)
+            else if (badstate != 0 && globalstate != (int)StatusCode.NEEDS_USER_INPUT)
             {
                 usecurrent = true;
             }
@@ -931,7 +931,7 @@ namespace DbCapClient
             name = "";
 
             ok = GetLineDataCellInMostErrorGlobal(rowidxin, ultraGridLineData.Rows.Count, bshowhidden, out status, out badrowidx, out badcolidx, out badheadername);
-            if (ok == 1 && status == 3)
+            if (ok == 1 && status == (int)StatusCode.NEEDS_USER_INPUT)
             {
                 state = status;
                 rowidx = badrowidx;
@@ -941,7 +941,7 @@ namespace DbCapClient
             }
 
             ok2 = GetLineDataCellInMostErrorGlobal(0, rowidxin, bshowhidden, out state2, out rowidx2, out colidx2, out name2);
-            if (ok2 == 1 && state2 == 3)
+            if (ok2 == 1 && state2 == (int)StatusCode.NEEDS_USER_INPUT)
             {
                 state = state2;
                 rowidx = rowidx2;

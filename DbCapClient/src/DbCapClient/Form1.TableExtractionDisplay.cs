@@ -870,7 +870,7 @@ namespace DbCapClient
           statustext = string.Format(COA.Globalization.MessageFactory.GetString("AnchorStatus_AnchorOnDocId", "Tag \"{0}\" anchored to document identification"), objtagdata.DisplayName);
         }
       }
-      else if (objtagdata.Anchor.Catagory == 1)
+      else if (objtagdata.Anchor.Catagory == AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_TAG)
       {
         if (objtagdata.Anchor.Left == 0 && objtagdata.Anchor.Top == 0 && objtagdata.Anchor.Width == 0 && objtagdata.Anchor.Height == 0)
         {
@@ -881,7 +881,7 @@ namespace DbCapClient
           statustext = string.Format(COA.Globalization.MessageFactory.GetString("AnchorStatus_AnchorOnTag", "Tag \"{0}\" anchored to tag \"{1}\""), objtagdata.DisplayName, objtagdata.Anchor.DisplayName);
         }
       }
-      else if (objtagdata.Anchor.Catagory == 2)
+      else if (objtagdata.Anchor.Catagory == AnchorCatagoryEnum.ACCEPTABLE_ANCHOR_PSEUDO)
       {
         if (objtagdata.Anchor.Left == 0 && objtagdata.Anchor.Top == 0 && objtagdata.Anchor.Width == 0 && objtagdata.Anchor.Height == 0)
         {

@@ -374,7 +374,7 @@ namespace DbCapClient
         }
         private void mnuProperties_Click(object sender, System.EventArgs e)
         {
-            Properties(3);
+            Properties((int)frmProperties.ConfigModeEnum.System | (int)frmProperties.ConfigModeEnum.LineLevel);
         }
         private void Properties(int configmode)
         {
@@ -450,7 +450,7 @@ namespace DbCapClient
                 }
                 // Only LineLevel 1 shows the line grid; otherwise tag grid selection is forced so
                 // no hidden grid stays selected.
-                if (objdocumentproperties.LineLevel == 1)
+                if (objdocumentproperties.LineLevel == (int)Constants.DocLineLevel.DBC_DOCLINELEVEL_TRUE)
                 {
                     m_linelevelvisible = true;
                 }

@@ -31,10 +31,10 @@ namespace DbCapClient {
 			int i;
 
 			for (i = 0; i < ultraGridLineData.DisplayLayout.Bands[0].Columns.Count; i++) {
-				if ((mode & 1) > 0) {
+				if ((mode & (int)RestoreGridDefaultsEnum.COLUMN_ORDER) > 0) {
 					ultraGridLineData.DisplayLayout.Bands[0].Columns[i].Header.VisiblePosition = i;
 				}
-				if ((mode & 2) > 0) {
+				if ((mode & (int)RestoreGridDefaultsEnum.COLUMN_VISIBILITY) > 0) {
 					ultraGridLineData.DisplayLayout.Bands[0].Columns[i].Hidden = false;
 				}
 			}
@@ -44,13 +44,13 @@ namespace DbCapClient {
 		}
 		private void mnurcColumnsDefault_Click(object sender, EventArgs e)
 		{
-			RestoreLineColumnDefaultsDefaults(3);
+			RestoreLineColumnDefaultsDefaults((int)(RestoreGridDefaultsEnum.COLUMN_ORDER | RestoreGridDefaultsEnum.COLUMN_VISIBILITY));
 		}
 
 		private void tbbtnLineProperties_Click(object sender, EventArgs e)
 		{
 			SelectLineDataGrid();
-			Properties(2);
+			Properties((int)frmProperties.ConfigModeEnum.LineLevel);
 		}
 
 		private void tbbtnLineCheck_Click(object sender, EventArgs e)

@@ -485,11 +485,11 @@ namespace DbCapClient
             }
             else
             {
-                if (status == 1)
+                if (status == (int)StatusCode.VALIDATION_WARNING)
                 {
                     ncol = WarningColor();
                 }
-                else if (status == 2)
+                else if (status == (int)StatusCode.VALIDATION_ERROR)
                 {
                     ncol = ErrorColor();
                 }
@@ -559,21 +559,21 @@ namespace DbCapClient
             // Rotation 3 turns the rectangle a quarter turn and swaps width and height. Example
             // with maxwidth 1000: left 100, top 50, width 200, height 30 becomes left 50, top
             // 1000-100-200 = 700, width 30, height 200.
-            if (nrot == 3)
+            if (nrot == (int)DbImageViewer.uctlImageViewer.RotationEnums.ndegrees270)
             {
                 oleft = ttop;
                 otop = maxwidth - tleft - twidth;
                 owidth = theight;
                 oheight = twidth;
             }
-            else if (nrot == 2)
+            else if (nrot == (int)DbImageViewer.uctlImageViewer.RotationEnums.ndegrees180)
             {
                 oleft = maxwidth - tleft - twidth;
                 otop = maxheight - ttop - theight;
                 owidth = twidth;
                 oheight = theight;
             }
-            else if (nrot == 1)
+            else if (nrot == (int)DbImageViewer.uctlImageViewer.RotationEnums.ndegrees090)
             {
                 oleft = maxheight - ttop - theight;
                 otop = tleft;
@@ -622,14 +622,14 @@ namespace DbCapClient
             // This is the inverse of the rotation 3 case in ActualToOCRCoords. Example with
             // maxwidth 1000: left 50, top 700, width 30, height 200 becomes left 1000-700-200 =
             // 100, top 50, width 200, height 30.
-            if (nrot == 3)
+            if (nrot == (int)DbImageViewer.uctlImageViewer.RotationEnums.ndegrees270)
             {
                 oleft = maxwidth - ttop - theight;
                 otop = tleft;
                 owidth = theight;
                 oheight = twidth;
             }
-            else if (nrot == 2)
+            else if (nrot == (int)DbImageViewer.uctlImageViewer.RotationEnums.ndegrees180)
             {
                 oleft = maxwidth - tleft - twidth;
                 otop = maxheight - ttop - theight;
@@ -637,7 +637,7 @@ namespace DbCapClient
                 oheight = theight;
 
             }
-            else if (nrot == 1)
+            else if (nrot == (int)DbImageViewer.uctlImageViewer.RotationEnums.ndegrees090)
             {
                 oleft = ttop;
                 otop = maxheight - tleft - twidth;

@@ -261,9 +261,9 @@ namespace DbLoginLib
             StringBuilder strUserXML = new StringBuilder(32000);
             int iBufLen = strUserXML.Capacity;
             nRetval = SyriRia.DbLoginIf.DbCSGetUserXML(userName, strUserXML, ref iBufLen);
-            // On return code 13 the call is retried once with a buffer of the length reported back
+            // On ERR_BUF_TO_SMALL the call is retried once with a buffer of the length reported back
             // in iBufLen.
-            if (nRetval == 13)
+            if (nRetval == (int)SyriRia.DbLoginIf.errorCode.ERR_BUF_TO_SMALL)
             {
                 strUserXML = new StringBuilder(iBufLen);
                 nRetval = SyriRia.DbLoginIf.DbCSGetUserXML(userName, strUserXML, ref iBufLen);

@@ -349,7 +349,7 @@ namespace DbLoginLib
             retValue = SyriRia.DbLoginIf.DbCSGetUserXML(userName, xmlData, ref size);
             // A result of 13 means the buffer was too small; the call is repeated once with a
             // buffer of the size that the first call wrote back into size.
-            if (retValue == 13)
+            if (retValue == (int)SyriRia.DbLoginIf.errorCode.ERR_BUF_TO_SMALL)
             {
                 xmlData = new System.Text.StringBuilder(size);
                 retValue = SyriRia.DbLoginIf.DbCSGetUserXML(userName, xmlData, ref size);

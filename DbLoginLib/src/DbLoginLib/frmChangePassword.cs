@@ -84,27 +84,27 @@ namespace DbLoginLib
                     int iRetCode = DbLoginIf.DbCSInternalLogonWithChange(m_hasParam["UserName"].ToString(), tbxOldPassword.Text.Trim(), tbxPassword.Text.Trim());
                     if (iRetCode != 0)
                     {
-                        if (iRetCode == 49 && strUserName == "")
+                        if (iRetCode == (int)DbLoginIf.errorCode.ERR_PERMISSION_DENIED && strUserName == "")
                         {
                             errorProvider.SetError(tbxOldPassword, MessageStrings.GetString("ErrorOldPassword"));
                             bResult = false;
                         }
-                        else if (iRetCode == 52)
+                        else if (iRetCode == (int)DbLoginIf.errorCode.ERR_PW_INVALID)
                         {
                             errorProvider.SetError(tbxPassword, MessageStrings.GetString("ErrorPasswordRecentlyUsed"));
                             bResult = false;
                         }
-                        else if (iRetCode == 32)
+                        else if (iRetCode == (int)DbLoginIf.errorCode.ERR_AUTH_FAILED)
                         {
                             errorProvider.SetError(tbxOldPassword, MessageStrings.GetString("ErrorOldPassword"));
                             bResult = false;
                         }
-                        else if (iRetCode == 53)
+                        else if (iRetCode == (int)DbLoginIf.errorCode.ERR_PW_LENGTH)
                         {
                             errorProvider.SetError(tbxPassword, MessageStrings.GetString("ErrorPasswordMinLength"));
                             bResult = false;
                         }
-                        else if (iRetCode == 54)
+                        else if (iRetCode == (int)DbLoginIf.errorCode.ERR_PW_GROUP_COUNT)
                         {
                             errorProvider.SetError(tbxPassword, MessageStrings.GetString("ErrorPasswordCharacterGroup"));
                             bResult = false;
@@ -198,7 +198,7 @@ namespace DbLoginLib
             int buffsize = sb.Capacity;
             //call api
             iRetCode = DbLoginIf.DbCSGetUserXML(m_hasParam["UserName"].ToString(), sb, ref buffsize);
-            if (iRetCode == 13)
+            if (iRetCode == (int)DbLoginIf.errorCode.ERR_BUF_TO_SMALL)
             {
                 sb = new StringBuilder(buffsize);
                 iRetCode = DbLoginIf.DbCSGetUserXML(m_hasParam["UserName"].ToString(), sb, ref buffsize);
@@ -242,7 +242,7 @@ namespace DbLoginLib
             try
             {
 
-                if (iRetCode == 13)
+                if (iRetCode == (int)DbLoginIf.errorCode.ERR_BUF_TO_SMALL)
                 {
                     sb = new StringBuilder(buffsize);
                     iRetCode = DbLoginIf.DbCSGetPWRules(sb, ref buffsize);
@@ -288,7 +288,7 @@ namespace DbLoginLib
             int buffsize = sb2.Capacity;
             //call api
             iRetCode2 = DbLoginIf.DbCSGetUserXML(m_hasParam["UserName"].ToString(), sb2, ref buffsize);
-            if (iRetCode2 == 13)
+            if (iRetCode2 == (int)DbLoginIf.errorCode.ERR_BUF_TO_SMALL)
             {
                 sb2 = new StringBuilder(buffsize);
                 iRetCode2 = DbLoginIf.DbCSGetUserXML(m_hasParam["UserName"].ToString(), sb2, ref buffsize);

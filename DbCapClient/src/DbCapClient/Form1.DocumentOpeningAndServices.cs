@@ -31,8 +31,6 @@ namespace DbCapClient
 {
     public partial class Form1 : DbCapClient.BaseForm, Infragistics.Win.IUIElementDrawFilter
     {
-        #region Door 8
-
         #region Services
 
         #region Service callers
@@ -1090,7 +1088,6 @@ namespace DbCapClient
         }
 
         #endregion Line specifics
-        #endregion Door 8
 
     }
 }
